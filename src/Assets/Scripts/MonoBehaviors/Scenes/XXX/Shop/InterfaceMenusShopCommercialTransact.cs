@@ -1,0 +1,57 @@
+using UnityEngine;
+using System.IO;
+using System.Security.Cryptography;
+
+/// <summary>
+/// 特定商取引法の画面クリップを設定しています
+/// </summary>
+public class InterfaceMenusShopCommercialTransact : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject mLabel;
+    [SerializeField]
+    private GameObject mClippingItem;
+
+    //--------------------------------------------------
+    private void OnClickBack()
+    {
+        if (!SceneLoader.instance.sceanLoaderStart)
+        {
+            SceneLoader.instance.SendMessage("SwitchSubScene", "PurchasePoint");
+            SoundManager.Instance.PlaySE(SoundManager.SE_NUM.CANCEL);
+        }
+    }
+
+    //--------------------------------------------------
+    void Start ()
+    {
+        // テキスト読ん
+        GameObject    label = mLabel;
+        UILabel     label2  = label.GetComponent<UILabel>();
+        TextAsset       ta  = (TextAsset)Instantiate(Resources.Load("Texts/CommercialTransact", typeof(TextAsset)));
+        StringReader    sr  = new StringReader(ta.text);
+
+        string line = string.Empty;
+        string text = string.Empty;
+        while ((line = sr.ReadLine()) != null)
+        {
+            text += line + "\n";
+        }
+        label2.text = text;
+
+        // スクロールできる範囲を設定
+        BoxCollider clipSetting = mClippingItem.GetComponent<BoxCollider>();
+        Vector3 vec = clipSetting.size;
+        vec.x = label2.relativeSize.x * label.transform.localScale.x;
+        vec.y = label2.relativeSize.y * label.transform.localScale.y;
+        clipSetting.size = vec;
+
+
+
+        // フッターのラベルのスプライトをセット
+        var footerObj = GameObject.Find("UI Root (2D)/GUIPanel/Footer");
+        UISprite sprite = footerObj.transform.gameObject.GetComponent<UISprite>();
+        sprite.spriteName = "footerfont_CommercialTransact";
+
+    }
+}

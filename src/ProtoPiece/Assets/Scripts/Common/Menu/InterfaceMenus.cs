@@ -1,0 +1,179 @@
+using UnityEngine;
+
+/// <summary>
+/// メインメニュー画面
+/// </summary>
+public class InterfaceMenus : MonoBehaviour
+{
+	/// <summary>メニューマネージャー</summary>
+	[SerializeField] GameObject mMenuManager;
+	
+	// 変数
+	bool mTutorialFlag = false; // チュートリアル表示中フラグ
+	MenuManager mMenuManagerScript;
+
+	int mTempScene;//ボタン連続押し対策用
+
+	void Start()
+	{
+		mMenuManagerScript = mMenuManager.GetComponent<MenuManager>();
+	}
+
+	/// <summary>
+	/// ステージボタンTOUCH
+	/// </summary>
+	void OnClickStage()
+	{
+		if(SceneLoader.instance.sceanLoaderStart == false){
+			FlurryManager.logEvent(string.Format("{0}.{1}",GetType().Name ,"OnClickStage"));
+
+			//SEを再生します
+			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
+
+				//遷移
+				GameObject tempPrefabs =  (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
+				KeepToNormalDetail toNormalDetailScript = tempPrefabs.GetComponent<KeepToNormalDetail>();
+				Destroy(tempPrefabs);
+				
+				mMenuManagerScript.activeMenuId = 1;
+				if(toNormalDetailScript.stageTypeNormal == 1){
+					SceneLoader.instance.SendMessage("SwitchSubScene", "Normal");
+				}else{
+					SceneLoader.instance.SendMessage("SwitchSubScene", "Extra");
+				}
+		}else{
+			// ボタン連続押し時の対応
+			SceneLoader.instance.sceneLoaderTemp = 1;
+		}
+
+		// ショップチュートリアル対策
+		ShopTutorialCountermeasure();
+	}
+	
+	/// <summary>
+	/// 道具装備ボタンTOUCH
+	/// </summary>
+	void OnClickEquip()
+	{
+		if(SceneLoader.instance.sceanLoaderStart == false){
+			FlurryManager.logEvent(string.Format("{0}.{1}",GetType().Name ,"OnClickEquip"));
+
+			// SE 効果音
+			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
+
+			mMenuManagerScript.activeMenuId = 2;
+			SceneLoader.instance.SendMessage("SwitchSubScene", "Item");
+		}else{
+			// ボタン連続押し時の対応
+			SceneLoader.instance.sceneLoaderTemp = 2;
+
+		}
+
+		// ショップチュートリアル対策
+		ShopTutorialCountermeasure();
+	}
+	
+	
+	/// <summary>
+	/// アルバムボタンTOUCH
+	/// </summary>
+	void OnClickAlbum()
+	{
+		if(SceneLoader.instance.sceanLoaderStart == false){
+			FlurryManager.logEvent(string.Format("{0}.{1}",GetType().Name ,"OnClickAlbum"));
+
+			// SE 効果音
+			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
+			
+			mMenuManagerScript.activeMenuId = 3;
+			SceneLoader.instance.SendMessage("SwitchSubScene", "Album");
+
+		}else{
+			// ボタン連続押し時の対応
+			SceneLoader.instance.sceneLoaderTemp = 3;
+		}
+
+		// ショップチュートリアル対策
+		ShopTutorialCountermeasure();
+	}
+	
+	/// <summary>
+	/// ショップボタンTOUCH
+	/// </summary>
+	void OnClickShop()
+	{
+		if(SceneLoader.instance.sceanLoaderStart == false){
+			FlurryManager.logEvent(string.Format("{0}.{1}",GetType().Name ,"OnClickShop"));
+
+			// SE 効果音
+			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
+			mMenuManagerScript.activeMenuId = 4;
+			SceneLoader.instance.SendMessage("SwitchSubScene", "Shop");
+		}else{
+			// ボタン連続押し時の対応
+			SceneLoader.instance.sceneLoaderTemp = 4;
+		}
+	}
+	
+	/// <summary>
+	/// オプションボタンTOUCH
+	/// </summary>
+	void OnClickOption()
+	{
+		if(SceneLoader.instance.sceanLoaderStart == false){
+			FlurryManager.logEvent(string.Format("{0}.{1}",GetType().Name ,"OnClickOption"));
+
+			// SE 効果音
+			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
+			mMenuManagerScript.activeMenuId = 5;
+			SceneLoader.instance.SendMessage("SwitchSubScene", "OptionList");
+		}else{
+			// ボタン連続押し時の対応
+			SceneLoader.instance.sceneLoaderTemp = 5;
+		}
+
+		// ショップチュートリアル対策
+		ShopTutorialCountermeasure();
+	}
+
+	/// <summary>
+	/// ショップ画面で表示されているチュートリアルを消す対策
+	/// </summary>
+	void ShopTutorialCountermeasure()
+	{
+		GameObject tpT = (GameObject)GameObject.Find("UI Root (2D)/GUIPanel/Tutorial(Clone)");
+		if(tpT != null){
+			if(tpT.activeSelf){
+				tpT.SetActive(false);
+			}
+		}
+	}
+
+	void Update() {
+		// ボタン連続押し対策
+		if(SceneLoader.instance.sceneLoaderTemp != 0){
+			if(SceneLoader.instance.sceanLoaderStart == false){
+				switch(SceneLoader.instance.sceneLoaderTemp){
+				case 1:
+					OnClickStage();
+					break;
+				case 2:
+					OnClickEquip();
+					break;
+				case 3:
+					OnClickAlbum();
+					break;
+				case 4:
+					OnClickShop();
+					break;
+				case 5:
+					OnClickOption();
+					break;
+				default:
+					break;
+				}
+				SceneLoader.instance.sceneLoaderTemp = 0;
+			}
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// メニュー画面：Album ボタン
+/// </summary>
+public class InterfaceMenusButtonAlbum : MonoBehaviour
+{
+	/// <summary>メニューマネージャー</summary>
+	[SerializeField] GameObject mMenuManager;
+
+	// 変数
+	MenuManager mMenuManagerScript;
+	UISprite mSprite;
+
+	int mPrevMenuId;
+
+	/// <summary>
+	/// 初期化
+	/// </summary>
+	void Start()
+	{
+		mMenuManagerScript = mMenuManager.GetComponent<MenuManager>();
+		mSprite = gameObject.transform.FindChild("Sprite").gameObject.GetComponent<UISprite>();
+	}
+
+	/// <summary>
+	/// 更新
+	/// </summary>
+	void Update()
+	{
+		int menuId = mMenuManagerScript.activeMenuId;
+		if (menuId != mPrevMenuId) {
+			if(menuId == 3) {
+				mSprite.spriteName = "FooterButton_Album_on";
+			} else {
+				mSprite.spriteName = "FooterButton_Album_off";
+			}
+		}
+		mPrevMenuId = menuId;
+	}
+}

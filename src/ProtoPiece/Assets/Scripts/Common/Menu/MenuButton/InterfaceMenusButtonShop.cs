@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// メニュー画面：Shop ボタン
+/// </summary>
+public class InterfaceMenusButtonShop : MonoBehaviour
+{
+	/// <summary>メニューマネージャー</summary>
+	[SerializeField] GameObject mMenuManager;
+
+	// 変数
+	MenuManager mMenuManagerScript;
+	UISprite mSprite;
+
+	int mPrevMenuId;
+
+	/// <summary>
+	/// 初期化
+	/// </summary>
+	void Start()
+	{
+		mMenuManagerScript = mMenuManager.GetComponent<MenuManager>();
+		mSprite = gameObject.transform.FindChild("Sprite").gameObject.GetComponent<UISprite>();
+	}
+
+	/// <summary>
+	/// 更新
+	/// </summary>
+	void Update()
+	{
+		int menuId = mMenuManagerScript.activeMenuId;
+		if (menuId != mPrevMenuId) {
+			if(menuId == 4) {
+				mSprite.spriteName = "FooterButton_Shop_on";
+			} else {
+				mSprite.spriteName = "FooterButton_Shop_off";
+			}
+		}
+		mPrevMenuId = menuId;
+	}
+}
