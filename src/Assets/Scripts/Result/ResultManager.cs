@@ -216,7 +216,7 @@ public class ResultManager : MonoBehaviour {
 				}
 				mStaticSuccess.SetActive(true);	// 静止画表示
 				break;
-			case "PERFECT":
+			case "PERFECT": {
 				SoundManager.Instance.PlaySE(SoundManager.SE_NUM.RESULTPERFECT);
 				pointData.items[0].getPoint += mRewardPoint;
 				pointData.items[0].getPoint += keepNormalDetail.feverKlapCount * FEVER_KLAP_POINT;
@@ -275,7 +275,7 @@ public class ResultManager : MonoBehaviour {
 				}
 
 				mStaticSuccess.SetActive(true);	// 静止画表示
-				break;
+				break; }
 			default:
 				break;
 			}

@@ -1,0 +1,193 @@
+// Host: the console player that plays Unity's part. It makes the first scene's persistent objects,
+// loads scenes through their builders, runs frames and takes the user's taps as typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Fentalor.Host
+{
+	public static class Player
+	{
+		public const float FRAME = 1f / 30f;
+		static Dictionary<FieldInfo, object> sStatics;
+
+		// 最初のシーン: 消えないオブジェクトを作ってから読み込む
+		public static void Start(string scene)
+		{
+			if (sStatics == null) sStatics = SaveStatics();
+			Scenes.Register();
+			EngineHost.Build(Scenes.Persistent);
+			Run("load " + scene);
+		}
+
+		// テストごとに: 何もない状態から始め直す
+		public static void Reset()
+		{
+			EngineHost.Reset();
+			if (sStatics == null) sStatics = SaveStatics();
+			foreach (KeyValuePair<FieldInfo, object> s in sStatics)
+			{
+				if (s.Value is System.Collections.IDictionary d) d.Clear();
+				else if (s.Value is System.Collections.IList l && !s.Value.GetType().IsArray) l.Clear();
+				else s.Key.SetValue(null, s.Value);
+			}
+		}
+
+		// ゲームのスクリプトの static の値 (新しいプロセスの状態)
+		static Dictionary<FieldInfo, object> SaveStatics()
+		{
+			Dictionary<FieldInfo, object> statics = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(SceneLoader).Assembly.GetTypes().Concat(new[] { typeof(NativePicker), typeof(ClipboardHelper), typeof(GoogleIABManager) }))
+			{
+				if (t.IsGenericTypeDefinition) continue;
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!f.IsLiteral && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)) statics[f] = f.GetValue(null);
+				}
+			}
+			foreach (Type t in new[] { typeof(Singleton<SaveData>), typeof(Singleton<FENTALORAssetBundleManager>) })
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic)) statics[f] = null;
+			}
+			return statics;
+		}
+
+		public static bool Run(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("//")) return true;
+			string[] words = line.Split(' ', 2);
+			string arg = words.Length > 1 ? words[1].Trim() : "";
+			string[] args = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			switch (words[0])
+			{
+				case "load":
+					EngineHost.LoadScene(arg);
+					EngineHost.Step(FRAME);
+					break;
+				case "click":
+					GameObject go = Find(arg);
+					if (go == null) return true;
+					go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+					EngineHost.Flush();
+					EngineHost.Step(FRAME);
+					break;
+				case "tap":
+					Drag(F(args[0]), F(args[1]), F(args[0]), F(args[1]), 0);
+					break;
+				case "drag":
+					Drag(F(args[0]), F(args[1]), F(args[2]), F(args[3]), 10);
+					break;
+				case "type":
+					string[] pathText = arg.Split(' ', 2);
+					GameObject inputObject = Find(pathText[0]);
+					if (inputObject == null) return true;
+					UIInput input = inputObject.GetComponent<UIInput>();
+					if (input == null) Console.WriteLine("[error] no input at " + pathText[0]);
+					else input.Submit(pathText.Length > 1 ? pathText[1] : "");
+					EngineHost.Flush();
+					EngineHost.Step(FRAME);
+					break;
+				case "wait":
+					Wait(F(arg));
+					break;
+				case "show":
+					Console.Write(Show(arg));
+					break;
+				case "prefs":
+					foreach (KeyValuePair<string, string> p in PlayerPrefs.all.OrderBy(p => p.Key)) Console.WriteLine(p.Key + " = " + p.Value);
+					break;
+				case "gui":
+					if (!EngineHost.PressGui(arg)) Console.WriteLine("[error] no GUI button " + arg);
+					break;
+				case "pick":
+					DateTime date = DateTime.ParseExact(arg, "yyyy/MM/dd", CultureInfo.InvariantCulture);
+					if (!NativePicker.Instance.Pick(date.Year, date.Month, date.Day)) Console.WriteLine("[error] no date picker open");
+					EngineHost.Step(FRAME);
+					break;
+				case "quit":
+					EngineHost.Quit();
+					return false;
+				default:
+					Console.WriteLine("[error] unknown command " + words[0] + " (load, click, tap, drag, type, wait, show, prefs, gui, pick, quit)");
+					break;
+			}
+			return true;
+		}
+
+		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		public static void Wait(float seconds)
+		{
+			int frames = Math.Max(1, (int)Math.Round(seconds / FRAME));
+			for (int i = 0; i < frames; i++) EngineHost.Step(FRAME);
+		}
+
+		static GameObject Find(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			if (go == null) Console.WriteLine("[error] no active object " + path);
+			return go;
+		}
+
+		// 押して (動かして) 離す
+		static void Drag(float x1, float y1, float x2, float y2, int moves)
+		{
+			Input.SetMouse(x1, y1, true);
+			EngineHost.Step(FRAME);
+			for (int i = 1; i <= moves; i++)
+			{
+				Input.SetMouse(x1 + (x2 - x1) * i / moves, y1 + (y2 - y1) * i / moves, true);
+				EngineHost.Step(FRAME);
+			}
+			Input.SetMouse(x2, y2, false);
+			EngineHost.Step(FRAME);
+		}
+
+		// 見えているもの: 有効なオブジェクトのパスと、ラベルの文字、スプライト、動いているトゥイーン、ボタン
+		public static string Show(string path)
+		{
+			StringBuilder sb = new StringBuilder();
+			List<GameObject> roots = new List<GameObject>();
+			if (path.Length > 0)
+			{
+				GameObject go = Find(path);
+				if (go != null) roots.Add(go);
+			}
+			else
+			{
+				roots.AddRange(EngineHost.roots);
+			}
+			foreach (GameObject go in roots) Show(go, sb);
+			return sb.ToString();
+		}
+
+		static void Show(GameObject go, StringBuilder sb)
+		{
+			if (!go.activeInHierarchy) return;
+			List<string> parts = new List<string>();
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				if (c is UILabel l) parts.Add("label \"" + l.text.Replace("\n", "\\n") + "\"");
+				else if (c is UISprite s) parts.Add("sprite " + s.spriteName + (s.fillAmount < 1f ? " fill " + s.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "") + (s.alpha < 1f ? " alpha " + s.alpha.ToString("0.00", CultureInfo.InvariantCulture) : ""));
+				else if (c is UITweener t) { if (t.enabled) parts.Add(t.GetType().Name + " playing"); }
+				else if (c is UIButtonMessage b) parts.Add("button -> " + (b.target != null ? b.target.name : go.name) + "." + b.functionName);
+				else if (c is MonoBehaviour && !(c is Cue)) parts.Add(c.GetType().Name);
+			}
+			sb.Append(PathOf(go.transform));
+			if (parts.Count > 0) sb.Append(": ").Append(string.Join(", ", parts));
+			sb.Append('\n');
+			foreach (Transform child in go.transform) Show(child.gameObject, sb);
+		}
+
+		public static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name;
+		}
+	}
+}

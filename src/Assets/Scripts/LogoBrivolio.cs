@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ロゴ (TweenAlpha でフェードインする)
+/// </summary>
+public class LogoBrivolio : MonoBehaviour
+{
+}

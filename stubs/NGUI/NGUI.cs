@@ -1,0 +1,227 @@
+// Stand-in for NGUI (the UI library, global namespace as NGUI is): widgets, sprites, labels,
+// atlases, tweens, button messages, scroll bar, spring panel, draggable panel and input,
+// written from the scripts' calls. Nothing is drawn: the player's `show` prints their state.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	Color mColor = Color.white;
+	int mDepth;
+
+	public Color color { get { return mColor; } set { mColor = value; } }
+	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
+	public int depth { get { return mDepth; } set { mDepth = value; } }
+	public GameObject cachedGameObject { get { return gameObject; } }
+	public Transform cachedTransform { get { return transform; } }
+}
+
+public class UISprite : UIWidget
+{
+	UIAtlas mAtlas;
+	string mSpriteName = "";
+	float mFillAmount = 1f;
+
+	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
+}
+
+public class UILabel : UIWidget
+{
+	string mText = "";
+
+	public string text { get { return mText; } set { mText = value ?? ""; } }
+
+	// 文字数と行数 (フォントの大きさを 1 とする)
+	public Vector2 relativeSize
+	{
+		get
+		{
+			string[] lines = mText.Split('\n');
+			int width = 0;
+			foreach (string line in lines) width = Math.Max(width, line.Length);
+			return new Vector2(width, lines.Length);
+		}
+	}
+}
+
+public class UIAtlas : MonoBehaviour
+{
+	public enum Coordinates { Pixels, TexCoords }
+
+	[Serializable]
+	public class Sprite
+	{
+		public string name;
+		public Rect outer = new Rect(0f, 0f, 1f, 1f);
+		public Rect inner = new Rect(0f, 0f, 1f, 1f);
+	}
+
+	List<Sprite> mSprites = new List<Sprite>();
+	Material mMaterial = new Material();
+
+	public Material spriteMaterial { get { return mMaterial; } }
+	public List<Sprite> spriteList { get { return mSprites; } }
+	public Coordinates coordinates { get { return Coordinates.Pixels; } }
+
+	// 絵は空: 名前を聞かれた絵はその場で空の絵として作る
+	public Sprite GetSprite(string name)
+	{
+		foreach (Sprite s in mSprites)
+		{
+			if (s.name == name) return s;
+		}
+		Sprite blank = new Sprite();
+		blank.name = name;
+		mSprites.Add(blank);
+		return blank;
+	}
+}
+
+public abstract class UITweener : MonoBehaviour
+{
+	public float duration = 1f;
+	float mFactor;
+	bool mForward = true;
+
+	public float tweenFactor { get { return mFactor; } }
+
+	void Update()
+	{
+		float step = duration > 0f ? Time.deltaTime / duration : 1f;
+		mFactor = Mathf.Clamp01(mFactor + (mForward ? step : -step));
+		Sample(mFactor);
+		if (mForward ? mFactor >= 1f : mFactor <= 0f) enabled = false;
+	}
+
+	public void Play(bool forward)
+	{
+		mForward = forward;
+		enabled = true;
+	}
+
+	public void Reset()
+	{
+		mFactor = mForward ? 0f : 1f;
+		Sample(mFactor);
+	}
+
+	protected abstract void Sample(float factor);
+}
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+
+	public float alpha
+	{
+		get { UIWidget w = GetComponent<UIWidget>(); return w != null ? w.alpha : 1f; }
+		set { UIWidget w = GetComponent<UIWidget>(); if (w != null) w.alpha = value; }
+	}
+
+	protected override void Sample(float factor) { alpha = Mathf.Lerp(from, to, factor); }
+}
+
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+
+	protected override void Sample(float factor) { transform.localScale = Vector3.Lerp(from, to, factor); }
+}
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void Sample(float factor) { transform.localPosition = Vector3.Lerp(from, to, factor); }
+}
+
+public class TweenRotation : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void Sample(float factor)
+	{
+		Vector3 v = Vector3.Lerp(from, to, factor);
+		transform.localRotation = Quaternion.Euler(v.x, v.y, v.z);
+	}
+}
+
+public class UIScrollBar : MonoBehaviour
+{
+	float mScrollValue;
+
+	public float scrollValue { get { return mScrollValue; } set { mScrollValue = Mathf.Clamp01(value); } }
+}
+
+// クリックで target (なければ自分) に functionName を自分の GameObject 付きで送る
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		if (!enabled || string.IsNullOrEmpty(functionName)) return;
+		(target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+// target へばねのように近づき、着いたら止まる
+public class SpringPanel : MonoBehaviour
+{
+	public Vector3 target;
+	public float strength = 10f;
+
+	void Update()
+	{
+		transform.localPosition = Vector3.Lerp(transform.localPosition, target, strength * Time.deltaTime);
+		if (Vector3.Distance(transform.localPosition, target) < 0.01f)
+		{
+			transform.localPosition = target;
+			enabled = false;
+		}
+	}
+}
+
+public class UIDraggablePanel : MonoBehaviour { }
+
+// 入力欄: 文字はラベルに出し、確定で eventReceiver に functionName を送る
+public class UIInput : MonoBehaviour
+{
+	public UILabel label;
+	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
+	string mText = "";
+
+	public string text
+	{
+		get { return mText; }
+		set
+		{
+			mText = value ?? "";
+			if (label != null) label.text = mText;
+		}
+	}
+
+	public void Submit(string value)
+	{
+		text = value;
+		(eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+public static class NGUIMath
+{
+	public static Rect ConvertToTexCoords(Rect rect, int width, int height)
+	{
+		if (width == 0 || height == 0) return rect;
+		return new Rect(rect.xMin / width, 1f - rect.yMax / height, rect.width / width, rect.height / height);
+	}
+}
