@@ -13,6 +13,7 @@ namespace Fentalor.Host
 			EngineHost.RegisterScene("Attention", () => { });
 			EngineHost.RegisterScene("Prologue", Prologue);
 			EngineHost.RegisterScene("Title", Title);
+			EngineHost.RegisterScene("MainMenu", MainMenu);
 			RegisterFirstRun();
 			RegisterMenu();
 			RegisterGame();
@@ -94,6 +95,41 @@ namespace Fentalor.Host
 			PlayArea("TitleSpringGridVertex");
 			Build.Add<TitleSpringGridVertex>(GameObject.Find("PlayArea/Picture"), "mGameCamera", GameObject.Find("Camera").GetComponent<Camera>(),
 				"mPlayArea", GameObject.Find("PlayArea"), "mMaxTouchFlagTime", 0.5f);
+		}
+
+		// メインメニュー: フッターのボタン、ポイント、ブラインドとポップアップ (サブシーンはその上に追加で読み込む)
+		static void MainMenu()
+		{
+			GameObject manager = Build.Obj("MenuManager");
+			GameObject panel = Build.Obj("UI Root (2D)/GUIPanel");
+			GameObject footer = Build.Obj("Footer", panel);
+			Build.Add<MenuManager>(manager, "mFooterSprite", Build.Sprite("Footer", panel, "Footer"));
+			Build.Add<InterfaceMenus>(footer, "mMenuManager", manager);
+			FooterButton<InterfaceMenusButtonStage>(footer, "Stage", manager);
+			FooterButton<InterfaceMenusButtonEquip>(footer, "Equip", manager);
+			FooterButton<InterfaceMenusButtonAlbum>(footer, "Album", manager);
+			FooterButton<InterfaceMenusButtonShop>(footer, "Shop", manager);
+			FooterButton<InterfaceMenusButtonOption>(footer, "Option", manager);
+
+			GameObject point = Build.Obj("Header/Point", panel);
+			for (int i = 1; i <= 6; i++) Build.Sprite("Sprite" + i, point, "0");
+			Build.Add<InterfaceMenusPoint>(point);
+
+			GameObject blind = Build.Obj("Blind", panel);
+			Build.Add<UILabel>(Build.Obj("LabelConnectingDot", blind));
+			Build.Add<MenusPanelBlindDotManager>(GameObject.Find("LabelConnectingDot"));
+			Build.Add<MenusPanelBlindManager>(blind, "mSprite", Build.Sprite("Sprite", blind, "Blind").gameObject,
+				"mLabelConnecting", Build.Label("LabelConnecting", blind, "通信中").gameObject, "mLabelConnectingDot", GameObject.Find("LabelConnectingDot"));
+			GameObject popUp = Build.Obj("PopUp", panel);
+			Build.Add<MenusPanelPopUpManager>(popUp, "mBlindManager", blind, "mSpriteBg", Build.Sprite("SpriteBg", popUp, "PopUpBg").gameObject,
+				"mSpriteButton", Build.Button("SpriteButton", popUp, popUp, "OnClickCancel"), "mSpriteText", Build.Label("SpriteText", popUp, "通信に失敗しました").gameObject);
+		}
+
+		static void FooterButton<T>(GameObject footer, string name, GameObject manager) where T : Component
+		{
+			GameObject button = Build.Button(name, footer, footer, "OnClick" + name);
+			Build.Sprite("Sprite", button);
+			Build.Add<T>(button, "mMenuManager", manager);
 		}
 
 		// 揺れる絵: 画面の中心の "PlayArea" と、その下の 4x4 のグリッドの "Picture"
