@@ -33,8 +33,10 @@ namespace Fentalor.Tests
 		// 最初のシーンから (消えないオブジェクトを作って)
 		protected string Start(string scene, params string[] commands)
 		{
+			int from = mOut.GetStringBuilder().Length;
 			Player.Start(scene);
-			return Run(commands);
+			Run(commands);
+			return mOut.GetStringBuilder().ToString(from, mOut.GetStringBuilder().Length - from);
 		}
 
 		// コマンドを打ち、その間の出力を返す
