@@ -69,5 +69,25 @@ namespace Fentalor.Tests
 			Assert.Equal(-1, item.SubtractPoint(500));
 			Assert.Equal(0, item.point);
 		}
+
+		[Fact]
+		public void ItemAndStageDefaultsComeFromTheAssets()
+		{
+			SaveDataKlapItem klap = Reload<SaveDataKlapItem>();
+			Assert.Equal(new[] { true, false, false, false, false, false, false }, klap.items.ConvertAll(i => i.isGet));
+			Assert.Equal(7, Reload<SaveDataStrokeItem>().items.FindAll(i => !i.isGet).Count + 1);
+			SaveDataNormalStage normal = Reload<SaveDataNormalStage>();
+			Assert.Equal(3, normal.items.Count);
+			Assert.All(normal.items, i => Assert.Equal((0, 0, 1, 1), (i.status, i.progress, i.klapId, i.strokeId)));
+			SaveDataExtraStage extra = Reload<SaveDataExtraStage>();
+			Assert.Equal(2, extra.items.Count);
+			Assert.All(extra.items, i => Assert.Equal((0, 0), (i.klapId, i.strokeId)));
+
+			normal.items[2].status = 2;
+			normal.items[2].progress = 100;
+			normal.items[2].klapId = 5;
+			Assert.True(normal.Save());
+			Assert.Equal((2, 100, 5), (Reload<SaveDataNormalStage>().items[2].status, Reload<SaveDataNormalStage>().items[2].progress, Reload<SaveDataNormalStage>().items[2].klapId));
+		}
 	}
 }

@@ -50,5 +50,64 @@ namespace Fentalor.Tests
 		{
 			Assert.DoesNotContain("[scene] Attention", Start("Logo", "wait 3.5", "tap 320 480", "wait 2.5"));
 		}
-	}
+	
+
+		[Fact]
+		public void ProloguePlaysLineByLineWithCharactersAndNamesThenTitle()
+		{
+			Assert.Contains("[audio] TITLE", Start("Prologue", "wait 0.5"));
+			Assert.Equal(1, PlayerPrefs.GetInt("CONFIGURE_BGM"));
+			Assert.StartsWith("（これは", Text("UI Root (2D)/GUIPanel/Message/Label"));
+			Assert.False(Active("UI Root (2D)/GUIPanel/Message/Name"));
+			// '@' でキャラクター、'#' で名前
+			Run("wait 5.5");
+			Assert.Equal("Prologue_fgchara_1", Find<UISprite>("UI Root (2D)/GUIPanel/Chara1").spriteName);
+			Assert.Equal("Prologue_name_1", Find<UISprite>("UI Root (2D)/GUIPanel/Message/Name").spriteName);
+			// タップでメッセージ全体
+			Run("tap 320 480");
+			Assert.Equal("わたくしはこの国の姫。\nお城の毎日は退屈ですわ。\n", Text("UI Root (2D)/GUIPanel/Message/Label"));
+			Assert.Contains("[scene] Title", Run("wait 40"));
+		}
+
+		[Fact]
+		public void TitleHidesTheInvitationBeforeTheTutorialAndItsPictureJiggles()
+		{
+			Start("Title", "wait 0.2");
+			Assert.False(Active("UI Root (2D)/GUIPanel/Invitation"));
+			Mesh mesh = Find<MeshFilter>("PlayArea/Picture").mesh;
+			Vector3 center = mesh.vertices[12];
+			Assert.DoesNotContain("[error]", Run("tap 320 480", "wait 0.1"));
+			Assert.NotEqual(center, mesh.vertices[12]);
+			Assert.Equal(new Vector3(-0.5f, -0.5f, 0f), mesh.vertices[0]);
+		}
+
+		[Fact]
+		public void TheInvitationLeadsToMainMenusInvite()
+		{
+			PlayerPrefs.SetInt("EXISTS_TUTORIAL", 1);
+			Start("Title", "wait 0.2");
+			Assert.Contains("[scene] MainMenu", Run("click UI Root (2D)/GUIPanel/Invitation"));
+			Assert.Equal("Invite", PlayerPrefs.GetString("ResultSubMenu"));
+		}
+
+		[Fact]
+		public void SoundPlaysAsTheOptionsAllowAndTheBgmFadesOut()
+		{
+			PlayerPrefs.SetInt("EXISTS_TUTORIAL", 1);
+			PlayerPrefs.SetInt("CONFIGURE_BGM", 1);
+			PlayerPrefs.SetInt("CONFIGURE_SE", 1);
+			Assert.Contains("[audio] START", Start("Title", "wait 0.2", "click UI Root (2D)/GUIPanel/Start"));
+			SoundManager.Instance.PlayBGM(SoundManager.BGM_NUM.TITLE);
+			Run("wait 1.5");
+			Assert.True(SoundManager.Instance.volume.BGM < 0.9f);
+			Run("wait 1");
+			Assert.Equal(1f, SoundManager.Instance.volume.BGM);
+			// SE は切ってある
+			PlayerPrefs.SetInt("CONFIGURE_SE", 0);
+			SoundManager.Instance.UpdateSoundVolume();
+			Run("wait 0.1");
+			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
+			Assert.DoesNotContain("[audio] TAP", Run("wait 0.1"));
+		}
+}
 }

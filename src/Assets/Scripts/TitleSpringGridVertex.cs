@@ -567,6 +567,8 @@ public class TitleSpringGridVertex : MonoBehaviour
 	{
 		//初期化が終わったら
 		if(!isFinishStart)return;
+		StrokeTouch();
+		KlapTouch();
 		//Mapの変形
 		CalculationVertex();
 		
