@@ -59,7 +59,8 @@ public class UIAtlas : MonoBehaviour
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 	}
 
-	List<Sprite> mSprites = new List<Sprite>();
+	// 本物のアトラスは空ではない: 空の絵 1 枚から始める
+	List<Sprite> mSprites = new List<Sprite> { new Sprite { name = "blank" } };
 	Material mMaterial = new Material();
 
 	public Material spriteMaterial { get { return mMaterial; } }
@@ -173,7 +174,7 @@ public class UIButtonMessage : MonoBehaviour
 	}
 }
 
-// target へばねのように近づき、着いたら止まる
+// target へばねのように近づき、着いたら止まる (パネルのクリッピング範囲は画面上に残し、スクロールバーを合わせる)
 public class SpringPanel : MonoBehaviour
 {
 	public Vector3 target;
@@ -181,16 +182,59 @@ public class SpringPanel : MonoBehaviour
 
 	void Update()
 	{
+		Vector3 before = transform.localPosition;
 		transform.localPosition = Vector3.Lerp(transform.localPosition, target, strength * Time.deltaTime);
 		if (Vector3.Distance(transform.localPosition, target) < 0.01f)
 		{
 			transform.localPosition = target;
 			enabled = false;
 		}
+		UIPanel panel = GetComponent<UIPanel>();
+		if (panel != null)
+		{
+			Vector4 clip = panel.clipRange;
+			clip.x -= transform.localPosition.x - before.x;
+			clip.y -= transform.localPosition.y - before.y;
+			panel.clipRange = clip;
+		}
+		UIDraggablePanel drag = GetComponent<UIDraggablePanel>();
+		if (drag != null) drag.UpdateScrollbars(false);
 	}
 }
 
-public class UIDraggablePanel : MonoBehaviour { }
+// クリッピング範囲: 中心 x, y と幅 z, 高さ w (パネルのローカル座標)
+public class UIPanel : MonoBehaviour
+{
+	public Vector4 clipRange;
+}
+
+// 横のスクロールバーの値は、中身 (子のウィジェット) のどこをクリッピング範囲が見せているか
+public class UIDraggablePanel : MonoBehaviour
+{
+	public UIScrollBar horizontalScrollBar;
+
+	public void UpdateScrollbars(bool recalculateBounds)
+	{
+		UIPanel panel = GetComponent<UIPanel>();
+		if (panel == null || horizontalScrollBar == null) return;
+		float min = float.MaxValue, max = float.MinValue;
+		foreach (UIWidget w in GetComponentsInChildren<UIWidget>())
+		{
+			// NGUI 2: ウィジェットの大きさは localScale、ピボットは中心
+			for (float side = -0.5f; side <= 0.5f; side += 1f)
+			{
+				float x = transform.InverseTransformPoint(w.transform.TransformPoint(new Vector3(side, 0f, 0f))).x;
+				min = Math.Min(min, x);
+				max = Math.Max(max, x);
+			}
+		}
+		if (max <= min) return;
+		float extents = panel.clipRange.z * 0.5f;
+		float before = Mathf.Clamp01((panel.clipRange.x - extents - min) / (max - min));
+		float after = Mathf.Clamp01((max - extents - panel.clipRange.x) / (max - min));
+		horizontalScrollBar.scrollValue = before + after > 0.001f ? before / (before + after) : 0f;
+	}
+}
 
 // 入力欄: 文字はラベルに出し、確定で eventReceiver に functionName を送る
 public class UIInput : MonoBehaviour

@@ -15,6 +15,15 @@ namespace UnityEngine
 		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 
+	public struct Vector4
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+	}
+
 	public struct Vector3
 	{
 		public float x;
