@@ -105,6 +105,7 @@ namespace Fentalor.Tests
 			Assert.Equal("savedata_1.bin", Find<InterfaceMenusAlbum>("Album/Manager").saveDataName);
 			Assert.Contains("[audio] KLAPHAMMER", Run("tap 320 480"));
 			Assert.True(Active("Album/PlayArea/TouchEffectBlue(Clone)"));
+			Assert.NotEqual(Vector3.zero, Find<MeshFilter>("Album/PlayArea").mesh.vertices[12]);
 			Assert.Contains("[audio] STROKEWING", Run("drag 220 480 420 480"));
 			Assert.True(Active("Album/PlayArea/TouchEffectPink(Clone)"));
 
