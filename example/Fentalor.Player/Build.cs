@@ -96,7 +96,7 @@ namespace Fentalor.Host
 			return tween;
 		}
 
-		// 揺れる絵: 幅と高さの分割数のグリッドのメッシュ (-0.5 .. 0.5 を size 倍に拡大)
+		// 揺れる絵: 幅と高さの分割数のグリッドのメッシュ (-size/2 .. size/2)
 		public static GameObject Grid(string path, GameObject parent, int segments, float size)
 		{
 			GameObject go = Obj(path, parent);
@@ -107,11 +107,10 @@ namespace Fentalor.Host
 			{
 				for (int x = 0; x <= segments; x++)
 				{
-					vertices[y * (segments + 1) + x] = new Vector3((float)x / segments - 0.5f, (float)y / segments - 0.5f, 0f);
+					vertices[y * (segments + 1) + x] = new Vector3(size * x / segments - size / 2, size * y / segments - size / 2, 0f);
 				}
 			}
 			mesh.vertices = vertices;
-			go.transform.localScale = new Vector3(size, size, 1f);
 			return go;
 		}
 

@@ -78,7 +78,7 @@ namespace Fentalor.Tests
 			Vector3 center = mesh.vertices[12];
 			Assert.DoesNotContain("[error]", Run("tap 320 480", "wait 0.1"));
 			Assert.NotEqual(center, mesh.vertices[12]);
-			Assert.Equal(new Vector3(-0.5f, -0.5f, 0f), mesh.vertices[0]);
+			Assert.Equal(new Vector3(-200f, -200f, 0f), mesh.vertices[0]);
 		}
 
 		[Fact]
