@@ -49,7 +49,7 @@ public class SceneLoader : MonoBehaviour {
 		SceneCache.instance.DestroyAllNonActiveScenes();
 		Application.LoadLevelAdditive(name);
 		yield return null;
-		SceneCache.instance.SetCache(name, GameObject.Find(name));
+		SceneCache.instance.SetCache(name, GameObject.Find("/" + name));
 		mSceanLoaderStart = false;
 	}
 
