@@ -125,10 +125,9 @@ namespace Fentalor.Host
 				"mSpriteButton", Build.Button("SpriteButton", popUp, popUp, "OnClickCancel"), "mSpriteText", Build.Label("SpriteText", popUp, "通信に失敗しました").gameObject);
 		}
 
-		// "Button" 付きの名前: サブシーンの一番上 (Equip, Album, Shop) と同じ名前だと SceneLoader の GameObject.Find がボタンを見つける
 		static void FooterButton<T>(GameObject footer, string name, GameObject manager) where T : Component
 		{
-			GameObject button = Build.Button("Button" + name, footer, footer, "OnClick" + name);
+			GameObject button = Build.Button(name, footer, footer, "OnClick" + name);
 			Build.Sprite("Sprite", button);
 			Build.Add<T>(button, "mMenuManager", manager);
 		}

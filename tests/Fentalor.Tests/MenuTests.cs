@@ -60,27 +60,27 @@ namespace Fentalor.Tests
 			Save<SaveDataPoint>(d => d.items[0].getPoint = 1234);
 			PlayerPrefs.SetString("ResultSubMenu", "Extra");
 			Assert.Contains("[scene] Extra (additive)", Start("MainMenu", "wait 0.1"));
-			Assert.Equal("FooterButton_Stage_on", Sprite(Footer + "ButtonStage/Sprite"));
+			Assert.Equal("FooterButton_Stage_on", Sprite(Footer + "Stage/Sprite"));
 			const string point = "UI Root (2D)/GUIPanel/Header/Point/Sprite";
 			Assert.False(Active(point + "1") || Active(point + "2"));
 			Assert.Equal("1234", Sprite(point + "3") + Sprite(point + "4") + Sprite(point + "5") + Sprite(point + "6"));
 
-			Assert.Contains("[scene] Shop (additive)", Run("click " + Footer + "ButtonShop", "wait 0.1"));
+			Assert.Contains("[scene] Shop (additive)", Run("click " + Footer + "Shop", "wait 0.1"));
 			Assert.False(Active("Extra"));
-			Assert.Equal("FooterButton_Shop_on", Sprite(Footer + "ButtonShop/Sprite"));
-			Assert.Equal("FooterButton_Stage_off", Sprite(Footer + "ButtonStage/Sprite"));
+			Assert.Equal("FooterButton_Shop_on", Sprite(Footer + "Shop/Sprite"));
+			Assert.Equal("FooterButton_Stage_off", Sprite(Footer + "Stage/Sprite"));
 		}
 
 		[Fact]
 		public void AMenuPressedWhileASubSceneLoadsIsReplayedAfterTheLoad()
 		{
-			Start("MainMenu", "click " + Footer + "ButtonAlbum");
+			Start("MainMenu", "click " + Footer + "Album");
 			Assert.Equal(3, SceneLoader.instance.sceneLoaderTemp);
-			Assert.Equal("FooterButton_Album_off", Sprite(Footer + "ButtonAlbum/Sprite"));
+			Assert.Equal("FooterButton_Album_off", Sprite(Footer + "Album/Sprite"));
 			Run("wait 0.1");
 			Assert.Equal(0, SceneLoader.instance.sceneLoaderTemp);
-			Assert.Equal("FooterButton_Album_on", Sprite(Footer + "ButtonAlbum/Sprite"));
-			Assert.Equal("FooterButton_Stage_off", Sprite(Footer + "ButtonStage/Sprite"));
+			Assert.Equal("FooterButton_Album_on", Sprite(Footer + "Album/Sprite"));
+			Assert.Equal("FooterButton_Stage_off", Sprite(Footer + "Stage/Sprite"));
 		}
 
 		[Fact]
@@ -133,17 +133,17 @@ namespace Fentalor.Tests
 		{
 			Start("MainMenu", "wait 0.1");
 			Normal(1, 40);
-			Run("click " + Footer + "ButtonStage");
+			Run("click " + Footer + "Stage");
 			Assert.Equal("1 2x", Stages("Normal"));
 			Normal(2, 40, 0, 0);
-			Run("click " + Footer + "ButtonStage");
+			Run("click " + Footer + "Stage");
 			Assert.Equal("1 2", Stages("Normal"));
 			Assert.NotEqual(0, NormalStage(3).conditionStageId);
 			Normal(2, 40, 2, 40);
-			Run("click " + Footer + "ButtonStage");
+			Run("click " + Footer + "Stage");
 			Assert.Equal("1 2 3x", Stages("Normal"));
 			Normal(2, 100, 2, 100);
-			Run("click " + Footer + "ButtonStage");
+			Run("click " + Footer + "Stage");
 			Assert.Equal("1 2 3", Stages("Normal"));
 		}
 
@@ -154,13 +154,13 @@ namespace Fentalor.Tests
 			Start("MainMenu", "wait 0.1");
 			Assert.Equal("1x", Stages("Extra"));
 			Extra(1);
-			Run("click " + Footer + "ButtonStage");
+			Run("click " + Footer + "Stage");
 			Assert.Equal("1", Stages("Extra"));
 			Extra(1, 1, 30);
-			Run("click " + Footer + "ButtonStage");
+			Run("click " + Footer + "Stage");
 			Assert.Equal("1 2x", Stages("Extra"));
 			Extra(2);
-			Run("click " + Footer + "ButtonStage");
+			Run("click " + Footer + "Stage");
 			Assert.Equal("1 2", Stages("Extra"));
 		}
 
@@ -175,9 +175,9 @@ namespace Fentalor.Tests
 			Assert.False(Active("Extra/PopUp"));
 			Run("click Extra/Panel/2");
 			Assert.Contains("[scene] Shop (additive)", Run("click Extra/PopUp/ButtonShop", "wait 0.1"));
-			Assert.Equal("FooterButton_Shop_on", Sprite(Footer + "ButtonShop/Sprite"));
+			Assert.Equal("FooterButton_Shop_on", Sprite(Footer + "Shop/Sprite"));
 
-			Run("click " + Footer + "ButtonStage", "click Extra/Panel/1", "wait 0.1");
+			Run("click " + Footer + "Stage", "click Extra/Panel/1", "wait 0.1");
 			Assert.Equal(ExtraStage(1).characterName, Text("ExtraDetail/LabelCharacterName"));
 			Run("click ExtraDetail/ButtonBack", "click Extra/ButtonNormal", "wait 0.1");
 			Assert.True(Active("Normal/Panel/1"));
