@@ -98,7 +98,7 @@ namespace Fentalor.Tests
 			PlayerPrefs.SetInt("CONFIGURE_SE", 1);
 			Assert.Contains("[audio] START", Start("Title", "wait 0.2", "click UI Root (2D)/GUIPanel/Start"));
 			SoundManager.Instance.PlayBGM(SoundManager.BGM_NUM.TITLE);
-			Run("wait 1.5");
+			Run("wait 1.2");
 			Assert.True(SoundManager.Instance.volume.BGM < 0.9f);
 			Run("wait 1");
 			Assert.Equal(1f, SoundManager.Instance.volume.BGM);

@@ -46,6 +46,8 @@ public class DownloaderManager : MonoBehaviour
 	{
 		while (mNowDownloadNum < mAssetBundleList.Count)
 		{
+			//1 フレームに 1 つ (リトライの押下の後にポップアップを出せるように)
+			yield return null;
 			string[] assetBundle = mAssetBundleList[mNowDownloadNum];
 			if (FENTALORAssetBundleManager.Load<GameObject>(assetBundle[0], assetBundle[1]) == null)
 			{
@@ -54,7 +56,6 @@ public class DownloaderManager : MonoBehaviour
 			}
 			mNowDownloadNum++;
 			mNowProgress = (float)mNowDownloadNum / mAssetBundleList.Count;
-			yield return null;
 		}
 		PlayerPrefs.SetInt("EXISTS_RESOURCE_DOWNLOAD", 1);
 		SceneLoader.instance.SendMessage("SwitchScene", "MainMenu");
