@@ -648,6 +648,11 @@ public class GameManager : MonoBehaviour {
 			
 		mKlapRealValue += BASE_KLAP_VALUE_SCALE * itemKlapAsset.item[mKlapNumber - 1].itemKlapValue * mGameItem.stageEffectKlapOshioki * UnityEngine.Random.Range(0.99f, 1.01f);
 		mStrokeRealValue += BASE_STROKE_VALUE_SCALE * itemKlapAsset.item[mKlapNumber - 1].itemStrokeValue * mGameItem.stageEffectKlapKaikan * UnityEngine.Random.Range(0.99f, 1.01f);
+		if(mFeverFlag) {
+			GameObject keepInstance = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
+			keepInstance.GetComponent<KeepToNormalDetail>().feverKlapCount++;
+			Destroy(keepInstance);
+		}
 		
 		int commentPattern = UnityEngine.Random.Range(0, 3);
 		mComment.text = mGameItem.commentKlap[commentPattern];
