@@ -36,8 +36,9 @@ namespace Fentalor.Host
 
 			// タイマー、時計の針、経過時間、フィーバーのタイマー
 			GameObject hand = Build.Obj("Timer/Hand", panel);
-			GameObject timer = Build.Sprite("Timer", panel, "Timer").gameObject;
-			Build.Add<UISprite>(timer).fillAmount = 0f;
+			UISprite timerSprite = Build.Sprite("Timer", panel, "Timer");
+			timerSprite.fillAmount = 0f;
+			GameObject timer = timerSprite.gameObject;
 			GameObject timeManager = Build.Sprite("TimeManager", panel).gameObject;
 			Build.Add<TimeManager>(timeManager, "gameManager", manager);
 			GameObject fever = Build.Hidden("FeverTimer", panel);
@@ -103,8 +104,9 @@ namespace Fentalor.Host
 
 		static GameObject Gauge<T>(string name, GameObject panel, GameObject manager) where T : Component
 		{
-			GameObject gauge = Build.Sprite(name, panel, name).gameObject;
-			Build.Add<UISprite>(gauge).fillAmount = 0f;
+			UISprite sprite = Build.Sprite(name, panel, name);
+			sprite.fillAmount = 0f;
+			GameObject gauge = sprite.gameObject;
 			Build.Tween<TweenAlpha>(gauge, 0.5f, 1f, 0.3f, false);
 			Build.Add<T>(gauge, "gameManager", manager);
 			return gauge;
