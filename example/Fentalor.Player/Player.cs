@@ -67,6 +67,8 @@ namespace Fentalor.Host
 			switch (words[0])
 			{
 				case "load":
+					// エディタで開いたシーン: サブシーンのキャッシュはない
+					if (SceneCache.instance != null) SceneCache.instance.ClearCache();
 					EngineHost.LoadScene(arg);
 					EngineHost.Step(FRAME);
 					break;

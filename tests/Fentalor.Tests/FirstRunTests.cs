@@ -55,8 +55,8 @@ namespace Fentalor.Tests
 			Assert.Equal("page2", Find<UISprite>(PANEL + "Count").spriteName);
 			Run("click " + PANEL + "Explanation");
 			Assert.Equal("page3", Find<UISprite>(PANEL + "Count").spriteName);
-			// 3 ページで終わり: 次はゲーム (Game のシーンは別の組み立て)
-			Assert.Matches(@"(\[scene\] |Level ')Game\b", Run("click " + PANEL + "Explanation"));
+			// 3 ページで終わり: 次はゲーム
+			Assert.Contains("[scene] Game", Run("click " + PANEL + "Explanation"));
 			Assert.False(Active(PANEL + "Count"));
 		}
 

@@ -54,12 +54,12 @@ namespace Fentalor.Tests
 			Run(Taps(11));
 			Run("wait 2");
 			Assert.True(Active(PANEL + "TutorialEndPopup"));
-			Assert.Contains("Tutorial", Run("click " + PANEL + "TutorialEndPopup/Restart"));
+			Assert.Contains("[scene] Tutorial", Run("click " + PANEL + "TutorialEndPopup/Restart"));
 
 			Run("load Game", "wait 2");
 			Run(Taps(0, 11));
 			Run("wait 3");
-			Assert.Contains("Downloader", Run("click " + PANEL + "TutorialEndPopup/Download"));
+			Assert.Contains("[scene] Downloader", Run("click " + PANEL + "TutorialEndPopup/Download"));
 			Assert.Equal(1, PlayerPrefs.GetInt("EXISTS_TUTORIAL"));
 		}
 
