@@ -1,6 +1,6 @@
 // Stand-ins for the small plugins: FlurryManager (analytics: prints [flurry] lines), NativePicker
 // (the device's date picker: the host answers it with `pick`), SocialConector (sharing: prints
-// [share]) and ClipboardHelper (the clipboard, kept in memory).
+// [share]) and ClipboardHelper (the clipboard, kept in memory: prints [clipboard]).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,5 +71,11 @@ public class SocialConector
 
 public class ClipboardHelper
 {
-	public static string clipBoard { get; set; }
+	static string sClipBoard;
+
+	public static string clipBoard
+	{
+		get { return sClipBoard; }
+		set { sClipBoard = value; Console.WriteLine("[clipboard] " + value); }
+	}
 }
