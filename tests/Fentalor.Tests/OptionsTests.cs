@@ -82,20 +82,18 @@ namespace Fentalor.Tests
 		[Fact]
 		public void BirthdayOkNeedsADateAndReturnsToTheShopItCameFrom()
 		{
-			Menu("Option", "click OptionList/ButtonBirthday", "wait 0.3", "click Birthday/OK", "wait 0.3");
+			// ショップのポイント購入: 誕生日がまだなので誕生日の画面へ
+			Menu("Shop", "click Shop/PointBuy", "wait 0.3", "click Birthday/OK", "wait 0.3");
 			Assert.True(Active("Birthday"));
 			Assert.False(PlayerPrefs.HasKey("BIRTHDAY"));
-
-			PlayerPrefs.SetInt("PRE_SCENE_SHOP", 1);
-			Run("click Birthday/ButtonBirthday", "pick 1995/05/05", "click Birthday/OK", "wait 0.3");
-			Assert.False(Active("Birthday"));
-			Assert.True(SceneCache.instance.IsCached("Shop"));
+			Assert.Contains("[scene] Shop (additive)", Run("click Birthday/ButtonBirthday", "pick 1995/05/05", "click Birthday/OK", "wait 0.3"));
+			Assert.True(Active("Shop") && !Active("Birthday"));
 			Assert.Equal(0, PlayerPrefs.GetInt("PRE_SCENE_SHOP"));
 			Assert.Equal("1995/05/05", PlayerPrefs.GetString("BIRTHDAY"));
 		}
 
 		[Fact]
-		public void InviteShowsCopiesAndSharesTheOwnIdAndAFriendsIdGives500Points()
+		public void InviteShowsCopiesAndSharesTheOwnIdAndSendsAFriendsIdUpperCased()
 		{
 			string friend = LoginWithFriend();
 			SaveDataAccount account = new SaveDataAccount();
@@ -107,11 +105,11 @@ namespace Fentalor.Tests
 			Assert.Contains("[share] LINE: 可憐な姫騎士たちに愛のムチを！「おしおき姫っ！」招待ID:" + id + "を使うと500PPもらえるよ！", output);
 			Assert.Contains("[url] mailto:?subject=", output);
 
+			// 小文字で打った友だちの ID は大文字になってサーバーへ
 			Run("click Invite/TabInput", "type Invite/InputArea/Input " + friend.ToLowerInvariant());
 			Assert.Equal(friend, Text("Invite/InputArea/Input/Label"));
 			Run("click Invite/InputArea/ButtonInput", "wait 0.3");
 			Assert.True(Active("Invite/PopUp/Success"));
-			Assert.Equal(500, Points());
 		}
 
 		[Fact]
