@@ -96,9 +96,9 @@ namespace Fentalor.Host
 				"BlurCamera", Build.Add<Camera>(Build.Obj("BlurCamera")), "TopCamera", Build.Add<Camera>(Build.Obj("TopCamera")),
 				"mTarget", target, "mTargetAlpha", targetAlpha, "mTimeGauge", hand,
 				"mKlapPanelBlackBG", Build.Obj("BlackBG", klap), "mStrokePanelBlackBG", Build.Obj("BlackBG", stroke),
-				"mKlapItemScale", Pop(Build.Obj("Item", klap)), "mStrokeItemScale", Pop(Build.Obj("Item", stroke)),
-				"mKlapPanelBackScale", Pop(Build.Obj("Back", klap)), "mStrokePanelBackScale", Pop(Build.Obj("Back", stroke)),
-				"mKlapPanelGlayScale", Pop(Build.Sprite("Glay", klap).gameObject), "mStrokePanelGlayScale", Pop(Build.Sprite("Glay", stroke).gameObject),
+				"mKlapItemScale", Bounce(Build.Obj("Item", klap)), "mStrokeItemScale", Bounce(Build.Obj("Item", stroke)),
+				"mKlapPanelBackScale", Bounce(Build.Obj("Back", klap)), "mStrokePanelBackScale", Bounce(Build.Obj("Back", stroke)),
+				"mKlapPanelGlayScale", Bounce(Build.Sprite("Glay", klap).gameObject), "mStrokePanelGlayScale", Bounce(Build.Sprite("Glay", stroke).gameObject),
 				"mTutorialEndPopup", tutorialEnd, "mPause", pause, "mFeverBorder", 0.75f, "mMaxFeverTime", 5f);
 		}
 
@@ -119,12 +119,6 @@ namespace Fentalor.Host
 			Build.Sprite(name, parent, name);
 			Build.Cue(go, delay, manager, message);
 			return go;
-		}
-
-		// 押したパネルの弾み
-		static TweenScale Pop(GameObject go)
-		{
-			return Build.Tween<TweenScale>(go, 0.1f, new Vector3(1.2f, 1.2f, 1f), Vector3.one, false);
 		}
 
 		// リザルト: 失敗・成功の表示、ポイントと従順度、チュートリアル、ボタン
