@@ -33,7 +33,7 @@ namespace Fentalor.Host
 			{
 				if (s.Value is System.Collections.IDictionary d) d.Clear();
 				else if (s.Value is System.Collections.IList l && !s.Value.GetType().IsArray) l.Clear();
-				s.Key.SetValue(null, s.Value); // 作り直された入れ物 (SceneCache.ClearCache) も元のものに戻す
+				else s.Key.SetValue(null, s.Value);
 			}
 		}
 
