@@ -67,8 +67,14 @@ namespace Fentalor.Host
 			switch (words[0])
 			{
 				case "load":
-					// エディタで開いたシーン: サブシーンのキャッシュはない
+					// エディタで開いたシーン: 読み込み途中のものもサブシーンのキャッシュもない
 					if (SceneCache.instance != null) SceneCache.instance.ClearCache();
+					if (SceneLoader.instance != null)
+					{
+						SceneLoader.instance.StopAllCoroutines();
+						SceneLoader.instance.sceanLoaderStart = false;
+						SceneLoader.instance.sceneLoaderTemp = 0;
+					}
 					EngineHost.LoadScene(arg);
 					EngineHost.Step(FRAME);
 					break;
@@ -178,7 +184,7 @@ namespace Fentalor.Host
 				if (c is UILabel l) parts.Add("label \"" + l.text.Replace("\n", "\\n") + "\"");
 				else if (c is UISprite s) parts.Add("sprite " + s.spriteName + (s.fillAmount < 1f ? " fill " + s.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "") + (s.alpha < 1f ? " alpha " + s.alpha.ToString("0.00", CultureInfo.InvariantCulture) : ""));
 				else if (c is UITweener t) { if (t.enabled) parts.Add(t.GetType().Name + " playing"); }
-				else if (c is UIButtonMessage b) parts.Add("button -> " + (b.target != null ? b.target.name : go.name) + "." + b.functionName);
+				else if (c is UIButtonMessage b) { if (b.enabled) parts.Add("button -> " + (b.target != null ? b.target.name : go.name) + "." + b.functionName); }
 				else if (c is MonoBehaviour && !(c is Cue)) parts.Add(c.GetType().Name);
 			}
 			sb.Append(PathOf(go.transform));
