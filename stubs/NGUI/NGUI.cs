@@ -14,7 +14,6 @@ public class UIWidget : MonoBehaviour
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public GameObject cachedGameObject { get { return gameObject; } }
-	public Transform cachedTransform { get { return transform; } }
 }
 
 public class UISprite : UIWidget
@@ -86,8 +85,6 @@ public abstract class UITweener : MonoBehaviour
 	public float duration = 1f;
 	float mFactor;
 	bool mForward = true;
-
-	public float tweenFactor { get { return mFactor; } }
 
 	void Update()
 	{

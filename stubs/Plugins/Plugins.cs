@@ -28,7 +28,6 @@ public class NativePicker
 	Action<long> mOnSelected;
 
 	public static NativePicker Instance { get { return sInstance; } }
-	public bool isOpen { get { return mOnSelected != null; } }
 
 	public void ShowDatePicker(Rect screenRect, long dateTime, Action<long> onSelected)
 	{

@@ -142,12 +142,11 @@ namespace UnityEngine
 			}
 		}
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue)
+		public static int GetInt(string key)
 		{
 			string v;
 			int i;
-			return prefs.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue;
+			return prefs.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : 0;
 		}
 		public static string GetString(string key)
 		{
@@ -158,7 +157,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { prefs[key] = value.ToString(); }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static void DeleteKey(string key) { prefs.Remove(key); }
-		public static void DeleteAll() { prefs.Clear(); }
 		public static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(prefs)); }
 		public static IEnumerable<KeyValuePair<string, string>> all { get { return prefs; } }
 	}
@@ -175,7 +173,6 @@ namespace UnityEngine
 
 		WWW(string url, string cacheFile)
 		{
-			this.url = url;
 			if (cacheFile != null && File.Exists(cacheFile))
 			{
 				mBytes = File.ReadAllBytes(cacheFile);
@@ -191,8 +188,6 @@ namespace UnityEngine
 				else mError = "Couldn't open file " + path;
 			}
 		}
-
-		public string url { get; private set; }
 
 		// UNITY_WWW_HOST: ゲームのサーバー名をこのマシンのサーバーに向ける
 		internal static string Redirect(string url)
@@ -279,7 +274,6 @@ namespace UnityEngine
 			return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
 		}
 
-		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
 	public sealed class Caching

@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		// シーンの組み立て (Unity のシーンファイルの代わり)
 		public static void RegisterScene(string name, Action builder) { sScenes[name] = builder; }
-		public static bool HasScene(string name) { return sScenes.ContainsKey(name); }
 
 		public static void LoadScene(string name)
 		{

@@ -292,7 +292,6 @@ namespace UnityEngine
 		public Quaternion rotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
 		public Vector3 eulerAngles { get { return mLocalRotation.eulerAngles; } set { localEulerAngles = value; } }
 		public int childCount { get { return mChildren.Count; } }
-		public Transform GetChild(int index) { return mChildren[index]; }
 		public Transform root { get { return mParent == null ? this : mParent.root; } }
 
 		// 位置: 回転は無視し、移動と拡大だけを親から辿る

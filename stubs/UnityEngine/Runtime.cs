@@ -58,7 +58,6 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return Environment.GetEnvironmentVariable("UNITY_DEBUG_BUILD") == "1"; } }
 		public static void Log(object message) { Console.WriteLine("[log] " + message); }
-		public static void LogWarning(object message) { Console.WriteLine("[warning] " + message); }
 		public static void LogError(object message) { Console.WriteLine("[error] " + message); }
 	}
 
@@ -229,7 +228,6 @@ namespace UnityEngine
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; }
 		public Color32[] colors32 { get; set; }
-		public int[] triangles { get; set; }
 		public int vertexCount { get { return vertices.Length; } }
 		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }

@@ -54,6 +54,14 @@ namespace Fentalor.Tests
 			return go.GetComponent<T>();
 		}
 
+		// セーブデータをファイルから読み直す
+		protected static T Reload<T>() where T : ISaveData, new()
+		{
+			T data = new T();
+			Assert.True(data.Load());
+			return data;
+		}
+
 		protected static string Text(string path) { return Find<UILabel>(path).text; }
 		protected static bool Active(string path) { return GameObject.Find(path) != null; }
 

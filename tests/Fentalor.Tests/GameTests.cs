@@ -42,8 +42,8 @@ namespace Fentalor.Tests
 		}
 
 		static float Fill(string name) { return Find<UISprite>(PANEL + name).fillAmount; }
-		static int Points() { SaveDataPoint p = new SaveDataPoint(); p.Load(); return p.items[0].point; }
-		static SaveDataNormalStage.Item Normal(int stageId) { SaveDataNormalStage s = new SaveDataNormalStage(); s.Load(); return s.items[stageId - 1]; }
+		static int Points() { return Reload<SaveDataPoint>().items[0].point; }
+		static SaveDataNormalStage.Item Normal(int stageId) { return Reload<SaveDataNormalStage>().items[stageId - 1]; }
 
 		[Fact]
 		public void TutorialGameEndsInThePopupThatRestartsOrGoesToTheDownload()
@@ -183,8 +183,7 @@ namespace Fentalor.Tests
 		[Fact]
 		public void ResultPaysByStatusCapsTheProgressAndNeverLowersTheStatus()
 		{
-			SaveDataNormalStage stages = new SaveDataNormalStage();
-			stages.Load();
+			SaveDataNormalStage stages = Reload<SaveDataNormalStage>();
 			stages.items[1].status = 2;
 			stages.items[1].progress = 80;
 			stages.Save();

@@ -9,12 +9,10 @@ namespace Fentalor.Tests
 	{
 		static void Own(int klapId, int strokeId)
 		{
-			SaveDataKlapItem klap = new SaveDataKlapItem();
-			klap.Load();
+			SaveDataKlapItem klap = Reload<SaveDataKlapItem>();
 			klap.items[klapId - 1].isGet = true;
 			klap.Save();
-			SaveDataStrokeItem stroke = new SaveDataStrokeItem();
-			stroke.Load();
+			SaveDataStrokeItem stroke = Reload<SaveDataStrokeItem>();
 			stroke.items[strokeId - 1].isGet = true;
 			stroke.Save();
 		}
@@ -22,8 +20,7 @@ namespace Fentalor.Tests
 		// ステージ (1 から) をクリア状態 status で保存する
 		static void Clear(int stageId, int status, int progress = 100, int klapId = 1, int strokeId = 1)
 		{
-			SaveDataNormalStage normal = new SaveDataNormalStage();
-			normal.Load();
+			SaveDataNormalStage normal = Reload<SaveDataNormalStage>();
 			normal.items[stageId - 1].status = status;
 			normal.items[stageId - 1].progress = progress;
 			normal.items[stageId - 1].klapId = klapId;
@@ -33,12 +30,10 @@ namespace Fentalor.Tests
 
 		static void ClearExtra(int stageId, int status)
 		{
-			SaveDataExtra bought = new SaveDataExtra();
-			bought.Load();
+			SaveDataExtra bought = Reload<SaveDataExtra>();
 			bought.items[0].extra = stageId;
 			bought.Save();
-			SaveDataExtraStage extra = new SaveDataExtraStage();
-			extra.Load();
+			SaveDataExtraStage extra = Reload<SaveDataExtraStage>();
 			extra.items[stageId - 1].status = status;
 			extra.items[stageId - 1].progress = 100;
 			extra.Save();
@@ -147,12 +142,10 @@ namespace Fentalor.Tests
 			Menu("Equip", "wait 0.5");
 			SwitchSubScene("Klap");
 			Run("wait 0.5", "gui 全開放！");
-			SaveDataKlapItem klap = new SaveDataKlapItem();
-			klap.Load();
+			SaveDataKlapItem klap = Reload<SaveDataKlapItem>();
 			Assert.True(klap.items.TrueForAll(item => item.isGet));
 			Run("click Klap/ButtonStroke", "wait 0.5", "gui 全開放！", "gui 全リセット！");
-			SaveDataStrokeItem stroke = new SaveDataStrokeItem();
-			stroke.Load();
+			SaveDataStrokeItem stroke = Reload<SaveDataStrokeItem>();
 			Assert.Equal(new[] { true, false, false, false, false, false, false }, stroke.items.ConvertAll(item => item.isGet).ToArray());
 		}
 

@@ -12,16 +12,9 @@ namespace Fentalor.Tests
 		const string Clear = "/Panel/DetailClear(Clone)/";
 		const string NonClear = "/Panel/DetailNonClear(Clone)/";
 
-		static T Load<T>() where T : ISaveData, new()
-		{
-			T data = new T();
-			data.Load();
-			return data;
-		}
-
 		static void Save<T>(Action<T> change) where T : ISaveData, new()
 		{
-			T data = Load<T>();
+			T data = Reload<T>();
 			change(data);
 			data.Save();
 		}
@@ -113,7 +106,7 @@ namespace Fentalor.Tests
 			Assert.True(Active(tutorial));
 			Assert.Equal("2", Text("Normal/PopUp/InviteSuccess/LabelCount"));
 			Assert.Equal("1000", Text("Normal/PopUp/InviteSuccess/LabelPoint"));
-			Assert.Equal(1000, Load<SaveDataPoint>().items[0].getPoint);
+			Assert.Equal(1000, Reload<SaveDataPoint>().items[0].getPoint);
 			Assert.Equal(0, PlayerPrefs.GetInt("INVITE_POINT"));
 			Run("click " + tutorial + "/StageTutorial", "click Normal/PopUp/ButtonOK");
 			Assert.False(Active(tutorial) || Active("Normal/PopUp"));
@@ -299,9 +292,9 @@ namespace Fentalor.Tests
 			Start("MainMenu", "wait 0.1", "click Normal/Panel/2", "click NormalDetail" + Clear + "SpriteKlap", "click Equip/Panel/5", "click Equip/ButtonEquip");
 			Run("click NormalDetail/ButtonBack", "click Normal/ButtonExtra", "click Extra/Panel/1", "click ExtraDetail" + Clear + "SpriteKlap", "click Equip/Panel/5", "click Equip/ButtonEquip", "wait 0.1");
 			Assert.Equal("small_5", Sprite("ExtraDetail" + Clear + "SpriteKlap"));
-			SaveDataNormalStage normal = Load<SaveDataNormalStage>();
+			SaveDataNormalStage normal = Reload<SaveDataNormalStage>();
 			Assert.Equal(new[] { 1, 5, 1 }, new[] { normal.items[0].klapId, normal.items[1].klapId, normal.items[2].klapId });
-			SaveDataExtraStage extra = Load<SaveDataExtraStage>();
+			SaveDataExtraStage extra = Reload<SaveDataExtraStage>();
 			Assert.Equal(new[] { 5, 0 }, new[] { extra.items[0].klapId, extra.items[1].klapId });
 		}
 	}

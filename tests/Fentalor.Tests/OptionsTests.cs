@@ -19,9 +19,7 @@ namespace Fentalor.Tests
 
 		static int Points()
 		{
-			SaveDataPoint point = new SaveDataPoint();
-			point.Load();
-			return point.items[0].getPoint;
+			return Reload<SaveDataPoint>().items[0].getPoint;
 		}
 
 		// ロゴのログインで自分のアカウントを作り、友だちのアカウントをログインの URL で作る
@@ -96,8 +94,7 @@ namespace Fentalor.Tests
 		public void InviteShowsCopiesAndSharesTheOwnIdAndSendsAFriendsIdUpperCased()
 		{
 			string friend = LoginWithFriend();
-			SaveDataAccount account = new SaveDataAccount();
-			account.Load();
+			SaveDataAccount account = Reload<SaveDataAccount>();
 			string id = account.items[0].account;
 			string output = Menu("Invite", "click Invite/InviteArea/Copy", "click Invite/InviteArea/LINE", "click Invite/InviteArea/Mail");
 			Assert.Equal(id, Text("Invite/InviteArea/InviteCode"));
@@ -146,8 +143,7 @@ namespace Fentalor.Tests
 		public void PinFetchesBothPinsAndShowsPin1()
 		{
 			Assert.Contains("[url] http://game.example/", Menu("Option", "click OptionList/ButtonPin", "wait 0.5", "click Pin/OfficialLink"));
-			SaveDataPin pin = new SaveDataPin();
-			pin.Load();
+			SaveDataPin pin = Reload<SaveDataPin>();
 			Assert.Matches("^[1-9][0-9]{19}$", pin.items[0].pin1);
 			Assert.Matches("^[1-9][0-9]{19}$", pin.items[0].pin2);
 			Assert.Equal(pin.items[0].pin1, Text("Pin/Pin1"));
@@ -161,8 +157,7 @@ namespace Fentalor.Tests
 			PlayerPrefs.SetInt("PIN2_FLAG", 1);
 			string output = Run("click OptionList/ButtonPin", "wait 0.5");
 			Assert.DoesNotContain("GetPin", output);
-			SaveDataPin pin = new SaveDataPin();
-			pin.Load();
+			SaveDataPin pin = Reload<SaveDataPin>();
 			Assert.Equal(pin.items[0].pin2, Text("Pin/Pin2"));
 		}
 

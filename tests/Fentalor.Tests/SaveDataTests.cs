@@ -7,13 +7,6 @@ namespace Fentalor.Tests
 	// 仕事 28: セーブデータは暗号化して保存され、読み戻せる; ファイルがなければ初期値
 	public class SaveDataTests : GameTest
 	{
-		static T Reload<T>() where T : ISaveData, new()
-		{
-			T data = new T();
-			Assert.True(data.Load());
-			return data;
-		}
-
 		[Fact]
 		public void EachKindSavesEncryptedAndLoadsBack()
 		{

@@ -11,13 +11,6 @@ namespace Fentalor.Tests
 	{
 		const string TUTORIAL = "UI Root (2D)/GUIPanel/Tutorial(Clone)/ShopTutorial";
 
-		static T Reload<T>() where T : ISaveData, new()
-		{
-			T data = new T();
-			Assert.True(data.Load());
-			return data;
-		}
-
 		// ポイントを持ってショップを開く (結果画面のショップボタンと同じく ResultSubMenu で)
 		string Shop(int points, string birthday = null)
 		{

@@ -10,9 +10,7 @@ namespace Fentalor.Tests
 	{
 		static string Account()
 		{
-			SaveDataAccount account = new SaveDataAccount();
-			account.Load();
-			return account.items[0].account;
+			return Reload<SaveDataAccount>().items[0].account;
 		}
 
 		[Fact]
