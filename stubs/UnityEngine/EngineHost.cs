@@ -66,6 +66,7 @@ namespace UnityEngine
 			{
 				if (mb.mStarted && mb.enabled && !mb.mDestroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnGUI");
 			}
+			AudioSource.EndFrame();
 			Flush();
 			Input.EndFrame();
 		}
@@ -157,6 +158,7 @@ namespace UnityEngine
 			sceneObjects.Clear();
 			sDestroyQueue.Clear();
 			sCoroutines.Clear();
+			AudioSource.Reset();
 			sLevels.Clear();
 			sPressedGui = null;
 			frameCount = 0;
@@ -325,8 +327,9 @@ namespace UnityEngine
 			Coroutine c = new Coroutine();
 			c.mOwner = owner;
 			c.mRoutine = routine;
-			sCoroutines.Add(c);
+			// 中で始めたコルーチンが先に進む (最初の一歩の後に並べる)
 			Advance(c);
+			sCoroutines.Add(c);
 			return c;
 		}
 

@@ -3,6 +3,7 @@
 // (GUILayout.Button answers a label the host pressed), audio ([audio] lines), meshes, cameras and
 // the attributes the scripts carry. No rendering and no real sound.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -149,22 +150,12 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
+		static List<AudioSource> sPlayed = new List<AudioSource>();
 		float mStart = -1f;
-		bool mMute;
 		bool mHeard;
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
-
-		// 消音中に鳴り始めた音は、消音が解けたときに聞こえる
-		public bool mute
-		{
-			get { return mMute; }
-			set
-			{
-				mMute = value;
-				if (!mMute && !mHeard && isPlaying) Heard();
-			}
-		}
+		public bool mute { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool isPlaying { get { return clip != null && mStart >= 0f && (loop || Time.time < mStart + clip.length); } }
 
@@ -173,14 +164,25 @@ namespace UnityEngine
 			if (clip == null) return;
 			mStart = Time.time;
 			mHeard = false;
-			if (!mMute) Heard();
+			if (!sPlayed.Contains(this)) sPlayed.Add(this);
 		}
 
-		void Heard()
+		// フレームの終わり: まだ鳴っていて消音でない音が聞こえる
+		internal static void EndFrame()
 		{
-			mHeard = true;
-			Console.WriteLine("[audio] " + clip.name);
+			foreach (AudioSource source in sPlayed.ToArray())
+			{
+				if (source.mDestroyed || !source.isPlaying) sPlayed.Remove(source);
+				else if (!source.mute && !source.mHeard)
+				{
+					source.mHeard = true;
+					sPlayed.Remove(source);
+					Console.WriteLine("[audio] " + source.clip.name);
+				}
+			}
 		}
+
+		internal static void Reset() { sPlayed.Clear(); }
 
 		public void Stop() { mStart = -1f; }
 		public void Pause() { mStart = -1f; }

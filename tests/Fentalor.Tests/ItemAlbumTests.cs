@@ -55,6 +55,15 @@ namespace Fentalor.Tests
 		}
 
 		static string Sprite(string path) { return Find<UISprite>(path).spriteName; }
+
+		// 選んだ絵のバネのファイルが頂点に入ったか: 中心の頂点の硬さとファイルの値
+		static void AssertSpringFile(string fileName)
+		{
+			byte[] file = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Application.streamingAssetsPath, fileName));
+			SpringVertex[] vertices = (SpringVertex[])typeof(AlbumSpringGridVertex).GetField("mSpringVertices", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.GetValue(Find<AlbumSpringGridVertex>("Album/PlayArea"));
+			Assert.Equal(System.BitConverter.ToSingle(file, 8 + 12 * 8), vertices[12].stiffness);
+		}
 		static KlapItemAsset.Item KlapItem(int id) { return ((KlapItemAsset)Resources.Load("Assets/KlapItem", typeof(KlapItemAsset))).item[id - 1]; }
 		static StrokeItemAsset.Item StrokeItem(int id) { return ((StrokeItemAsset)Resources.Load("Assets/StrokeItem", typeof(StrokeItemAsset))).item[id - 1]; }
 
@@ -98,6 +107,7 @@ namespace Fentalor.Tests
 			Run("click Album/HeaderButton", "wait 0.2");
 			Assert.Equal("Gallery_headerbutton_off", Sprite("Album/HeaderButton"));
 			Assert.Equal("savedata_1.bin", Find<InterfaceMenusAlbum>("Album/Manager").saveDataName);
+			AssertSpringFile("savedata_1.bin");
 			Assert.Contains("[audio] KLAPHAMMER", Run("tap 320 480"));
 			Assert.True(Active("Album/PlayArea/TouchEffectBlue(Clone)"));
 			Assert.NotEqual(Vector3.zero, Find<MeshFilter>("Album/PlayArea").mesh.vertices[12]);
@@ -182,6 +192,7 @@ namespace Fentalor.Tests
 			Run("click Album/HeaderButton", "wait 0.2");
 			Assert.Equal("ExMainImage_up_01_2", Find<UIPolyhedronSprite>("Album/PlayArea").spriteName);
 			Assert.Equal("savedata_ex1_2.bin", Find<InterfaceMenusAlbum>("Album/Manager").saveDataName);
+			AssertSpringFile("savedata_ex1_2.bin");
 			Assert.Equal("Gallery_headerbutton_off", Sprite("Album/HeaderButton"));
 			Run("click Album/HeaderButton");
 			Assert.False(Active("Album/PlayArea"));

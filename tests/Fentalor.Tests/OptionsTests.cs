@@ -34,7 +34,9 @@ namespace Fentalor.Tests
 		[Fact]
 		public void OptionListSwitchesSoundOnAndOpensEachScreen()
 		{
-			Menu("Option", "click OptionList/BGM", "click OptionList/SE");
+			// 消音中に鳴り始めた BGM は、スイッチを入れたときに 1 度だけ聞こえる
+			string output = Menu("Option", "click OptionList/BGM", "click OptionList/SE", "wait 0.3");
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, @"\[audio\] MENU"));
 			Assert.Equal(1, PlayerPrefs.GetInt("CONFIGURE_BGM"));
 			Assert.Equal(1, PlayerPrefs.GetInt("CONFIGURE_SE"));
 			Assert.Equal("OptionButton_BgmOn", Sprite("OptionList/BGM"));
@@ -53,7 +55,7 @@ namespace Fentalor.Tests
 		{
 			PlayerPrefs.SetInt("CONFIGURE_BGM", 1);
 			PlayerPrefs.SetInt("CONFIGURE_SE", 1);
-			Menu("Option", "click OptionList/BGM", "click OptionList/SE");
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(Menu("Option", "click OptionList/BGM", "click OptionList/SE"), @"\[audio\] MENU"));
 			Assert.True(SoundManager.Instance.volume.BGMMute && SoundManager.Instance.volume.SEMute);
 			Assert.Equal(0, PlayerPrefs.GetInt("CONFIGURE_BGM"));
 			Assert.Equal(0, PlayerPrefs.GetInt("CONFIGURE_SE"));
@@ -61,6 +63,10 @@ namespace Fentalor.Tests
 			Assert.Equal("OptionButton_SeOff", Sprite("OptionList/SE"));
 			// 次のタップの音は聞こえない
 			Assert.DoesNotContain("[audio]", Run("click OptionList/ButtonPin"));
+			// 消したまま起動し直したメニューの BGM は聞こえない
+			PlayerPrefs.Save();
+			Fentalor.Host.Player.Reset();
+			Assert.DoesNotContain("[audio]", Start("MainMenu", "wait 1"));
 		}
 
 		[Fact]
