@@ -81,7 +81,7 @@ namespace Fentalor.Host
 				case "click":
 					GameObject go = Find(arg);
 					if (go == null) return true;
-					go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+					if (Reachable(go)) go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 					EngineHost.Flush();
 					EngineHost.Step(FRAME);
 					break;
@@ -141,6 +141,21 @@ namespace Fentalor.Host
 			GameObject go = GameObject.Find(path);
 			if (go == null) Console.WriteLine("[error] no active object " + path);
 			return go;
+		}
+
+		// 指が届くか: 映すカメラが切れておらず、触れる覆い (コライダーのある有効な子) が上にない
+		static bool Reachable(GameObject go)
+		{
+			foreach (Transform child in go.transform)
+			{
+				if (child.gameObject.activeSelf && child.GetComponent<BoxCollider>() != null) return false;
+			}
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				Camera camera = t.GetComponent<Camera>();
+				if (camera != null) return camera.enabled;
+			}
+			return true;
 		}
 
 		// 押して (動かして) 離す

@@ -49,8 +49,9 @@ namespace Fentalor.Host
 			GameObject kaikan = Gauge<GaugeKaikan>("GaugeKaikan", panel, manager);
 			GameObject oshioki = Gauge<GaugeOshioki>("GaugeOshioki", panel, manager);
 
-			// 叩き (klap) となで (stroke) のパネル
-			GameObject items = Build.Obj("ItemSelect", panel);
+			// 叩き (klap) となで (stroke) のパネル: TopCamera が映す (切れているとタップが届かない)
+			Camera topCamera = Build.Add<Camera>(Build.Obj("UI Root (2D)/TopCamera"));
+			GameObject items = Build.Obj("ItemSelect", topCamera.gameObject);
 			Build.Add<ItemPanelSelect>(items);
 			GameObject klap = Build.Button("Klap", items, manager, "SetKlapGauge");
 			GameObject stroke = Build.Button("Stroke", items, manager, "SetStrokeGauge");
@@ -93,7 +94,7 @@ namespace Fentalor.Host
 				"mMainImage", mainImage, "mCharaImage", chara, "mComment", comment,
 				"mKlapItemSprite", Build.Sprite("Item", klap), "mKlapPanelBackSprite", Build.Sprite("Back", klap),
 				"mStrokeItemSprite", Build.Sprite("Item", stroke), "mStrokePanelBackSprite", Build.Sprite("Back", stroke),
-				"BlurCamera", Build.Add<Camera>(Build.Obj("BlurCamera")), "TopCamera", Build.Add<Camera>(Build.Obj("TopCamera")),
+				"BlurCamera", Build.Add<Camera>(Build.Obj("BlurCamera")), "TopCamera", topCamera,
 				"mTarget", target, "mTargetAlpha", targetAlpha, "mTimeGauge", hand,
 				"mKlapPanelBlackBG", Build.Obj("BlackBG", klap), "mStrokePanelBlackBG", Build.Obj("BlackBG", stroke),
 				"mKlapItemScale", Bounce(Build.Obj("Item", klap)), "mStrokeItemScale", Bounce(Build.Obj("Item", stroke)),

@@ -22,13 +22,16 @@ namespace Fentalor.Host
 			UISprite exNumber = Build.Sprite("Number", extra);
 			UILabel exPoint = Build.Label("Point", extra);
 			GameObject exGlay = Build.Hidden("Glay", extra);
+			Build.Add<BoxCollider>(exGlay);
 			Build.Sprite("Glay", extra, "BannerGlay");
 			GameObject item = Build.Button("Item", shop, shop, "OnClickItem");
 			UILabel itemPoint = Build.Label("Point", item);
 			GameObject itemGlay = Build.Hidden("Glay", item);
+			Build.Add<BoxCollider>(itemGlay);
 			Build.Sprite("Glay", item, "BannerGlay");
 			GameObject pointBuy = Build.Button("PointBuy", shop, shop, "OnClickPurchasePoint");
 			GameObject pointGlay = Build.Hidden("Glay", pointBuy);
+			Build.Add<BoxCollider>(pointGlay);
 			Build.Sprite("Glay", pointBuy, "BannerGlay");
 
 			// 後ろを押せなくする壁 (ガチャの演出中に押すと結果へ)

@@ -259,9 +259,21 @@ namespace UnityEngine
 			{
 				if (go.name != path[0] || go.mDestroyed) continue;
 				if (name.StartsWith("/") && go.transform.parent != null) continue;
-				Transform t = go.transform;
-				for (int i = 1; i < path.Length && t != null; i++) t = t.FindChild(path[i]);
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				GameObject found = FindActive(go.transform, path, 1);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		// 同じ名前の子をそれぞれ試し、有効なものを返す
+		static GameObject FindActive(Transform t, string[] path, int i)
+		{
+			if (i == path.Length) return t.gameObject.activeInHierarchy ? t.gameObject : null;
+			foreach (Transform child in t.mChildren)
+			{
+				if (child.gameObject.name != path[i] || child.mDestroyed) continue;
+				GameObject found = FindActive(child, path, i + 1);
+				if (found != null) return found;
 			}
 			return null;
 		}

@@ -9,6 +9,7 @@ namespace Fentalor.Tests
 	public class GameTests : GameTest
 	{
 		const string PANEL = "UI Root (2D)/GUIPanel/";
+		const string ITEMS = "UI Root (2D)/TopCamera/ItemSelect/";
 
 		// ステージを選ぶ (スクリプトと同じく Keeps のプレハブで)
 		static void Choose(int stageId, int stageTypeNormal = 1, int feverKlapCount = 0)
@@ -32,7 +33,7 @@ namespace Fentalor.Tests
 
 		static string[] Taps(int klaps, int strokes = 0)
 		{
-			return Enumerable.Repeat("click " + PANEL + "ItemSelect/Klap", klaps).Concat(Enumerable.Repeat("click " + PANEL + "ItemSelect/Stroke", strokes)).ToArray();
+			return Enumerable.Repeat("click " + ITEMS + "Klap", klaps).Concat(Enumerable.Repeat("click " + ITEMS + "Stroke", strokes)).ToArray();
 		}
 
 		// 叩きとなでを交互に
@@ -49,7 +50,7 @@ namespace Fentalor.Tests
 		public void TutorialGameEndsInThePopupThatRestartsOrGoesToTheDownload()
 		{
 			Start("Game", "wait 2");
-			Assert.Equal("Itemicon_01", Find<UISprite>(PANEL + "ItemSelect/Klap/Item").spriteName);
+			Assert.Equal("Itemicon_01", Find<UISprite>(ITEMS + "Klap/Item").spriteName);
 			Assert.False(Active(PANEL + "Pause"));
 			Run(Taps(11));
 			Run("wait 2");
@@ -68,7 +69,7 @@ namespace Fentalor.Tests
 		{
 			Play(1);
 			Assert.Equal("ステージ1 スタート", Text(PANEL + "Comment"));
-			Assert.Equal("small_1", Find<UISprite>(PANEL + "ItemSelect/Klap/Item").spriteName);
+			Assert.Equal("small_1", Find<UISprite>(ITEMS + "Klap/Item").spriteName);
 			Assert.Contains("[audio] KLAPHAND", Run(Taps(12)));
 			Assert.StartsWith("ステージ1 叩き", Text(PANEL + "Comment"));
 			Assert.Equal("CharaImage_01_klap", Find<UISprite>(PANEL + "CharaImage").spriteName);
@@ -169,13 +170,20 @@ namespace Fentalor.Tests
 			Run("click " + PANEL + "Pause", "wait 1");
 			float time = Find<TimeManager>(PANEL + "TimeManager").gameTime;
 			Assert.True(Active(PANEL + "PausePopUp"));
+			// 止めている間は TopCamera が切れていて、パネルにタップが届かない
+			Run(Taps(13, 13));
 			Run("wait 1");
 			Assert.Equal(time, Find<TimeManager>(PANEL + "TimeManager").gameTime);
 			Run("click " + PANEL + "PausePopUp/Resume", "wait 1");
 			Assert.True(Find<TimeManager>(PANEL + "TimeManager").gameTime > time);
+			Assert.Equal(0f, Fill("GaugeOshioki") + Fill("GaugeKaikan"));
 			Run("click " + PANEL + "Tutorial");
 			Assert.True(Active(PANEL + "TutorialPopUp"));
-			Run("click " + PANEL + "TutorialPopUp/Close", "click " + PANEL + "Pause");
+			Run(Taps(13, 13));
+			Run("click " + PANEL + "TutorialPopUp/Close", "wait 0.5");
+			Assert.Equal(0f, Fill("GaugeOshioki") + Fill("GaugeKaikan"));
+			Assert.Contains("[audio] KLAPHAND", Run(Taps(1)));
+			Run("click " + PANEL + "Pause");
 			Assert.Contains("[scene] MainMenu", Run("click " + PANEL + "PausePopUp/StageSelect"));
 			Assert.Equal("Normal", PlayerPrefs.GetString("ResultSubMenu"));
 		}

@@ -12,12 +12,12 @@ namespace Fentalor.Tests
 		const string TUTORIAL = "UI Root (2D)/GUIPanel/Tutorial(Clone)/ShopTutorial";
 
 		// ポイントを持ってショップを開く (結果画面のショップボタンと同じく ResultSubMenu で)
-		string Shop(int points, string birthday = null)
+		string Shop(int points, string birthday = null, string subMenu = "Shop")
 		{
 			SaveDataPoint point = Reload<SaveDataPoint>();
 			point.items[0].getPoint = points;
 			point.Save();
-			PlayerPrefs.SetString("ResultSubMenu", "Shop");
+			PlayerPrefs.SetString("ResultSubMenu", subMenu);
 			if (birthday != null) PlayerPrefs.SetString("BIRTHDAY", birthday);
 			return Start("MainMenu", "wait 0.2");
 		}
@@ -52,7 +52,9 @@ namespace Fentalor.Tests
 		[Fact]
 		public void ShopShowsItsTutorialDrawsAnItemAndSendsTooFewPointsToTheBirthday()
 		{
-			Shop(600);
+			// 初めて: ステージ一覧の説明 (Tutorial(Clone)) の後にショップの説明が並ぶ
+			Shop(600, null, "Normal");
+			Run("click UI Root (2D)/GUIPanel/Footer/Shop", "wait 0.5");
 			Assert.True(Active(TUTORIAL));
 			Run("click " + TUTORIAL);
 			Assert.False(Active(TUTORIAL));
@@ -105,6 +107,9 @@ namespace Fentalor.Tests
 			stroke.items.ForEach(i => i.isGet = true);
 			stroke.items[3].isGet = false;
 			stroke.Save();
+			SaveDataExtra bought = Reload<SaveDataExtra>();
+			bought.items[0].extra = 2;
+			bought.Save();
 			Shop(500);
 			Run("click Shop/Item", "click Shop/ConfirmPopup/Ok", "click Shop/CancelWall");
 			StrokeItemAsset asset = (StrokeItemAsset)Resources.Load("Assets/StrokeItem", typeof(StrokeItemAsset));
@@ -112,6 +117,10 @@ namespace Fentalor.Tests
 			Assert.True(Reload<SaveDataStrokeItem>().items[3].isGet);
 			Assert.True(Active("Shop/Item/Glay"));
 			Assert.Equal("Complete!!!", Text("Shop/Item/Point"));
+			// 灰色の覆いがタップを止める: ガチャもポイント購入も開かない
+			Run("click Shop/ItemDetailPopup/Ok", "click Shop/Item", "click Shop/PointBuy", "wait 0.2");
+			Assert.False(Active("Shop/ConfirmPopup"));
+			Assert.True(Active("Shop/PointBuy/Glay") && Active("Shop"));
 		}
 
 		[Fact]
