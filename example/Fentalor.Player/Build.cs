@@ -96,10 +96,11 @@ namespace Fentalor.Host
 			return tween;
 		}
 
-		// 揺れる絵: 幅と高さの分割数のグリッドのメッシュ (-size/2 .. size/2)
+		// 揺れる絵: 幅と高さの分割数のグリッドの 1 辺 1 のメッシュ (-0.5 .. 0.5) を size 倍に拡大する
 		public static GameObject Grid(string path, GameObject parent, int segments, float size)
 		{
 			GameObject go = Obj(path, parent);
+			go.transform.localScale = new Vector3(size, size, 1f);
 			Mesh mesh = Add<MeshFilter>(go).mesh;
 			Add<MeshRenderer>(go);
 			Vector3[] vertices = new Vector3[(segments + 1) * (segments + 1)];
@@ -107,7 +108,7 @@ namespace Fentalor.Host
 			{
 				for (int x = 0; x <= segments; x++)
 				{
-					vertices[y * (segments + 1) + x] = new Vector3(size * x / segments - size / 2, size * y / segments - size / 2, 0f);
+					vertices[y * (segments + 1) + x] = new Vector3((float)x / segments - 0.5f, (float)y / segments - 0.5f, 0f);
 				}
 			}
 			mesh.vertices = vertices;

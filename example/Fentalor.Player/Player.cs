@@ -85,6 +85,12 @@ namespace Fentalor.Host
 					EngineHost.Flush();
 					EngineHost.Step(FRAME);
 					break;
+				case "sub":
+					// 他のスクリプトと同じく SceneManager へ SwitchSubScene を送る (Klap と Stroke へ行くメニューはない)
+					GameObject.Find("SceneManager").SendMessage("SwitchSubScene", arg);
+					EngineHost.Flush();
+					EngineHost.Step(FRAME);
+					break;
 				case "tap":
 					Drag(F(args[0]), F(args[1]), F(args[0]), F(args[1]), 0);
 					break;
@@ -122,7 +128,7 @@ namespace Fentalor.Host
 					EngineHost.Quit();
 					return false;
 				default:
-					Console.WriteLine("[error] unknown command " + words[0] + " (load, click, tap, drag, type, wait, show, prefs, gui, pick, quit)");
+					Console.WriteLine("[error] unknown command " + words[0] + " (load, click, sub, tap, drag, type, wait, show, prefs, gui, pick, quit)");
 					break;
 			}
 			return true;
@@ -200,12 +206,24 @@ namespace Fentalor.Host
 				else if (c is UISprite s) parts.Add("sprite " + s.spriteName + (s.fillAmount < 1f ? " fill " + s.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "") + (s.alpha < 1f ? " alpha " + s.alpha.ToString("0.00", CultureInfo.InvariantCulture) : ""));
 				else if (c is UITweener t) { if (t.enabled) parts.Add(t.GetType().Name + " playing"); }
 				else if (c is UIButtonMessage b) { if (b.enabled) parts.Add("button -> " + (b.target != null ? b.target.name : go.name) + "." + b.functionName); }
+				else if (c is UICheckbox box) parts.Add("checkbox " + (box.isChecked ? "on" : "off"));
+				else if (c is UIPolyhedronSprite picture) parts.Add("picture " + picture.spriteName);
+				else if (c is MeshFilter f) parts.Add("grid centre " + CentreOffset(f).ToString("0.0", CultureInfo.InvariantCulture) + " px from rest");
 				else if (c is MonoBehaviour && !(c is Cue)) parts.Add(c.GetType().Name);
 			}
 			sb.Append(PathOf(go.transform));
 			if (parts.Count > 0) sb.Append(": ").Append(string.Join(", ", parts));
 			sb.Append('\n');
 			foreach (Transform child in go.transform) Show(child.gameObject, sb);
+		}
+
+		// 揺れる絵のグリッドの中心の頂点が、止まった位置 (メッシュの原点) からどれだけ離れているか (画面の点で)
+		public static float CentreOffset(MeshFilter filter)
+		{
+			Vector3[] vertices = filter.mesh.vertices;
+			Vector3 scale = filter.transform.localScale;
+			Vector3 centre = vertices[vertices.Length / 2];
+			return Mathf.Sqrt(centre.x * scale.x * centre.x * scale.x + centre.y * scale.y * centre.y * scale.y);
 		}
 
 		public static string PathOf(Transform t)

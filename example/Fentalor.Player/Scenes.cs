@@ -94,7 +94,7 @@ namespace Fentalor.Host
 
 			PlayArea("TitleSpringGridVertex");
 			Build.Add<TitleSpringGridVertex>(GameObject.Find("PlayArea/Picture"), "mGameCamera", GameObject.Find("Camera").GetComponent<Camera>(),
-				"mPlayArea", GameObject.Find("PlayArea"), "mMaxTouchFlagTime", 0.5f);
+				"mPlayArea", GameObject.Find("PlayArea"), "mMaxTouchFlagTime", 0.5f, "mStrokeAddForceX", 0.01f, "mStrokeAddForceY", 0.01f);
 		}
 
 		// メインメニュー: フッターのボタン、ポイント、ブラインドとポップアップ (サブシーンはその上に追加で読み込む)
@@ -132,7 +132,7 @@ namespace Fentalor.Host
 			Build.Add<T>(button, "mMenuManager", manager);
 		}
 
-		// 揺れる絵: 画面の中心の "PlayArea" と、その下の 4x4 のグリッドの "Picture"
+		// 揺れる絵: 画面の中心の "PlayArea" (タッチの基準) と、その下の 4x4 のグリッドの "Picture" (400 点四方)
 		public static GameObject PlayArea(string name)
 		{
 			Build.Add<Camera>(Build.Obj("Camera"));

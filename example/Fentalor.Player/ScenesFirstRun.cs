@@ -63,7 +63,7 @@ namespace Fentalor.Host
 			GameObject picture = PlayArea("TutorialSpringGridVertex");
 			Build.Add<TutorialSpringGridVertex>(picture, "mGameCamera", GameObject.Find("Camera").GetComponent<Camera>(), "mPlayArea", GameObject.Find("PlayArea"),
 				"gameManager", manager, "gaugeKaikan", kaikan.gameObject, "gaugeOshioki", oshioki.gameObject,
-				"mMaxTouchFlagTime", 0.5f, "mOshiokiAddGauge", 0.1f, "mKaikanAddGauge", 0.1f);
+				"mMaxTouchFlagTime", 0.5f, "mOshiokiAddGauge", 0.1f, "mKaikanAddGauge", 0.1f, "mStrokeAddForceX", 0.01f, "mStrokeAddForceY", 0.01f);
 			picture.SetActive(false);
 
 			Build.Add<TutorialGameManager>(manager, "mPlayAreaSprite", picture, "gaugeKaikan", kaikan.gameObject, "gaugeOshioki", oshioki.gameObject,

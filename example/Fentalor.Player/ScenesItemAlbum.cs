@@ -115,20 +115,21 @@ namespace Fentalor.Host
 				return item;
 			});
 
-			// 最初に選ばれているチュートリアルの絵: 有効なまま置き、Start が savedata_0 を読む (絵を選ぶとスクリプトが隠す)
+			// 最初に選ばれているチュートリアルの絵: 画面の中心の "PlayArea" (タッチの基準) の下の "Picture"。有効なまま置き、Start が savedata_0 を読む (絵を選ぶとスクリプトが隠す)
 			Camera camera = Build.Add<Camera>(Build.Obj("Camera", root));
-			GameObject area = Build.Grid("PlayArea", root, 4, 400f);
+			GameObject area = Build.Obj("PlayArea", root);
 			area.transform.localPosition = new Vector3(320f, 480f, 0f);
-			Build.Add<UIPolyhedronSprite>(area, "mWidthSegment", 4, "mHeightSegment", 4);
-			Build.Add<AlbumSpringGridVertex>(area, "mGameCamera", camera, "mPlayArea", area,
+			GameObject picture = Build.Grid("Picture", area, 4, 400f);
+			Build.Add<UIPolyhedronSprite>(picture, "mWidthSegment", 4, "mHeightSegment", 4);
+			Build.Add<AlbumSpringGridVertex>(picture, "mGameCamera", camera, "mPlayArea", area,
 				"mInterfaceAlbumManager", manager, "mTouchEffect", TouchEffect("TouchEffect"), "mTouchEffectPink", TouchEffect("TouchEffectPink"),
 				"mTouchEffectBlue", TouchEffect("TouchEffectBlue"), "mMaxTouchFlagTime", 0.5f);
 
 			Build.Add<MenusAlbumManager>(manager, "mClippingPanel", panel, "mPrefabAlbumImage", thumb, "mInterface", manager,
-				"mAlbumImage", image.gameObject, "mAlbumAtlas", gallery, "mPlayArea", area);
+				"mAlbumImage", image.gameObject, "mAlbumAtlas", gallery, "mPlayArea", picture);
 			Build.Add<InterfaceMenusAlbum>(manager, "mAlbumAtlas", gallery, "mSpriteGalleryImage", image.gameObject, "mSpriteHeader1", header1,
-				"mSpriteHeader3", header3, "mSpriteHeaderButton", button, "mPlayArea", area, "mClippingPanel", panel, "mScrollBar", bar,
-				"mPlayAreaSprite", area);
+				"mSpriteHeader3", header3, "mSpriteHeaderButton", button, "mPlayArea", picture, "mClippingPanel", panel, "mScrollBar", bar,
+				"mPlayAreaSprite", picture);
 		}
 
 		// タッチの光 (プレイエリアの下に作られる)

@@ -59,6 +59,12 @@ namespace Fentalor.Host
 			GameObject copy = Build.Button("Copy", inviteArea, invite, "OnClickCopy");
 			foreach (string name in new[] { "Twitter", "Facebook", "LINE", "Mail" }) Build.Button(name, inviteArea, invite, "OnClick" + name);
 			GameObject review = Build.Button("Review", inviteArea, invite, "OnClickReview");
+			// 招待の種類: 一般 (はじめに入っている)、S、M のチェックボックス
+			GameObject checks = Build.Obj("Checks", inviteArea);
+			GameObject checkNormal = Build.Obj("CheckNormal", checks);
+			Build.Add<UICheckbox>(checkNormal, "startsChecked", true, "eventReceiver", invite, "functionName", "OnClickCheckNormal");
+			Build.Add<UICheckbox>(Build.Obj("CheckS", checks), "eventReceiver", invite, "functionName", "OnClickCheckS");
+			Build.Add<UICheckbox>(Build.Obj("CheckM", checks), "eventReceiver", invite, "functionName", "OnClickCheckM");
 
 			// 入力欄: 打った ID はその下のラベルに出て、送ると大文字になる
 			GameObject inputArea = Build.Obj("InputArea", invite);
@@ -82,7 +88,7 @@ namespace Fentalor.Host
 				"mLabelDispInputInviteCode", inputLabel.gameObject, "mButtonPopUpOK", ok, "mObjectPopUpError", error,
 				"mObjectPopUpOver", over, "mObjectPopUpSuccess", success, "mObjectPopUpInviteSuccess", inviteSuccess,
 				"mLabelPopUpInviteSuccessCount", count.gameObject, "mLabelPopUpInviteSuccessPoint", point.gameObject,
-				"mBlindObject", Blind(invite));
+				"mBlindObject", Blind(invite), "mCheckboxNormal", checkNormal);
 		}
 
 		// PIN: 2 つの PIN、公式サイトへのリンク、通信失敗のポップアップ

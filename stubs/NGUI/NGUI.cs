@@ -1,5 +1,5 @@
 // Stand-in for NGUI (the UI library, global namespace as NGUI is): widgets, sprites, labels,
-// atlases, tweens, button messages, scroll bar, spring panel, draggable panel and input,
+// atlases, tweens, button messages, checkboxes, scroll bar, spring panel, draggable panel and input,
 // written from the scripts' calls. Nothing is drawn: the player's `show` prints their state.
 using System;
 using System.Collections.Generic;
@@ -168,6 +168,35 @@ public class UIButtonMessage : MonoBehaviour
 	{
 		if (!enabled || string.IsNullOrEmpty(functionName)) return;
 		(target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+// チェックボックス: 始まりに 1 度、押されるたびに 1 度 eventReceiver へ functionName を送る (押したものが入り、同じ親の他は切れる)
+public class UICheckbox : MonoBehaviour
+{
+	public bool startsChecked;
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+	bool mChecked;
+
+	public bool isChecked { get { return mChecked; } }
+
+	void Start()
+	{
+		mChecked = startsChecked;
+		Notify();
+	}
+
+	void OnClick()
+	{
+		foreach (UICheckbox other in transform.parent.GetComponentsInChildren<UICheckbox>()) other.mChecked = false;
+		mChecked = true;
+		Notify();
+	}
+
+	void Notify()
+	{
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 	}
 }
 

@@ -78,10 +78,13 @@ namespace Fentalor.Tests
 			Run("tap 320 480", "wait 0.2");
 			Assert.False(Active(PANEL + "Tutorial"));
 			Assert.True(Active("PlayArea/Picture"));
-			Run("tap 320 480");
+			Run("tap 320 480", "wait 0.1");
+			Assert.InRange(Jiggle("PlayArea/Picture"), 2f, 20f);
 			Assert.True(Fill(PANEL + "GaugeOshioki") > 0f);
 			Assert.Equal("CharaImage_00_klap", Find<UISprite>(PANEL + "Chara").spriteName);
 			Assert.StartsWith("チュートリアル 叩き", Text(PANEL + "Comment"));
+			Run("wait 3");
+			Assert.True(Jiggle("PlayArea/Picture") < 0.1f);
 			Run("drag 220 480 420 480");
 			Assert.True(Fill(PANEL + "GaugeKaikan") > 0f);
 			Assert.Equal("CharaImage_00_stroke", Find<UISprite>(PANEL + "Chara").spriteName);

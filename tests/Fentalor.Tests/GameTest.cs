@@ -63,6 +63,8 @@ namespace Fentalor.Tests
 		}
 
 		protected static string Text(string path) { return Find<UILabel>(path).text; }
+		// 揺れる絵の中心が止まった位置から離れている点の数 (show と同じ)
+		protected static float Jiggle(string path) { return Player.CentreOffset(Find<MeshFilter>(path)); }
 		protected static bool Active(string path) { return GameObject.Find(path) != null; }
 
 		public void Dispose()

@@ -1,4 +1,3 @@
-using Fentalor.Host;
 using UnityEngine;
 using Xunit;
 
@@ -47,13 +46,6 @@ namespace Fentalor.Tests
 			return Start("MainMenu", commands);
 		}
 
-		// Klap と Stroke へはメニューから行けない: 互いのボタンと同じメッセージで入る (クリックのようにフレームの終わりまで)
-		static void SwitchSubScene(string name)
-		{
-			SceneLoader.instance.SendMessage("SwitchSubScene", name);
-			EngineHost.Flush();
-		}
-
 		static string Sprite(string path) { return Find<UISprite>(path).spriteName; }
 
 		// 選んだ絵のバネのファイルが頂点に入ったか: 中心の頂点の硬さとファイルの値
@@ -61,7 +53,7 @@ namespace Fentalor.Tests
 		{
 			byte[] file = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Application.streamingAssetsPath, fileName));
 			SpringVertex[] vertices = (SpringVertex[])typeof(AlbumSpringGridVertex).GetField("mSpringVertices", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.GetValue(Find<AlbumSpringGridVertex>("Album/PlayArea"));
+				.GetValue(Find<AlbumSpringGridVertex>("Album/PlayArea/Picture"));
 			Assert.Equal(System.BitConverter.ToSingle(file, 8 + 12 * 8), vertices[12].stiffness);
 		}
 		static KlapItemAsset.Item KlapItem(int id) { return ((KlapItemAsset)Resources.Load("Assets/KlapItem", typeof(KlapItemAsset))).item[id - 1]; }
@@ -102,7 +94,7 @@ namespace Fentalor.Tests
 			Assert.True(Active("Album/Panel/1/SelectOn"));
 			Assert.False(Active("Album/Panel/0/SelectOn"));
 			Assert.Equal("MainImage_01", Sprite("Album/GalleryImage"));
-			Assert.False(Active("Album/PlayArea"));
+			Assert.False(Active("Album/PlayArea/Picture"));
 
 			Run("click Album/HeaderButton", "wait 0.2");
 			Assert.Equal("Gallery_headerbutton_off", Sprite("Album/HeaderButton"));
@@ -110,12 +102,15 @@ namespace Fentalor.Tests
 			AssertSpringFile("savedata_1.bin");
 			Assert.Contains("[audio] KLAPHAMMER", Run("tap 320 480"));
 			Assert.True(Active("Album/PlayArea/TouchEffectBlue(Clone)"));
-			Assert.NotEqual(Vector3.zero, Find<MeshFilter>("Album/PlayArea").mesh.vertices[12]);
+			Run("wait 0.1");
+			Assert.InRange(Jiggle("Album/PlayArea/Picture"), 2f, 20f);
+			Run("wait 3");
+			Assert.True(Jiggle("Album/PlayArea/Picture") < 0.1f);
 			Assert.Contains("[audio] STROKEWING", Run("drag 220 480 420 480"));
 			Assert.True(Active("Album/PlayArea/TouchEffectPink(Clone)"));
 
 			Run("click Album/HeaderButton");
-			Assert.False(Active("Album/PlayArea"));
+			Assert.False(Active("Album/PlayArea/Picture"));
 			for (int i = 0; i < 3; i++) Run("click Album/RightArrow", "wait 1");
 			Assert.False(Active("Album/RightArrow"));
 			Assert.True(Active("Album/LeftArrow"));
@@ -129,9 +124,8 @@ namespace Fentalor.Tests
 			Assert.Equal("gray_1", Sprite("Item/Panel/2/Sprite"));
 			Assert.Equal(KlapItem(1).itemName, Text("Item/LabelPanel/LabelName"));
 
-			// 古い画面 (Klap, Stroke): 持っていないアイテムにはボタンがない; 互いに行き来する
-			SwitchSubScene("Klap");
-			Run("wait 0.5");
+			// 古い画面 (Klap, Stroke: メニューから行けないので sub で開く): 持っていないアイテムにはボタンがない; 互いに行き来する
+			Run("sub Klap", "wait 0.5");
 			Assert.Null(Find<UIButtonMessage>("Klap/Panel/2"));
 			Run("click Klap/Panel/3");
 			Assert.Equal(KlapItem(3).itemName, Text("Klap/LabelPanel/LabelName"));
@@ -150,8 +144,7 @@ namespace Fentalor.Tests
 		{
 			System.Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
 			Menu("Equip", "wait 0.5");
-			SwitchSubScene("Klap");
-			Run("wait 0.5", "gui 全開放！");
+			Run("sub Klap", "wait 0.5", "gui 全開放！");
 			SaveDataKlapItem klap = Reload<SaveDataKlapItem>();
 			Assert.True(klap.items.TrueForAll(item => item.isGet));
 			Run("click Klap/ButtonStroke", "wait 0.5", "gui 全開放！", "gui 全リセット！");
@@ -190,12 +183,12 @@ namespace Fentalor.Tests
 			Assert.Equal("Gallery_headerbutton_next_off", Sprite("Album/HeaderButton"));
 			Assert.Equal("savedata_ex1.bin", Find<InterfaceMenusAlbum>("Album/Manager").saveDataName);
 			Run("click Album/HeaderButton", "wait 0.2");
-			Assert.Equal("ExMainImage_up_01_2", Find<UIPolyhedronSprite>("Album/PlayArea").spriteName);
+			Assert.Equal("ExMainImage_up_01_2", Find<UIPolyhedronSprite>("Album/PlayArea/Picture").spriteName);
 			Assert.Equal("savedata_ex1_2.bin", Find<InterfaceMenusAlbum>("Album/Manager").saveDataName);
 			AssertSpringFile("savedata_ex1_2.bin");
 			Assert.Equal("Gallery_headerbutton_off", Sprite("Album/HeaderButton"));
 			Run("click Album/HeaderButton");
-			Assert.False(Active("Album/PlayArea"));
+			Assert.False(Active("Album/PlayArea/Picture"));
 		}
 	}
 }

@@ -107,6 +107,10 @@ namespace Fentalor.Tests
 			Assert.Equal(id, ClipboardHelper.clipBoard);
 			Assert.Contains("[share] LINE: 可憐な姫騎士たちに愛のムチを！「おしおき姫っ！」招待ID:" + id + "を使うと500PPもらえるよ！", output);
 			Assert.Contains("[url] mailto:?subject=", output);
+			// 招待の種類のチェックボックス: S、M、一般の文
+			Assert.Contains("[share] Twitter: 叩け！泣くまでやめないっ！？", Run("click Invite/InviteArea/Checks/CheckS", "click Invite/InviteArea/Twitter"));
+			Assert.Contains("[share] Facebook: オシオキされてる気分にもなれる（？）", Run("click Invite/InviteArea/Checks/CheckM", "click Invite/InviteArea/Facebook"));
+			Assert.Contains("[share] LINE: 可憐な姫騎士たちに愛のムチを！", Run("click Invite/InviteArea/Checks/CheckNormal", "click Invite/InviteArea/LINE"));
 
 			// 小文字で打った友だちの ID は大文字になってサーバーへ
 			Run("click Invite/TabInput", "type Invite/InputArea/Input " + friend.ToLowerInvariant());

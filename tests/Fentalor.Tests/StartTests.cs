@@ -72,11 +72,12 @@ namespace Fentalor.Tests
 		{
 			Start("Title", "wait 0.2");
 			Assert.False(Active("UI Root (2D)/GUIPanel/Invitation"));
-			Mesh mesh = Find<MeshFilter>("PlayArea/Picture").mesh;
-			Vector3 center = mesh.vertices[12];
+			// 絵の中心を叩くと数点揺れ、数秒で止まる (端は動かない)
 			Assert.DoesNotContain("[error]", Run("tap 320 480", "wait 0.1"));
-			Assert.NotEqual(center, mesh.vertices[12]);
-			Assert.Equal(new Vector3(-200f, -200f, 0f), mesh.vertices[0]);
+			Assert.InRange(Jiggle("PlayArea/Picture"), 2f, 20f);
+			Assert.Equal(new Vector3(-0.5f, -0.5f, 0f), Find<MeshFilter>("PlayArea/Picture").mesh.vertices[0]);
+			Run("wait 3");
+			Assert.True(Jiggle("PlayArea/Picture") < 0.1f);
 		}
 
 		[Fact]
