@@ -152,7 +152,6 @@ namespace UnityEngine
 	{
 		static List<AudioSource> sPlayed = new List<AudioSource>();
 		float mStart = -1f;
-		bool mHeard;
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public bool mute { get; set; }
@@ -163,7 +162,6 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			mStart = Time.time;
-			mHeard = false;
 			if (!sPlayed.Contains(this)) sPlayed.Add(this);
 		}
 
@@ -173,9 +171,8 @@ namespace UnityEngine
 			foreach (AudioSource source in sPlayed.ToArray())
 			{
 				if (source.mDestroyed || !source.isPlaying) sPlayed.Remove(source);
-				else if (!source.mute && !source.mHeard)
+				else if (!source.mute)
 				{
-					source.mHeard = true;
 					sPlayed.Remove(source);
 					Console.WriteLine("[audio] " + source.clip.name);
 				}
