@@ -223,7 +223,7 @@ namespace Fentalor.Host
 			Vector3[] vertices = filter.mesh.vertices;
 			Vector3 scale = filter.transform.localScale;
 			Vector3 centre = vertices[vertices.Length / 2];
-			return Mathf.Sqrt(centre.x * scale.x * centre.x * scale.x + centre.y * scale.y * centre.y * scale.y);
+			return new Vector3(centre.x * scale.x, centre.y * scale.y, 0f).magnitude;
 		}
 
 		public static string PathOf(Transform t)

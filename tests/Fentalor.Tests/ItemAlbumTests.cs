@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -51,10 +54,10 @@ namespace Fentalor.Tests
 		// 選んだ絵のバネのファイルが頂点に入ったか: 中心の頂点の硬さとファイルの値
 		static void AssertSpringFile(string fileName)
 		{
-			byte[] file = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Application.streamingAssetsPath, fileName));
-			SpringVertex[] vertices = (SpringVertex[])typeof(AlbumSpringGridVertex).GetField("mSpringVertices", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			byte[] file = File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, fileName));
+			SpringVertex[] vertices = (SpringVertex[])typeof(AlbumSpringGridVertex).GetField("mSpringVertices", BindingFlags.NonPublic | BindingFlags.Instance)
 				.GetValue(Find<AlbumSpringGridVertex>("Album/PlayArea/Picture"));
-			Assert.Equal(System.BitConverter.ToSingle(file, 8 + 12 * 8), vertices[12].stiffness);
+			Assert.Equal(BitConverter.ToSingle(file, 8 + 12 * 8), vertices[12].stiffness);
 		}
 		static KlapItemAsset.Item KlapItem(int id) { return ((KlapItemAsset)Resources.Load("Assets/KlapItem", typeof(KlapItemAsset))).item[id - 1]; }
 		static StrokeItemAsset.Item StrokeItem(int id) { return ((StrokeItemAsset)Resources.Load("Assets/StrokeItem", typeof(StrokeItemAsset))).item[id - 1]; }

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -36,7 +37,7 @@ namespace Fentalor.Tests
 		{
 			// 消音中に鳴り始めた BGM は、スイッチを入れたときに 1 度だけ聞こえる
 			string output = Menu("Option", "click OptionList/BGM", "click OptionList/SE", "wait 0.3");
-			Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, @"\[audio\] MENU"));
+			Assert.Single(Regex.Matches(output, @"\[audio\] MENU"));
 			Assert.Equal(1, PlayerPrefs.GetInt("CONFIGURE_BGM"));
 			Assert.Equal(1, PlayerPrefs.GetInt("CONFIGURE_SE"));
 			Assert.Equal("OptionButton_BgmOn", Sprite("OptionList/BGM"));
@@ -55,7 +56,7 @@ namespace Fentalor.Tests
 		{
 			PlayerPrefs.SetInt("CONFIGURE_BGM", 1);
 			PlayerPrefs.SetInt("CONFIGURE_SE", 1);
-			Assert.Single(System.Text.RegularExpressions.Regex.Matches(Menu("Option", "click OptionList/BGM", "click OptionList/SE"), @"\[audio\] MENU"));
+			Assert.Single(Regex.Matches(Menu("Option", "click OptionList/BGM", "click OptionList/SE"), @"\[audio\] MENU"));
 			Assert.True(SoundManager.Instance.volume.BGMMute && SoundManager.Instance.volume.SEMute);
 			Assert.Equal(0, PlayerPrefs.GetInt("CONFIGURE_BGM"));
 			Assert.Equal(0, PlayerPrefs.GetInt("CONFIGURE_SE"));
