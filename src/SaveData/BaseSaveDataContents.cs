@@ -138,7 +138,7 @@ public class BaseSaveDataContents : MonoBehaviour {
         CryptoStream cryptoStream = new CryptoStream(fileStreamReader, decryptor, CryptoStreamMode.Read);
         BinaryReader br = new BinaryReader(cryptoStream, System.Text.Encoding.UTF8);
 
-        byte[] saveData = br.ReadBytes(1024);
+        byte[] saveData = br.ReadBytes((int)fileStreamReader.Length);
         
         fileStreamReader.Close();
         cryptoStream.Close();

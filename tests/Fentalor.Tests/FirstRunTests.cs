@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -13,18 +11,6 @@ namespace Fentalor.Tests
 		const string PANEL = "UI Root (2D)/GUIPanel/";
 		const string DOWNLOADER = "UI Root (2D)/DownloaderPanel/";
 		const string KLAP_URL = "/public-gm/Resource/fentalor/unity/release/FENTALOR/Android/{0}/Item/Klap.unity3d";
-
-		// 誰も待っていないポート
-		static string ClosedHost()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			return "127.0.0.1:" + port;
-		}
-
-		static void PointServerAt(string host) { Environment.SetEnvironmentVariable("UNITY_WWW_HOST", host); }
 
 		static float Fill(string path) { return Find<UISprite>(path).fillAmount; }
 

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Fentalor.Host;
 using UnityEngine;
 using Xunit;
@@ -29,6 +31,18 @@ namespace Fentalor.Tests
 		}
 
 		protected static string serverHost { get { return sServer.host; } }
+
+		// 誰も待っていないポート
+		protected static string ClosedHost()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return "127.0.0.1:" + port;
+		}
+
+		protected static void PointServerAt(string host) { Environment.SetEnvironmentVariable("UNITY_WWW_HOST", host); }
 
 		// 最初のシーンから (消えないオブジェクトを作って)
 		protected string Start(string scene, params string[] commands)

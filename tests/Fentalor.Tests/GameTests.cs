@@ -85,6 +85,7 @@ namespace Fentalor.Tests
 		{
 			Play(2, 0);
 			Assert.Equal("エクストラ2 前半 スタート", Text(PANEL + "Comment"));
+			Assert.Equal(0.8f, Find<Transform>(PANEL + "Target").localScale.x, 3);
 			Run("wait 3");
 			Run(Both(6));
 			Assert.False(Active(PANEL + "CutIn/NextStart"));
@@ -95,6 +96,7 @@ namespace Fentalor.Tests
 			Run("wait 3.5");
 			Assert.Equal("エクストラ2 後半 スタート", Text(PANEL + "Comment"));
 			Assert.Equal("ExMainImage_up_02_2", Find<UIPolyhedronSprite>("PlayArea/Picture").spriteName);
+			Assert.Equal(1.2f, Find<Transform>(PANEL + "Target").localScale.x, 3);
 			Assert.True(Find<TimeManager>(PANEL + "TimeManager").gameTime > used);
 			Assert.Contains("[scene] Result", Run(Taps(14).Append("wait 2").ToArray()));
 			Assert.Equal(400, Points());
@@ -115,6 +117,18 @@ namespace Fentalor.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("PIN2_FLAG"));
 			Assert.Contains("[scene] MainMenu", Run("click " + PANEL + "GuiSuccess/Retry"));
 			Assert.Equal("NormalDetail", PlayerPrefs.GetString("ResultSubMenu"));
+		}
+
+		[Fact]
+		public void AFirstClearUnderTheResultTutorialIsSavedAndStage0CountsAsStage1()
+		{
+			PlayerPrefs.SetString("StageStatus", "SUCCESS");
+			Choose(0);
+			Start("Result", "wait 0.1");
+			Assert.True(Active(PANEL + "Tutorial"));
+			Assert.Equal("クリア", Text(PANEL + "LabelSuccess/Result"));
+			Assert.Equal(1, Normal(1).status);
+			Assert.Equal(1, Normal(1).hint);
 		}
 
 		[Fact]

@@ -275,6 +275,8 @@ namespace Fentalor.Tests
 
 			Run("click Equip/ArrowRight", "click Equip/ArrowRight", "click Equip/ArrowLeft", "wait 1");
 			Assert.Equal(-150f, GameObject.Find("Equip/Panel").transform.localPosition.x, 1);
+			Run("click Equip/ArrowLeft", "wait 1");
+			Assert.Equal(0f, GameObject.Find("Equip/Panel").transform.localPosition.x, 1);
 			Run("click Equip/TabStroke");
 			Assert.Equal("Item_IconBg_Stroke", Sprite("Equip/Panel/1/ItemBG"));
 			Assert.Equal("small_4", Sprite("Equip/Panel/4/Sprite"));

@@ -126,7 +126,12 @@ namespace Fentalor.Tests
 			string friend = LoginWithFriend();
 			Menu("Invite", "click Invite/TabInput", "type Invite/InputArea/Input NOSUCHID", "click Invite/InputArea/ButtonInput", "wait 0.3");
 			Assert.True(Active("Invite/PopUp/Error"));
-			Run("click Invite/PopUp/OK", "type Invite/InputArea/Input " + friend, "click Invite/InputArea/ButtonInput", "wait 0.3");
+			// 答えを待つ間 (同じフレームにもう 1 度押す): ブラインドで覆い、2 度目は送らない
+			Run("click Invite/PopUp/OK", "type Invite/InputArea/Input " + friend);
+			GameObject.Find("Invite").SendMessage("OnClickInput");
+			Assert.True(Active("Invite/Blind"));
+			GameObject.Find("Invite").SendMessage("OnClickInput");
+			Run("wait 0.3");
 			Assert.True(Active("Invite/PopUp/Success"));
 			Run("click Invite/PopUp/OK", "click Invite/InputArea/ButtonInput", "wait 0.3");
 			Assert.True(Active("Invite/PopUp/Over"));
@@ -159,6 +164,17 @@ namespace Fentalor.Tests
 			Assert.Matches("^[1-9][0-9]{19}$", pin.items[0].pin2);
 			Assert.Equal(pin.items[0].pin1, Text("Pin/Pin1"));
 			Assert.Equal("--------------------", Text("Pin/Pin2"));
+		}
+
+		[Fact]
+		public void AFailedPinRequestShowsItsPopupAndStillShowsThePins()
+		{
+			Menu("Option");
+			PointServerAt(ClosedHost());
+			Run("click OptionList/ButtonPin", "wait 0.5");
+			Assert.True(Active("Pin/PopUpPinOver"));
+			Assert.Equal("--------------------", Text("Pin/Pin1"));
+			Assert.Contains("[scene] OptionList", Run("click Pin/PopUpPinOver/OK", "click Pin/Back", "wait 0.3"));
 		}
 
 		[Fact]

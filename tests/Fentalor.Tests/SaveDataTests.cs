@@ -41,6 +41,23 @@ namespace Fentalor.Tests
 		}
 
 		[Fact]
+		public void EmptyShortAndLongSavesLoadBack()
+		{
+			SaveDataAccount account = Reload<SaveDataAccount>();
+			Assert.True(account.Save());
+			Assert.Equal("", Reload<SaveDataAccount>().items[0].account);
+			account.items[0].account = "AB12";
+			Assert.True(account.Save());
+			Assert.Equal("AB12", Reload<SaveDataAccount>().items[0].account);
+			// 1024 バイトを超えるセーブ (60 ステージ)
+			SaveDataNormalStage normal = Reload<SaveDataNormalStage>();
+			while (normal.items.Count < 60) normal.items.Add(new SaveDataNormalStage.Item());
+			normal.items[59].progress = 100;
+			Assert.True(normal.Save());
+			Assert.Equal(100, Reload<SaveDataNormalStage>().items[59].progress);
+		}
+
+		[Fact]
 		public void DefaultsWhenThereIsNoFile()
 		{
 			Assert.Equal(0, Reload<SaveDataPoint>().items[0].point);

@@ -64,11 +64,16 @@ namespace Fentalor.Tests
 			Run("click Shop/Item", "click Shop/ConfirmPopup/Ok");
 			Assert.True(Active("Shop/GashaponEffect/Equip"));
 			Assert.Equal(100, Points());
-			Run("click Shop/CancelWall");
+			Run("click Shop/CancelWall", "wait 0.1");
 			string got = Assert.Single(Owned().Except(before));
 			Assert.Equal(got, Text("Shop/ItemDetailPopup/Equip_Name"));
 			Assert.NotEqual("", Text("Shop/ItemDetailPopup/Equip_Detail"));
-			Run("click Shop/ItemDetailPopup/Ok");
+			// 道具は出てから 1 秒回って止まる
+			Assert.InRange(Find<Transform>("Shop/ItemDetailPopup/Equip").localEulerAngles.y, 1f, 359f);
+			Run("wait 1");
+			Assert.Equal(0f, Find<Transform>("Shop/ItemDetailPopup/Equip").localEulerAngles.y, 1);
+			// 壁のタップで閉じても、次の画面へ行ける
+			Run("click Shop/CancelWall");
 
 			// 100 PP では足りない: 購入へ、誕生日がなければ誕生日の画面が先
 			Run("click Shop/Item");
@@ -136,7 +141,10 @@ namespace Fentalor.Tests
 			Assert.Equal(second + "PP", Text("Shop/ExStage/Point"));
 			Run("click Shop/CompletePopup/Close", "click Shop/ExStage");
 			Assert.True(Active("Shop/NotPointPopup"));
-			Run("click Shop/NotPointPopup/Back");
+			// 壁のタップで閉じても、ガチャのボタンは効く
+			Run("click Shop/CancelWall", "click Shop/Item");
+			Assert.True(Active("Shop/ConfirmPopup"));
+			Run("click Shop/ConfirmPopup/Cancel");
 
 			SaveDataPoint point = Reload<SaveDataPoint>();
 			point.items[0].getPoint += 1;

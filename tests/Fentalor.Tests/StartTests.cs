@@ -44,6 +44,14 @@ namespace Fentalor.Tests
 		}
 
 		[Fact]
+		public void AFailedLoginStillLetsATapLeadToAttention()
+		{
+			PointServerAt(ClosedHost());
+			Assert.Contains("[flurry] error ERR_001", Start("Logo", "wait 0.2"));
+			Assert.Contains("[scene] Attention", Run("tap 320 480", "wait 2.1"));
+		}
+
+		[Fact]
 		public void ATapDoesNothingWhileTheLogoIsNotFadingIn()
 		{
 			Assert.DoesNotContain("[scene] Attention", Start("Logo", "wait 3.5", "tap 320 480", "wait 2.5"));

@@ -102,6 +102,8 @@ public class GameManager : MonoBehaviour {
 	[SerializeField] private GameObject mTarget;
 	//ターゲットのアルファ
 	[SerializeField] private TweenAlpha mTargetAlpha;
+	//ターゲットの元のスケール
+	private Vector3 mTargetBaseScale;
 
 	private bool mStopFlag = true;
 	private bool mNormalClear;
@@ -275,7 +277,8 @@ public class GameManager : MonoBehaviour {
 			this.mStrokeNumber = (extraSaveData.items[this.mStageNumber - 1].strokeId == 0) ? 1 : extraSaveData.items[this.mStageNumber - 1].strokeId;
 		}
 		mTarget.transform.localPosition = new Vector3((float)this.mGameItem.targetPosX, (float)this.mGameItem.targetPosY, -1);
-		mTarget.transform.localScale *= this.mGameItem.targetScale;
+		if(mStartCount == 0) mTargetBaseScale = mTarget.transform.localScale;
+		mTarget.transform.localScale = mTargetBaseScale * this.mGameItem.targetScale;
 		mComment.text = this.mGameItem.commentStart;
 		
 		//私なでアイテムの切り替え

@@ -55,6 +55,8 @@ public class LogoManager : MonoBehaviour
 		if (www.isDone) {
 			if(! System.String.IsNullOrEmpty(www.error)){
 				FlurryManager.onError("ERR_001",www.error.ToString(),GetType().Name);
+				FlurryManager.setUserID(mAccountId);
+				isLoginning = false;
 				yield break;
 			}
 			string text = www.text;

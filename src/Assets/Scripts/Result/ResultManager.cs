@@ -49,6 +49,7 @@ public class ResultManager : MonoBehaviour {
 
 		mStageTypeNormal = keepNormalDetail.stageTypeNormal;
 		mStatus			= PlayerPrefs.GetString("StageStatus");
+		if (keepNormalDetail.stageId == 0) keepNormalDetail.stageId = 1;
 		
 		// ポイント
 		SaveData.Load<SaveDataPoint>();
@@ -82,7 +83,6 @@ public class ResultManager : MonoBehaviour {
 		
 		// フィーバー
 		mGetFeverPP			= keepNormalDetail.feverKlapCount * FEVER_KLAP_POINT;
-		if (keepNormalDetail.stageId == 0) keepNormalDetail.stageId = 1;
 		// --------- read Texture Atlas
 		
 		UIAtlas atlas = null;
@@ -168,13 +168,13 @@ public class ResultManager : MonoBehaviour {
 						mTutorial.SetActive(true);	// チュートリアル表示
 						mTutorialFlag = true;		// チュートリアル表示中フラグ
 					}else {
-						if (keepNormalDetail.stageId == 3) PlayerPrefs.SetInt ("PIN2_FLAG", 1);
 						mGuiSuccess.SetActive(true);		// GUI表示
-						if (keepNormalDetail.stageId != 0) {
-							if(normalStage.items[keepNormalDetail.stageId-1].status == 0) {
-								normalStage.items[keepNormalDetail.stageId-1].status = 1;
-								normalStage.Save();
-							}
+					}
+					if (keepNormalDetail.stageId == 3) PlayerPrefs.SetInt ("PIN2_FLAG", 1);
+					if (keepNormalDetail.stageId != 0) {
+						if(normalStage.items[keepNormalDetail.stageId-1].status == 0) {
+							normalStage.items[keepNormalDetail.stageId-1].status = 1;
+							normalStage.Save();
 						}
 					}
 					mClearFaceIcon.atlas			= atlas;
@@ -204,11 +204,11 @@ public class ResultManager : MonoBehaviour {
 						mTutorialFlag = true;		// チュートリアル表示中フラグ
 					}else {
 						mGuiSuccess.SetActive(true);		// GUI表示
-						if (keepNormalDetail.stageId != 0) {
-							if(extraStage.items[keepNormalDetail.stageId-1].status == 0) {
-								extraStage.items[keepNormalDetail.stageId-1].status = 1;
-								extraStage.Save();
-							}
+					}
+					if (keepNormalDetail.stageId != 0) {
+						if(extraStage.items[keepNormalDetail.stageId-1].status == 0) {
+							extraStage.items[keepNormalDetail.stageId-1].status = 1;
+							extraStage.Save();
 						}
 					}
 					mClearFaceIcon.atlas			= atlas;

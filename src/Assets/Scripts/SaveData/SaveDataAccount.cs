@@ -58,11 +58,9 @@ public class SaveDataAccount : BaseSaveDataContents, ISaveData
 		{
 			// バイナリファイルを取得
 			byte[] data = ReadDataToBinary(Application.persistentDataPath + SaveFilePath);
-			if(data.Length == 0) { return false; }
-			
 			byte[] byteId = new byte[9];
 			
-			Array.Copy(data, 0, byteId, 0, 9);
+			Array.Copy(data, 0, byteId, 0, Math.Min(data.Length, 9));
 			
 			if(BitConverter.IsLittleEndian == false) {
 				Array.Reverse(byteId);

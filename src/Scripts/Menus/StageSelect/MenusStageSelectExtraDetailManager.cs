@@ -182,7 +182,7 @@ public class MenusStageSelectExtraDetailManager : MonoBehaviour {
 			// ペアレント
 			extraDetailNonClearBlock.transform.parent = mGUIPanel.transform;
 			// スケールリセット
-			extraDetailNonClearBlock.transform.localScale = mPrefabExtraDetailClear.transform.localScale;
+			extraDetailNonClearBlock.transform.localScale = mPrefabExtraDetailNonClear.transform.localScale;
 
 			// 開示条件Label
 			ExtraStageAsset.Item stageParentItem = extraStageAsset.GetStageItemFromStageId(stageItem.stageId-1);

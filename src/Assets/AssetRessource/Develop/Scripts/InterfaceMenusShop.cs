@@ -426,6 +426,8 @@ public class InterfaceMenusShop : MonoBehaviour
 	//--------------------------------------------------
 	private void OnClickCancelWall()
 	{
+		mTouchItemGasha = false;
+		mTouchExtraGasha = false;
 		mConfirmPopup.SetActive(false);
 		mExtraConfirmPopup.SetActive(false);
 		mExtraNotPointPopup.SetActive(false);
@@ -438,6 +440,8 @@ public class InterfaceMenusShop : MonoBehaviour
 		}
 		else
 		{
+			SceneLoader.instance.sceneLoaderTemp = 0;
+			SceneLoader.instance.sceanLoaderStart = false;
 			mCancelWall.SetActive(false);
 		}
 	}

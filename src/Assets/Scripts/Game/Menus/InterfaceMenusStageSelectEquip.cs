@@ -113,10 +113,11 @@ public class InterfaceMenusStageSelectEquip : MonoBehaviour
 		{
 			panel.enabled = true;
 			Vector3 targetPos = new Vector3(panel.target.x + WIDTH, panel.target.y, panel.target.z);
-			if (targetPos.x < 0)
+			if (targetPos.x > 0)
 			{
-				panel.target = targetPos;
+				targetPos.x = 0;
 			}
+			panel.target = targetPos;
 		}
 	}
 	

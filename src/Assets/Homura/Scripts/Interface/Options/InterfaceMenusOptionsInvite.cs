@@ -292,7 +292,7 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
         {
             CreatePopUp ( INVITE_POPUP_INPUT_OVER );
         }
-        else
+        else if ( !isConnecting )
         {
             // アカウントID取得
             // 接続開始
@@ -326,7 +326,7 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
     /// </summary>
     private IEnumerator GetInviteInfo()
     {
-        setWaitScreen(false);
+        setWaitScreen(true);
         mIsInvite = false;
         SaveData.Load<SaveDataAccount>();
         SaveDataAccount saveAccount = SaveData.GetContentsInstance<SaveDataAccount>();

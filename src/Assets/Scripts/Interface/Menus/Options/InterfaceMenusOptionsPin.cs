@@ -108,6 +108,7 @@ public class InterfaceMenusOptionsPin : MonoBehaviour
 			{
 				FlurryManager.onError("ERR_001", www.error.ToString(), GetType().Name);
 				SetPopUpStatusPinOver(true);
+				isLoginning = false ;
 				yield break;
 			}
 			string result = www.text;

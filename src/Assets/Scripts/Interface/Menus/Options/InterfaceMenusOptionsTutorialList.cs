@@ -35,6 +35,7 @@ public class InterfaceMenusOptionsTutorialList : MonoBehaviour
 	        mHeader.SetActive(true);
 			mExplanationSprite.spriteName = "Tutorial_01_Game01";
 			mHeaderSprite.spriteName = "TutorialButton_01_Oshioki";	
+			mTutorialFlag = true;
 		}
 	}
 

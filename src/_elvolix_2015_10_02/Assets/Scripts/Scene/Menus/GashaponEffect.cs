@@ -10,12 +10,12 @@ public class GashaponEffect : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		Quaternion euler = this.gameObject.transform.localRotation;
+		Vector3 euler = this.gameObject.transform.localEulerAngles;
 		gameObject.transform.Rotate(0, 2, 0);
 		if(Input.anyKeyDown)
 		{
 			euler.y = 0;
-			gameObject.transform.localRotation = euler;		
+			gameObject.transform.localEulerAngles = euler;		
 		}
 	}
 }

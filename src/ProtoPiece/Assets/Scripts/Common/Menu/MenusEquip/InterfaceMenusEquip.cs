@@ -68,7 +68,7 @@ public class InterfaceMenusEquip : MonoBehaviour
 			panel.enabled = true;
 			Vector3 target = new Vector3(panel.target.x + WIDTH, panel.target.y, panel.target.z);
 			
-			if(target.x >= 0){return;}
+			if(target.x > 0){target.x = 0;}
 			
 			panel.target = target;
 		}
