@@ -29,12 +29,15 @@ namespace Fentalor.Host
 		{
 			EngineHost.Reset();
 			if (sStatics == null) sStatics = SaveStatics();
-			foreach (KeyValuePair<FieldInfo, object> s in sStatics)
-			{
-				if (s.Value is System.Collections.IDictionary d) d.Clear();
-				else if (s.Value is System.Collections.IList l && !s.Value.GetType().IsArray) l.Clear();
-				else s.Key.SetValue(null, s.Value);
-			}
+			foreach (KeyValuePair<FieldInfo, object> s in sStatics) s.Key.SetValue(null, Copy(s.Value));
+		}
+
+		// 配列・リスト・辞書は写しを持ち、戻すたびに新しい写しを入れる (テストが変えた中身や入れ替えた集まりを残さない)
+		static object Copy(object value)
+		{
+			if (value is Array a) return a.Clone();
+			if (value is System.Collections.IDictionary || value is System.Collections.IList) return Activator.CreateInstance(value.GetType(), value);
+			return value;
 		}
 
 		// ゲームのスクリプトの static の値 (新しいプロセスの状態)
@@ -47,7 +50,7 @@ namespace Fentalor.Host
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsLiteral && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)) statics[f] = f.GetValue(null);
+					if (!f.IsLiteral && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)) statics[f] = Copy(f.GetValue(null));
 				}
 			}
 			foreach (Type t in new[] { typeof(Singleton<SaveData>), typeof(Singleton<FENTALORAssetBundleManager>) })
@@ -92,9 +95,11 @@ namespace Fentalor.Host
 					EngineHost.Step(FRAME);
 					break;
 				case "tap":
+					if (!Numbers(args, 2)) break;
 					Drag(F(args[0]), F(args[1]), F(args[0]), F(args[1]), 0);
 					break;
 				case "drag":
+					if (!Numbers(args, 4)) break;
 					Drag(F(args[0]), F(args[1]), F(args[2]), F(args[3]), 10);
 					break;
 				case "type":
@@ -108,7 +113,8 @@ namespace Fentalor.Host
 					EngineHost.Step(FRAME);
 					break;
 				case "wait":
-					Wait(F(arg));
+					if (!Numbers(args, 1)) break;
+					Wait(F(args[0]));
 					break;
 				case "show":
 					Console.Write(Show(arg));
@@ -120,7 +126,11 @@ namespace Fentalor.Host
 					if (!EngineHost.PressGui(arg)) Console.WriteLine("[error] no GUI button " + arg);
 					break;
 				case "pick":
-					DateTime date = DateTime.ParseExact(arg, "yyyy/MM/dd", CultureInfo.InvariantCulture);
+					if (!DateTime.TryParseExact(arg, "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
+					{
+						Console.WriteLine("[error] pick needs a date YYYY/MM/DD: " + arg);
+						break;
+					}
 					if (!NativePicker.Instance.Pick(date.Year, date.Month, date.Day)) Console.WriteLine("[error] no date picker open");
 					EngineHost.Step(FRAME);
 					break;
@@ -135,6 +145,14 @@ namespace Fentalor.Host
 		}
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		// 数の引数がそろっているか (足りない・数でないときは [error] を出す)
+		static bool Numbers(string[] args, int count)
+		{
+			if (args.Length >= count && args.Take(count).All(a => float.TryParse(a, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _))) return true;
+			Console.WriteLine("[error] " + count + " number(s) needed: " + string.Join(" ", args));
+			return false;
+		}
 
 		public static void Wait(float seconds)
 		{

@@ -123,7 +123,7 @@ namespace Fentalor.Host
 			Build.Add<UIPolyhedronSprite>(picture, "mWidthSegment", 4, "mHeightSegment", 4);
 			Build.Add<AlbumSpringGridVertex>(picture, "mGameCamera", camera, "mPlayArea", area,
 				"mInterfaceAlbumManager", manager, "mTouchEffect", TouchEffect("TouchEffect"), "mTouchEffectPink", TouchEffect("TouchEffectPink"),
-				"mTouchEffectBlue", TouchEffect("TouchEffectBlue"), "mMaxTouchFlagTime", 0.5f);
+				"mTouchEffectBlue", TouchEffect("TouchEffectBlue"), "mMaxTouchFlagTime", 0.5f, "mStrokeAddForceX", 0.01f, "mStrokeAddForceY", 0.01f);
 
 			Build.Add<MenusAlbumManager>(manager, "mClippingPanel", panel, "mPrefabAlbumImage", thumb, "mInterface", manager,
 				"mAlbumImage", image.gameObject, "mAlbumAtlas", gallery, "mPlayArea", picture);

@@ -85,6 +85,9 @@ namespace Fentalor.Tests
 			Assert.StartsWith("チュートリアル 叩き", Text(PANEL + "Comment"));
 			Run("wait 3");
 			Assert.True(Jiggle("PlayArea/Picture") < 0.1f);
+			// 短いドラッグはなでにならない
+			Run("drag 300 480 330 480");
+			Assert.Equal(0f, Fill(PANEL + "GaugeKaikan"));
 			Run("drag 220 480 420 480");
 			Assert.True(Fill(PANEL + "GaugeKaikan") > 0f);
 			Assert.Equal("CharaImage_00_stroke", Find<UISprite>(PANEL + "Chara").spriteName);

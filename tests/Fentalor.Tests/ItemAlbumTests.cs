@@ -109,6 +109,8 @@ namespace Fentalor.Tests
 			Assert.InRange(Jiggle("Album/PlayArea/Picture"), 2f, 20f);
 			Run("wait 3");
 			Assert.True(Jiggle("Album/PlayArea/Picture") < 0.1f);
+			// 短いドラッグはなでにならない
+			Assert.DoesNotContain("[audio] STROKEWING", Run("drag 300 480 330 480"));
 			Assert.Contains("[audio] STROKEWING", Run("drag 220 480 420 480"));
 			Assert.True(Active("Album/PlayArea/TouchEffectPink(Clone)"));
 

@@ -78,6 +78,13 @@ namespace Fentalor.Tests
 			Assert.Equal(new Vector3(-0.5f, -0.5f, 0f), Find<MeshFilter>("PlayArea/Picture").mesh.vertices[0]);
 			Run("wait 3");
 			Assert.True(Jiggle("PlayArea/Picture") < 0.1f);
+			// 短いドラッグは叩き、次のドラッグは押した所から測り、なでた後も叩ける
+			Run("drag 300 480 330 480", "wait 0.1");
+			Assert.InRange(Jiggle("PlayArea/Picture"), 2f, 20f);
+			Run("wait 3", "drag 380 480 350 480", "wait 0.1");
+			Assert.InRange(Jiggle("PlayArea/Picture"), 2f, 20f);
+			Run("wait 3", "drag 220 480 420 480", "wait 3", "tap 320 480", "wait 0.1");
+			Assert.InRange(Jiggle("PlayArea/Picture"), 2f, 20f);
 		}
 
 		[Fact]

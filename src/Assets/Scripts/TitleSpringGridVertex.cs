@@ -134,6 +134,7 @@ public class TitleSpringGridVertex : MonoBehaviour
 	
 	public void Reset()
 	{
+		if(mSpringVertices == null)return;
 		for(int i = 0; i< mSpringVertices.Length; ++i)
 		{
 			mSpringVertices[i].Reset();
@@ -495,6 +496,8 @@ public class TitleSpringGridVertex : MonoBehaviour
 					}
 				}
 				mTotalStrokeLength += Mathf.Abs(mStrokeLength);
+				//次のフレームはこの位置からの距離を求める
+				mOldTouchPosition = touchPosition;
 			}
 		}
 		else
@@ -569,6 +572,11 @@ public class TitleSpringGridVertex : MonoBehaviour
 		if(!isFinishStart)return;
 		StrokeTouch();
 		KlapTouch();
+		if(Input.GetMouseButtonUp(0))
+		{
+			mStrokeTouch = false;
+			mOldTouchPosition = Vector3.zero;
+		}
 		//Mapの変形
 		CalculationVertex();
 		

@@ -143,6 +143,7 @@ public class TutorialSpringGridVertex : MonoBehaviour
 	
 	public void Reset()
 	{
+		if (mSpringVertices == null) return;
 		for(int i = 0; i< mSpringVertices.Length; ++i)
 		{
 			mSpringVertices[i].Reset();
@@ -417,7 +418,7 @@ public class TutorialSpringGridVertex : MonoBehaviour
 
 			if(mKlapTouch == true)
 			{
-				gaugeOshioki.SendMessage ("SetOshioki",mKaikanAddGauge);
+				gaugeOshioki.SendMessage ("SetOshioki",mOshiokiAddGauge);
 				gameManager.SendMessage ("SetOshioki");
 				mKlapTouch = false;
 			}		
@@ -506,13 +507,15 @@ public class TutorialSpringGridVertex : MonoBehaviour
 								mStrokeLength = 0;
 								//フラグ変更
 								mStrokeTouch = true;
-								gaugeKaikan.SendMessage ("SetKaikan", mOshiokiAddGauge);
+								gaugeKaikan.SendMessage ("SetKaikan", mKaikanAddGauge);
 								gameManager.SendMessage ("SetKaikan");
 							}
 						}
 					}
 				}
 				mTotalStrokeLength += Mathf.Abs(mStrokeLength);
+				//次のフレームはこの位置からの距離を求める
+				mOldTouchPosition = touchPosition;
 
 			}
 		}

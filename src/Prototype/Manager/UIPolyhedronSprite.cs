@@ -192,6 +192,7 @@ public class UIPolyhedronSprite : MonoBehaviour
 			if (value <= 0)
 			{
 				Debug.LogError("Please input one or more numbers.");
+				return;
 			}
 
 			mWidthSegment = value;
@@ -214,6 +215,7 @@ public class UIPolyhedronSprite : MonoBehaviour
 			if (value <= 0)
 			{
 				Debug.LogError("Please input one or more numbers.");
+				return;
 			}
 
 			mHeightSegment = value;
@@ -478,13 +480,14 @@ public class UIPolyhedronSprite : MonoBehaviour
 	{
 		if( mInitialSegmentChanged == true )
 		{
-			Texture tex = mMaterial.mainTexture;
+			Texture tex = (mMaterial != null) ? mMaterial.mainTexture : null;
 
 			if (tex != null)
 			{
-				if (mSprite == null)
+				// 名前のスプライトがなければUVはそのまま
+				if (mSprite == null && GetAtlasSprite() == null)
 				{
-					Start();
+					return;
 				}
 
 				mInner	= mSprite.inner;
@@ -494,6 +497,11 @@ public class UIPolyhedronSprite : MonoBehaviour
 				{
 					mOuterUV	= NGUIMath.ConvertToTexCoords(mOuter, tex.width, tex.height);
 					mInnerUV	= NGUIMath.ConvertToTexCoords(mInner, tex.width, tex.height);
+				}
+				else
+				{
+					mOuterUV	= mOuter;
+					mInnerUV	= mInner;
 				}
 			}
 		}
@@ -525,6 +533,10 @@ public class UIPolyhedronSprite : MonoBehaviour
 		}
 
 		Mesh mesh = mFilter.sharedMesh;
+		if (mesh == null)
+		{
+			return;
+		}
 
 		// uv変更
 		Vector2[] newUV 	= new Vector2[mesh.vertexCount];

@@ -109,6 +109,10 @@ public class AlbumSpringGridVertex : MonoBehaviour
 	//エリマキの形をリセットさせる
 	public void Reset()
 	{
+		if(mSpringVertices == null)
+		{
+			return;
+		}
 		for(int loop=0; loop<mSpringVertices.Length; loop++)
 		{
 			mSpringVertices[loop].Reset();
@@ -397,6 +401,7 @@ public class AlbumSpringGridVertex : MonoBehaviour
 				Mesh mesh = filter.mesh; 
 
 				mStrokeLength = Vector3.Distance(mousePosition, mOldTouchPosition);
+				mOldTouchPosition = mousePosition;												//次のフレームはここからの移動距離
 
 				//ある程度の距離をフリックしていて且つストローク中でなければ
 				if(mTotalStrokeLength >= mMaxStrokeLength && mStrokeTouch == false)			//もしもStrokeLengthの合計がmMaxStrokeLength以上だったら
@@ -437,15 +442,15 @@ public class AlbumSpringGridVertex : MonoBehaviour
 							float strokeAddForceY = 0.0f;
 							if(mStrokeLengthX >= 0.0f)																//もしもStrokeをしたXの移動距離が0以上だったら
 							{
-								strokeAddForceX = -mKlapAddForceX - -mKlapAddForceX * (distance / mKlapTouchRadius);
+								strokeAddForceX = mStrokeAddForceX - mStrokeAddForceX * (distance / mStrokeTouchRadius);
 							}else{
-								strokeAddForceX = mKlapAddForceX - mKlapAddForceX * (distance / mKlapTouchRadius);
+								strokeAddForceX = -mStrokeAddForceX - -mStrokeAddForceX * (distance / mStrokeTouchRadius);
 							}
 							if(mStrokeLengthY >= 0.0f)																//もしもStrokeをしたYの移動距離が0以上だったら
 							{
-								strokeAddForceY = -mKlapAddForceY - -mKlapAddForceY * (distance / mKlapTouchRadius);
+								strokeAddForceY = mStrokeAddForceY - mStrokeAddForceY * (distance / mStrokeTouchRadius);
 							}else{
-								strokeAddForceY = mKlapAddForceY - mKlapAddForceY * (distance / mKlapTouchRadius);
+								strokeAddForceY = -mStrokeAddForceY - -mStrokeAddForceY * (distance / mStrokeTouchRadius);
 							}
 							AddForce(loop, new Vector2(strokeAddForceX, strokeAddForceY));		//上で計算した加速度を与える処理
 
