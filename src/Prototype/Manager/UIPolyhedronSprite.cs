@@ -485,7 +485,7 @@ public class UIPolyhedronSprite : MonoBehaviour
 			if (tex != null)
 			{
 				// 名前のスプライトがなければUVはそのまま
-				if (mSprite == null && GetAtlasSprite() == null)
+				if (GetAtlasSprite() == null)
 				{
 					return;
 				}
