@@ -288,9 +288,9 @@ public class GameManager : MonoBehaviour {
 			mStrokeItemSprite.atlas = (UIAtlas)Resources.Load("Atlases/Tutorial", typeof(UIAtlas));
 			mStrokeItemSprite.spriteName = string.Format("Itemicon_02");
 		} else {
-			GameObject klapInstance = (GameObject)FENTALORAssetBundleManager.Load<GameObject>("Klap", "/Item/Klap.unity3d");
+			GameObject klapInstance = FENTALORAssetBundleManager.Load<GameObject>("Klap", "/Item/Klap.unity3d");
 			UIAtlas klapAtla = klapInstance.GetComponent<UIAtlas>();
-			GameObject strokeInstance = (GameObject)FENTALORAssetBundleManager.Load<GameObject>("Stroke", "/Item/Stroke.unity3d");
+			GameObject strokeInstance = FENTALORAssetBundleManager.Load<GameObject>("Stroke", "/Item/Stroke.unity3d");
 			UIAtlas strokeAtla = strokeInstance.GetComponent<UIAtlas>();
 			
 			mKlapItemSprite.atlas = klapAtla;
@@ -311,7 +311,7 @@ public class GameManager : MonoBehaviour {
 		} else if(mStageTypeNormal == 1) {
 			string mPackName = (this.mStageNumber).ToString();	// 導出メニューで作成したパック名
 			string mFilePath = "/Stage/" + (this.mStageNumber).ToString() +".unity3d";	// Packsフォルダ直下のパス
-			GameObject Instance = (GameObject)FENTALORAssetBundleManager.Load<GameObject>(mPackName, mFilePath);
+			GameObject Instance = FENTALORAssetBundleManager.Load<GameObject>(mPackName, mFilePath);
 			mStageAtlas = Instance.GetComponent<UIAtlas>();
 			geometry.atlas = mStageAtlas;
 			geometry.spriteName = string.Format("MainImage_up_{0:00}",this.mStageNumber);
@@ -326,7 +326,7 @@ public class GameManager : MonoBehaviour {
 		} else {
 			string mPackName = "ex" +(this.mStageNumber).ToString();	// 導出メニューで作成したパック名
 			string mFilePath = "/Stage/" + mPackName +".unity3d";	// Packsフォルダ直下のパス
-			GameObject Instance = (GameObject)FENTALORAssetBundleManager.Load<GameObject>(mPackName,mFilePath);
+			GameObject Instance = FENTALORAssetBundleManager.Load<GameObject>(mPackName,mFilePath);
 			mStageAtlas = Instance.GetComponent<UIAtlas>();
 			
 			if(mStartCount % 2 == 0) {
