@@ -120,7 +120,7 @@ public class GameManager : MonoBehaviour {
 	//フィーバー用に取っておく時間の値
 	private float mFeverTime;
 
-	private int mStageTypeNormal = 1;
+	private int mStageTypeNormal = KeepToNormalDetail.NORMAL;
 	private int mStageNumber     = 1;
 
 	//ゲージ本体
@@ -253,7 +253,7 @@ public class GameManager : MonoBehaviour {
 			this.mStrokeNumber = 1;
 		}
 		//ノーマルゲームなら
-		else if(mStageTypeNormal == 1) {
+		else if(mStageTypeNormal == KeepToNormalDetail.NORMAL) {
 			NormalGameAsset mDataAsset = (NormalGameAsset)Resources.Load("Assets/NormalGame", typeof(NormalGameAsset));
 
 			mGameItem = mDataAsset.GetGameItemFromStageId(this.mStageNumber + mStartCount);
@@ -308,7 +308,7 @@ public class GameManager : MonoBehaviour {
 		
 		if(PlayerPrefs.GetInt("EXISTS_TUTORIAL") == 0) {
 			
-		} else if(mStageTypeNormal == 1) {
+		} else if(mStageTypeNormal == KeepToNormalDetail.NORMAL) {
 			string mPackName = (this.mStageNumber).ToString();	// 導出メニューで作成したパック名
 			string mFilePath = "/Stage/" + (this.mStageNumber).ToString() +".unity3d";	// Packsフォルダ直下のパス
 			GameObject Instance = FENTALORAssetBundleManager.Load<GameObject>(mPackName, mFilePath);
@@ -478,7 +478,7 @@ public class GameManager : MonoBehaviour {
 	void SetStageSelect (){
 		SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		SceneLoader.instance.SendMessage("SwitchScene", "MainMenu");
-		if(mStageTypeNormal == 1) {
+		if(mStageTypeNormal == KeepToNormalDetail.NORMAL) {
 			PlayerPrefs.SetString("ResultSubMenu", "Normal");
 		} else {
 			PlayerPrefs.SetString("ResultSubMenu", "Extra");
@@ -576,7 +576,7 @@ public class GameManager : MonoBehaviour {
 						
 						mStopFlag = true;
 						
-						if(mStageTypeNormal == 1) {
+						if(mStageTypeNormal == KeepToNormalDetail.NORMAL) {
 							mCharaImage.spriteName = string.Format("CharaImage_{0:00}_klap",this.mStageNumber);
 						} else {
 							mCharaImage.spriteName = string.Format("ExCharaImage_{0:00}_klap",this.mStageNumber);
@@ -697,7 +697,7 @@ public class GameManager : MonoBehaviour {
 		mKlapPanelGlayScale.Reset();
 		mKlapPanelGlayScale.Play(NONE);
 		
-		if(mStageTypeNormal == 1) {
+		if(mStageTypeNormal == KeepToNormalDetail.NORMAL) {
 			mCharaImage.spriteName = string.Format("CharaImage_{0:00}_klap",this.mStageNumber);
 		} else {
 			mCharaImage.spriteName = string.Format("ExCharaImage_{0:00}_klap",this.mStageNumber);
@@ -750,7 +750,7 @@ public class GameManager : MonoBehaviour {
 		mStrokePanelGlayScale.Reset();
 		mStrokePanelGlayScale.Play(NONE);
 		
-		if(mStageTypeNormal == 1) {
+		if(mStageTypeNormal == KeepToNormalDetail.NORMAL) {
 			mCharaImage.spriteName = string.Format("CharaImage_{0:00}_stroke",this.mStageNumber);
 		} else {
 			mCharaImage.spriteName = string.Format("ExCharaImage_{0:00}_stroke",this.mStageNumber);
