@@ -4,7 +4,7 @@ using System.Collections;
 public class ResultManager : MonoBehaviour {
 	private string						mStatus;							// 状態
 	private int							mRewardPoint;						// 報酬ポイント
-	private int mStageTypeNormal = 1;
+	private int mStageTypeNormal = KeepToNormalDetail.NORMAL;
 	private KeepToNormalDetail keepNormalDetail;
 
 	//		failed
@@ -61,7 +61,7 @@ public class ResultManager : MonoBehaviour {
 		NormalStageAsset.Item NormalstageItem = null;
 		ExtraStageAsset.Item ExtrastageItem = null;
 
-		if(mStageTypeNormal == 1)
+		if(mStageTypeNormal == KeepToNormalDetail.NORMAL)
 		{
 			NormalStageAsset stageAsset	= (NormalStageAsset)Resources.Load("Assets/NormalStage", typeof(NormalStageAsset));
 			NormalstageItem = stageAsset.GetStageItemFromStageId(keepNormalDetail.stageId);
@@ -87,7 +87,7 @@ public class ResultManager : MonoBehaviour {
 		
 		UIAtlas atlas = null;
 
-		if(mStageTypeNormal == 1)
+		if(mStageTypeNormal == KeepToNormalDetail.NORMAL)
 		{
 			string atlasBundleName = keepNormalDetail.stageId.ToString ();
 			string atlasUrl = "/Stage/"+keepNormalDetail.stageId.ToString ()+".unity3d";
@@ -108,7 +108,7 @@ public class ResultManager : MonoBehaviour {
 			switch (mStatus) {
 			case "FAILE":
 				SoundManager.Instance.PlaySE(SoundManager.SE_NUM.RESULTFAILED);
-				if(mStageTypeNormal == 1)
+				if(mStageTypeNormal == KeepToNormalDetail.NORMAL)
 				{
 					NormalStageAsset stageAsset	= (NormalStageAsset)Resources.Load("Assets/NormalStage", typeof(NormalStageAsset));
 					NormalStageAsset.Item stageItem = stageAsset.GetStageItemFromStageId(keepNormalDetail.stageId);
@@ -144,7 +144,7 @@ public class ResultManager : MonoBehaviour {
 				pointData.items[0].getPoint += mRewardPoint;
 				pointData.items[0].getPoint += mGetFeverPP;
 				SaveData.Save<SaveDataPoint>();
-				if(mStageTypeNormal == 1)
+				if(mStageTypeNormal == KeepToNormalDetail.NORMAL)
 				{
 					mLabelSuccess.SetActive(true);
 					UILabel newProgress = mLabelSuccess.transform.FindChild("NewProgress").gameObject.GetComponent<UILabel>();
@@ -234,7 +234,7 @@ public class ResultManager : MonoBehaviour {
 				totalPP.text		= pointData.items[0].point.ToString();
 				result.text			= "完全クリア！";
 				mGuiSuccess.SetActive(true);		// GUI表示
-				if(mStageTypeNormal == 1)
+				if(mStageTypeNormal == KeepToNormalDetail.NORMAL)
 				{
 					if (PlayerPrefs.GetInt ("RESULT_TUTORIAL") == 0) {
 						PlayerPrefs.SetInt ("RESULT_TUTORIAL", 1);
@@ -300,7 +300,7 @@ public class ResultManager : MonoBehaviour {
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 			SceneLoader.instance.sceanLoaderStart = true;
 			SceneLoader.instance.SendMessage("SwitchScene","MainMenu");	// メニューシーンへ
-			if(mStageTypeNormal == 1)
+			if(mStageTypeNormal == KeepToNormalDetail.NORMAL)
 			{
 				PlayerPrefs.SetString("ResultSubMenu", "NormalDetail");
 			}else 
@@ -324,7 +324,7 @@ public class ResultManager : MonoBehaviour {
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 			SceneLoader.instance.sceanLoaderStart = true;
 			SceneLoader.instance.SendMessage("SwitchScene","MainMenu");	// メニューシーンへ
-			if(mStageTypeNormal == 1)
+			if(mStageTypeNormal == KeepToNormalDetail.NORMAL)
 			{
 				PlayerPrefs.SetString("ResultSubMenu", "Normal");
 			}else
