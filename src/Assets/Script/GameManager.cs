@@ -165,7 +165,6 @@ public class GameManager : MonoBehaviour {
 	private const int				SE_BASE_KLAP					= 8;
 	private const float				BASE_STROKE_VALUE_SCALE			= 1 / 100.0f;
 	private const float				BASE_KLAP_VALUE_SCALE			= 1 / 100.0f;
-	private const bool				NONE							= true;
 	private const float				MAX_ACTION_AFTER_COUNT			= 0.1f;
 	
 	private const float				REAL_VALUE_BOADER = 0.8f;
@@ -567,8 +566,8 @@ public class GameManager : MonoBehaviour {
 						mGaugeOshiokiSprite.fillAmount = 1;
 						mGaugeKaikanSprite.fillAmount = 1;
 						
-						mKaikanTweenAlpha.enabled = NONE;
-						mOshiokiTweenAlpha.enabled = NONE;
+						mKaikanTweenAlpha.enabled = true;
+						mOshiokiTweenAlpha.enabled = true;
 						mTimer.SetActive(false);
 						mFeverTimerObject.SetActive(true);
 						
@@ -689,13 +688,13 @@ public class GameManager : MonoBehaviour {
 		mStrokePanelBlackBG.transform.localPosition = tempVector;
 
 		mKlapItemScale.Reset();
-		mKlapItemScale.Play(NONE);
+		mKlapItemScale.Play(true);
 
 		mKlapPanelBackScale.Reset();
-		mKlapPanelBackScale.Play(NONE);
+		mKlapPanelBackScale.Play(true);
 
 		mKlapPanelGlayScale.Reset();
-		mKlapPanelGlayScale.Play(NONE);
+		mKlapPanelGlayScale.Play(true);
 		
 		if(mStageTypeNormal == KeepToNormalDetail.NORMAL) {
 			mCharaImage.spriteName = string.Format("CharaImage_{0:00}_klap",this.mStageNumber);
@@ -742,13 +741,13 @@ public class GameManager : MonoBehaviour {
 		mKlapPanelBlackBG.transform.localPosition = tempVector;
 		
 		mStrokeItemScale.Reset();
-		mStrokeItemScale.Play(NONE);
+		mStrokeItemScale.Play(true);
 		
 		mStrokePanelBackScale.Reset();
-		mStrokePanelBackScale.Play(NONE);
+		mStrokePanelBackScale.Play(true);
 		
 		mStrokePanelGlayScale.Reset();
-		mStrokePanelGlayScale.Play(NONE);
+		mStrokePanelGlayScale.Play(true);
 		
 		if(mStageTypeNormal == KeepToNormalDetail.NORMAL) {
 			mCharaImage.spriteName = string.Format("CharaImage_{0:00}_stroke",this.mStageNumber);
@@ -775,7 +774,7 @@ public class GameManager : MonoBehaviour {
 	private void CutInNextStart2() {
 		mTarget.SetActive(true);
 		mTargetAlpha.Reset();
-		mTargetAlpha.enabled = NONE;
+		mTargetAlpha.enabled = true;
 		Start();
 	}
 		
