@@ -370,7 +370,7 @@ public class GameManager : MonoBehaviour {
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 			SoundManager.Instance.PauseBGM();
 			mCommonBG.SetActive(true);
-			mCommonBGSprite.color = new Color(0,0,0,REAL_VALUE_BOADER);
+			mCommonBGSprite.color = new Color(0,0,0,0.8f);
 			mStopFlag = true;
 			TopCamera.enabled = false;
 			mTutorialPopUp.SetActive(true);
@@ -394,7 +394,7 @@ public class GameManager : MonoBehaviour {
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.CANCEL);
 			SoundManager.Instance.PauseBGM();
 			mCommonBG.SetActive(true);
-			mCommonBGSprite.color = new Color(0,0,0,REAL_VALUE_BOADER);
+			mCommonBGSprite.color = new Color(0,0,0,0.8f);
 			mStopFlag = true;
 			TopCamera.enabled = false;
 			mPausePopUp.SetActive(true);
