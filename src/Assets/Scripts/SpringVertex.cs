@@ -46,10 +46,10 @@ public class SpringVertex
 		float offsetY = vector.y - baseVector.y;
 		float pullX = -offsetX;
 		float pullY = -offsetY;
-		foreach (SpringVertex grid in mGridVertices)
+		foreach (SpringVertex neighbor in mGridVertices)
 		{
-			pullX += ((grid.vector.x - grid.baseVector.x) - offsetX) * NEIGHBOR_RATE;
-			pullY += ((grid.vector.y - grid.baseVector.y) - offsetY) * NEIGHBOR_RATE;
+			pullX += ((neighbor.vector.x - neighbor.baseVector.x) - offsetX) * NEIGHBOR_RATE;
+			pullY += ((neighbor.vector.y - neighbor.baseVector.y) - offsetY) * NEIGHBOR_RATE;
 		}
 		accelerationX = pullX * stiffness;
 		accelerationY = pullY * stiffness;
