@@ -371,29 +371,29 @@ public class TutorialSpringGridVertex : MonoBehaviour
 				float vertexPositionY = this.transform.localScale.y * mesh.vertices[i].y * -1;
 				
 				//タップ位置と頂点の位置の横幅 差分
-				float mWidth = 0.0f;
+				float width = 0.0f;
 				if(touchPosition.x < vertexPositionX)
 				{
-					mWidth = vertexPositionX - touchPosition.x;
+					width = vertexPositionX - touchPosition.x;
 				}
 				else
 				{
-					mWidth = touchPosition.x - vertexPositionX;
+					width = touchPosition.x - vertexPositionX;
 				}
 				
 				//タップ位置と頂点の位置の縦幅 差分
-				float mHeight = 0.0f;
+				float height = 0.0f;
 				if(touchPosition.y < vertexPositionY)
 				{
-					mHeight = vertexPositionY - touchPosition.y;
+					height = vertexPositionY - touchPosition.y;
 				}
 				else
 				{
-					mHeight = touchPosition.y - vertexPositionY;
+					height = touchPosition.y - vertexPositionY;
 				}
 				
 				//三平方の定理より
-				float touchDistance = Mathf.Sqrt(Mathf.Pow(Mathf.Abs(mWidth),2) + Mathf.Pow(Mathf.Abs (mHeight),2));
+				float touchDistance = Mathf.Sqrt(Mathf.Pow(Mathf.Abs(width),2) + Mathf.Pow(Mathf.Abs (height),2));
 				
 				//半径内なら頂点変化
 				if(touchDistance < mKlapTouchRadius)
@@ -450,29 +450,29 @@ public class TutorialSpringGridVertex : MonoBehaviour
 					float vertexPositionY = this.transform.localScale.y * mesh.vertices[i].y * -1;
 					
 					//タップ位置と頂点の位置の横幅 差分
-					float mWidth = 0.0f;
+					float width = 0.0f;
 					if(touchPosition.x < vertexPositionX)
 					{
-						mWidth = vertexPositionX - touchPosition.x;
+						width = vertexPositionX - touchPosition.x;
 					}
 					else
 					{
-						mWidth = touchPosition.x - vertexPositionX;
+						width = touchPosition.x - vertexPositionX;
 					}
 					
 					//タップ位置と頂点の位置の縦幅 差分
-					float mHeight = 0.0f;
+					float height = 0.0f;
 					if(touchPosition.y < vertexPositionY)
 					{
-						mHeight = vertexPositionY - touchPosition.y;
+						height = vertexPositionY - touchPosition.y;
 					}
 					else
 					{
-						mHeight = touchPosition.y - vertexPositionY;
+						height = touchPosition.y - vertexPositionY;
 					}
 					
 					//三平方の定理より
-					float touchDistance = Mathf.Sqrt(Mathf.Pow(Mathf.Abs(mWidth),2) + Mathf.Pow(Mathf.Abs (mHeight),2));
+					float touchDistance = Mathf.Sqrt(Mathf.Pow(Mathf.Abs(width),2) + Mathf.Pow(Mathf.Abs (height),2));
 					
 					//半径内なら頂点変化
 					if(touchDistance < mStrokeTouchRadius)
@@ -490,13 +490,13 @@ public class TutorialSpringGridVertex : MonoBehaviour
 						//タップ位置に近い頂点に大きな力 離れるほど小さな力
 						float powerX = (mStrokeLengthX*mStrokeAddForceX*0.01f);
 						float powerY = (mStrokeLengthY*mStrokeAddForceY*0.01f);
-						float AddForceX = powerX-powerX*(touchDistance/mStrokeTouchRadius);
-						float AddForceY = powerY-powerY*(touchDistance/mStrokeTouchRadius);
+						float addForceX = powerX-powerX*(touchDistance/mStrokeTouchRadius);
+						float addForceY = powerY-powerY*(touchDistance/mStrokeTouchRadius);
 						
 						//端っこでないならば頂点を移動させる
 						if (IsEdge(i) == false)
 						{
-							AddForce(i,new Vector2(AddForceX,AddForceY));
+							AddForce(i,new Vector2(addForceX,addForceY));
 							
 							//ドラッグした距離が所定の値を超えたら戻す、ゲージを返す
 							if(mTotalStrokeLength >= mMaxStrokeLength && mStrokeTouch == false)
