@@ -24,8 +24,7 @@ public class SaveDataKlapItem : BaseSaveDataContents, ISaveData {
         }
         
         public byte[] ToByteArray() {
-            byte[] ret = BitConverter.GetBytes(mIsGet);
-            return ret;
+            return BitConverter.GetBytes(mIsGet);
         }
     }
 	

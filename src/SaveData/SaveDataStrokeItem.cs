@@ -23,8 +23,7 @@ public class SaveDataStrokeItem : BaseSaveDataContents, ISaveData {
                 sizeof(bool);
         }
         public byte[] ToByteArray() {
-            byte[] ret = BitConverter.GetBytes(mIsGet);
-            return ret;
+            return BitConverter.GetBytes(mIsGet);
         }
     }
 	

@@ -108,8 +108,7 @@ public class SaveDataAccount : BaseSaveDataContents, ISaveData
 		/// <returns>このクラスのバイト配列</returns>
 		public byte[] ToByteArray()
 		{
-			byte[] byteStatus = Encoding.Unicode.GetBytes(this.mAccount);
-			return byteStatus;
+			return Encoding.Unicode.GetBytes(this.mAccount);
 		}
 	}
 }

@@ -118,8 +118,7 @@ public class SaveDataExtra : BaseSaveDataContents, ISaveData
 		/// <returns>このクラスのバイト配列</returns>
 		public byte[] ToByteArray()
 		{
-			byte[] byteStatus = BitConverter.GetBytes(mExtra);
-			return byteStatus;
+			return BitConverter.GetBytes(mExtra);
 		}
 	}
 }

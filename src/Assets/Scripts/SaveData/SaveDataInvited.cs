@@ -115,8 +115,7 @@ public class SaveDataInvited : BaseSaveDataContents, ISaveData
 		/// <returns>このクラスのバイト配列</returns>
 		public byte[] ToByteArray()
 		{
-			byte[] byteStatus = BitConverter.GetBytes(mInvited);
-			return byteStatus;
+			return BitConverter.GetBytes(mInvited);
 		}
 	}
 }
