@@ -33,9 +33,9 @@ public class SaveDataAccount : BaseSaveDataContents, ISaveData
 		foreach(Item item in this.mItems) {
 			
 			byte[] byteArray = item.ToByteArray();
-			int newSize = data.Length;
+			int currentLength = data.Length;
 			Array.Resize(ref data, data.Length + byteArray.Length);
-			Array.Copy(byteArray, 0, data, newSize, byteArray.Length);
+			Array.Copy(byteArray, 0, data, currentLength, byteArray.Length);
 		}
 		
 		// セーブデータを書き込む

@@ -32,9 +32,9 @@ public class SaveDataExtraStage : BaseSaveDataContents, ISaveData
 		foreach(Item item in this.mItems) {
 			
 			byte[] byteArray = item.ToByteArray();
-			int newSize = data.Length;
+			int currentLength = data.Length;
 			Array.Resize(ref data, data.Length + byteArray.Length);
-			Array.Copy(byteArray, 0, data, newSize, byteArray.Length);
+			Array.Copy(byteArray, 0, data, currentLength, byteArray.Length);
 		}
 		
 		// セーブデータを書き込む
@@ -165,24 +165,24 @@ public class SaveDataExtraStage : BaseSaveDataContents, ISaveData
 			byte[] data = byteStatus;
 			
 			byte[] byteProgress = BitConverter.GetBytes(mProgress);
-			int newSize = data.Length;
+			int currentLength = data.Length;
 			Array.Resize(ref data, data.Length + byteProgress.Length);
-			Array.Copy(byteProgress, 0, data, newSize, byteProgress.Length);
+			Array.Copy(byteProgress, 0, data, currentLength, byteProgress.Length);
 			
 			byte[] byteKlapItemId = BitConverter.GetBytes(mEquip[0]);
-			newSize = data.Length;
+			currentLength = data.Length;
 			Array.Resize(ref data, data.Length + byteKlapItemId.Length);
-			Array.Copy(byteKlapItemId, 0, data, newSize, byteKlapItemId.Length);
+			Array.Copy(byteKlapItemId, 0, data, currentLength, byteKlapItemId.Length);
 			
 			byte[] byteStrokeItemId = BitConverter.GetBytes(mEquip[1]);
-			newSize = data.Length;
+			currentLength = data.Length;
 			Array.Resize(ref data, data.Length + byteStrokeItemId.Length);
-			Array.Copy(byteStrokeItemId, 0, data, newSize, byteStrokeItemId.Length);
+			Array.Copy(byteStrokeItemId, 0, data, currentLength, byteStrokeItemId.Length);
 			
 			byte[] byteHint = BitConverter.GetBytes(mHint);
-			newSize = data.Length;
+			currentLength = data.Length;
 			Array.Resize(ref data, data.Length + byteHint.Length);
-			Array.Copy(byteHint, 0, data, newSize, byteHint.Length);
+			Array.Copy(byteHint, 0, data, currentLength, byteHint.Length);
 			
 			return data;
 		}
