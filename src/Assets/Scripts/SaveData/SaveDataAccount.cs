@@ -33,9 +33,9 @@ public class SaveDataAccount : BaseSaveDataContents, ISaveData
 		foreach(Item item in this.mItems) {
 			
 			byte[] byteArray = item.ToByteArray();
-			int newSize = data.Length;
+			int currentLength = data.Length;
 			Array.Resize(ref data, data.Length + byteArray.Length);
-			Array.Copy(byteArray, 0, data, newSize, byteArray.Length);
+			Array.Copy(byteArray, 0, data, currentLength, byteArray.Length);
 		}
 		
 		// セーブデータを書き込む
@@ -108,8 +108,7 @@ public class SaveDataAccount : BaseSaveDataContents, ISaveData
 		/// <returns>このクラスのバイト配列</returns>
 		public byte[] ToByteArray()
 		{
-			byte[] byteStatus = Encoding.Unicode.GetBytes(this.mAccount);
-			return byteStatus;
+			return Encoding.Unicode.GetBytes(this.mAccount);
 		}
 	}
 }
