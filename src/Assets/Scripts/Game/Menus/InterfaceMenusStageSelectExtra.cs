@@ -76,7 +76,7 @@ public class InterfaceMenusStageSelectExtra : MonoBehaviour
 			
 			go = GameObject.Find("MenuManager");
 			mm = go.GetComponent<MenuManager>();
-			mm.activeMenuId = 4;
+			mm.activeMenuId = MenuManager.MenuModeShop;
 			
 			SceneLoader.instance.SendMessage ("SwitchSubScene", "Shop");
 		}
