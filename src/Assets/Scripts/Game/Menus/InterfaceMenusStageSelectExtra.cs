@@ -71,11 +71,7 @@ public class InterfaceMenusStageSelectExtra : MonoBehaviour
 		if(!(SceneLoader.instance.sceanLoaderStart))
 		{
 			mPopUp.SetActive(false);
-			GameObject go;
-			MenuManager mm = null;
-			
-			go = GameObject.Find("MenuManager");
-			mm = go.GetComponent<MenuManager>();
+			MenuManager mm = GameObject.Find("MenuManager").GetComponent<MenuManager>();
 			mm.activeMenuId = MenuManager.MenuModeShop;
 			
 			SceneLoader.instance.SendMessage ("SwitchSubScene", "Shop");
