@@ -17,11 +17,11 @@ public class InterfaceMenusStageSelectNormal : MonoBehaviour {
 	{
 		if(SceneLoader.instance.sceanLoaderStart == false){
 			//内容を破棄しないコンポーネントにステージ番号を保持
-			GameObject gameObject = GameObject.Instantiate (Resources.Load("Prefabs/Keeps/ToNormalDetail")) as GameObject;
-			KeepToNormalDetail toNormalDetail = gameObject.GetComponent<KeepToNormalDetail>();
+			GameObject obj = GameObject.Instantiate (Resources.Load("Prefabs/Keeps/ToNormalDetail")) as GameObject;
+			KeepToNormalDetail toNormalDetail = obj.GetComponent<KeepToNormalDetail>();
 			toNormalDetail.stageId = int.Parse(go.name);
 			toNormalDetail.clippingNormalPosY = mClippingPanel.transform.localPosition.y;
-			GameObject.Destroy(gameObject);
+			GameObject.Destroy(obj);
 			
 			//ステージ詳細シーンへ移行
 			SceneLoader.instance.SendMessage("SwitchSubScene", "NormalDetail");
@@ -36,11 +36,11 @@ public class InterfaceMenusStageSelectNormal : MonoBehaviour {
 	{
 		if(SceneLoader.instance.sceanLoaderStart == false){
 			//内容を破棄しないコンポーネントにタイプを保持
-			GameObject gameObject = GameObject.Instantiate (Resources.Load("Prefabs/Keeps/ToNormalDetail")) as GameObject;
-			KeepToNormalDetail toNormalDetail = gameObject.GetComponent<KeepToNormalDetail>();
+			GameObject obj = GameObject.Instantiate (Resources.Load("Prefabs/Keeps/ToNormalDetail")) as GameObject;
+			KeepToNormalDetail toNormalDetail = obj.GetComponent<KeepToNormalDetail>();
 			toNormalDetail.stageTypeNormal = 0;
 			toNormalDetail.clippingNormalPosY = mClippingPanel.transform.localPosition.y;
-			GameObject.Destroy(gameObject);
+			GameObject.Destroy(obj);
 			
 			//Extraステージ選択シーンへ移行
 			SceneLoader.instance.SendMessage("SwitchSubScene", "Extra");
