@@ -22,8 +22,8 @@ public class INterfaceMenusStageSelectExtraProgress : MonoBehaviour {
 		GameObject go = GameObject.Instantiate (Resources.Load("Prefabs/Keeps/ToNormalDetail")) as GameObject;
 		KeepToNormalDetail toNormalDetail = go.GetComponent<KeepToNormalDetail>();
 		GameObject.Destroy(go);
-		var exItem = (ExtraStageAsset)Resources.Load("Assets/ExtraStage", typeof(ExtraStageAsset));
-		item = exItem.GetStageItemFromStageId(toNormalDetail.stageId);
+		var extraStageAsset = (ExtraStageAsset)Resources.Load("Assets/ExtraStage", typeof(ExtraStageAsset));
+		item = extraStageAsset.GetStageItemFromStageId(toNormalDetail.stageId);
 		saveExtraStage = SaveData.GetContentsInstance<SaveDataExtraStage>();
 	}
 	
