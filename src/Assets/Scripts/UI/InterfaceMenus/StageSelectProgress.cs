@@ -23,7 +23,7 @@ public class StageSelectProgress : MonoBehaviour {
 		GameObject parentNameGo = gameObject.transform.parent.gameObject;
 		mStageNumber = int.Parse(parentNameGo.name);
 		mStageType = toNormalDetail.stageTypeNormal;
-		if(mStageType == 1){
+		if(mStageType == KeepToNormalDetail.NORMAL){
 			saveNormalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
 		}else{
 			saveExtraStage = SaveData.GetContentsInstance<SaveDataExtraStage>();
@@ -32,7 +32,7 @@ public class StageSelectProgress : MonoBehaviour {
 	
 	private void Update()
 	{
-		if(mStageType == 1)
+		if(mStageType == KeepToNormalDetail.NORMAL)
 		{
 			if(saveNormalStage.items[mStageNumber - 1].progress != mPrevPoint)
 			{
@@ -92,7 +92,7 @@ public class StageSelectProgress : MonoBehaviour {
 	private void ChangePos()
 	{
 		Vector3 pos = gameObject.transform.localPosition;
-		if(mStageType == 1){
+		if(mStageType == KeepToNormalDetail.NORMAL){
 			if(saveNormalStage.items[mStageNumber - 1].progress < 10)
 			{
 				pos.x = 143;
