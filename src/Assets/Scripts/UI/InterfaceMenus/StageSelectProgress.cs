@@ -20,8 +20,7 @@ public class StageSelectProgress : MonoBehaviour {
 		KeepToNormalDetail toNormalDetail = go.GetComponent<KeepToNormalDetail>();
 		GameObject.Destroy(go);
 		//親ステージの名前からステージ番号を取得
-		GameObject parentNameGo = gameObject.transform.parent.gameObject;
-		mStageNumber = int.Parse(parentNameGo.name);
+		mStageNumber = int.Parse(gameObject.transform.parent.gameObject.name);
 		mStageType = toNormalDetail.stageTypeNormal;
 		if(mStageType == KeepToNormalDetail.NORMAL){
 			saveNormalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
