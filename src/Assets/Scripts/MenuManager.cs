@@ -41,7 +41,7 @@ public class MenuManager : MonoBehaviour {
 			switch(prefsString)
 			{
 			case "Normal":
-				keepObject.stageTypeNormal = 1;
+				keepObject.stageTypeNormal = KeepToNormalDetail.NORMAL;
 				mActiveMenuId = MenuModeStage;
 				SceneLoader.instance.SendMessage("SwitchSubScene","Normal");
 				break;
@@ -51,7 +51,7 @@ public class MenuManager : MonoBehaviour {
 				SceneLoader.instance.SendMessage("SwitchSubScene","Extra");
 				break;
 			case "NormalDetail":
-				keepObject.stageTypeNormal = 1;
+				keepObject.stageTypeNormal = KeepToNormalDetail.NORMAL;
 				mActiveMenuId = MenuModeStage;
 				SceneLoader.instance.SendMessage("SwitchSubScene","NormalDetail");
 				break;
