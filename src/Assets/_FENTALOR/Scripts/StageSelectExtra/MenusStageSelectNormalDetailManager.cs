@@ -169,32 +169,32 @@ public class MenusStageSelectNormalDetailManager : MonoBehaviour {
         }
         else
         {
-            GameObject clearObj = (GameObject)Instantiate(mPrefabNormalDetailNonClear, Vector3.zero, Quaternion.identity);
-            clearObj.transform.parent = mGUIPanel.transform;
-            clearObj.transform.localScale = mPrefabNormalDetailNonClear.transform.localScale;
+            GameObject nonClearObj = (GameObject)Instantiate(mPrefabNormalDetailNonClear, Vector3.zero, Quaternion.identity);
+            nonClearObj.transform.parent = mGUIPanel.transform;
+            nonClearObj.transform.localScale = mPrefabNormalDetailNonClear.transform.localScale;
             
             //解放条件の文面作る
             NormalStageAsset.Item condition1Asset = normalStageAsset.GetStageItemFromStageId(normalStage.stageId - 1);
-            UILabel condition1 = clearObj.transform.FindChild("LabelCondition1").gameObject.GetComponent<UILabel>();
+            UILabel condition1 = nonClearObj.transform.FindChild("LabelCondition1").gameObject.GetComponent<UILabel>();
             condition1.text = string.Format("{0}を完全クリア",condition1Asset.stageName);
             if (stageClear.items[normalStage.stageId - 2].status != 2)
             {
-                clearObj.transform.FindChild("SpriteCondition1Clear").gameObject.SetActive(false);
+                nonClearObj.transform.FindChild("SpriteCondition1Clear").gameObject.SetActive(false);
             }
             if(normalStage.conditionStageId != 0)
             {
                 NormalStageAsset.Item condition2Asset = normalStageAsset.GetStageItemFromStageId(normalStage.conditionStageId);
-                UILabel condition2 = clearObj.transform.FindChild("LabelCondition2").gameObject.GetComponent<UILabel>();
+                UILabel condition2 = nonClearObj.transform.FindChild("LabelCondition2").gameObject.GetComponent<UILabel>();
                 condition2.text = string.Format("{0}で従順度をMAXにする", condition2Asset.stageName);
                 if (stageClear.items[condition2Asset.stageId - 1].progress != 100)
                 {
-                    clearObj.transform.FindChild("SpriteCondition2Clear").gameObject.SetActive(false);
+                    nonClearObj.transform.FindChild("SpriteCondition2Clear").gameObject.SetActive(false);
                 }
             }
             else
             {
-                clearObj.transform.FindChild("LabelCondition2").gameObject.SetActive(false);
-                clearObj.transform.FindChild("SpriteCondition2Clear").gameObject.SetActive(false);
+                nonClearObj.transform.FindChild("LabelCondition2").gameObject.SetActive(false);
+                nonClearObj.transform.FindChild("SpriteCondition2Clear").gameObject.SetActive(false);
             }
 
             //停止中アイコン画像をassetBundleから読込
