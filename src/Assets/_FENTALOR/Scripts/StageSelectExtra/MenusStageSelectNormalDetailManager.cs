@@ -47,11 +47,11 @@ public class MenusStageSelectNormalDetailManager : MonoBehaviour {
 
         characterName.text = normalStage.characterName ;
 
-        if (stageClear.items[normalStage.stageId - 1].status == 0)
+        if (stageClear.items[normalStage.stageId - 1].status == NormalStageAsset.STAGESTATUS_NONCLEAR)
         {
             stageStatus.text = "未クリア";
         }
-        else if (stageClear.items[normalStage.stageId - 1].status == 1)
+        else if (stageClear.items[normalStage.stageId - 1].status == NormalStageAsset.STAGESTATUS_CLEAR)
         {
             stageStatus.text = "クリア";
         }
@@ -64,13 +64,13 @@ public class MenusStageSelectNormalDetailManager : MonoBehaviour {
         bool openFlag = false;
         if (normalStage.stageId != 1)
         {
-            if (stageClear.items[normalStage.stageId - 2].status != 2)
+            if (stageClear.items[normalStage.stageId - 2].status != NormalStageAsset.STAGESTATUS_FULLCLEAR)
             {
                 openFlag = false;
             }
             else if (normalStage.conditionStageId != 0)
             {
-                if (stageClear.items[normalStage.conditionStageId - 1].progress != 100)
+                if (stageClear.items[normalStage.conditionStageId - 1].progress != NormalStageAsset.STAGEPROGRESS_MAX)
                 {
                     openFlag = false;
                 }
@@ -177,7 +177,7 @@ public class MenusStageSelectNormalDetailManager : MonoBehaviour {
             NormalStageAsset.Item condition1Asset = normalStageAsset.GetStageItemFromStageId(normalStage.stageId - 1);
             UILabel condition1 = nonClearObj.transform.FindChild("LabelCondition1").gameObject.GetComponent<UILabel>();
             condition1.text = string.Format("{0}を完全クリア",condition1Asset.stageName);
-            if (stageClear.items[normalStage.stageId - 2].status != 2)
+            if (stageClear.items[normalStage.stageId - 2].status != NormalStageAsset.STAGESTATUS_FULLCLEAR)
             {
                 nonClearObj.transform.FindChild("SpriteCondition1Clear").gameObject.SetActive(false);
             }
@@ -186,7 +186,7 @@ public class MenusStageSelectNormalDetailManager : MonoBehaviour {
                 NormalStageAsset.Item condition2Asset = normalStageAsset.GetStageItemFromStageId(normalStage.conditionStageId);
                 UILabel condition2 = nonClearObj.transform.FindChild("LabelCondition2").gameObject.GetComponent<UILabel>();
                 condition2.text = string.Format("{0}で従順度をMAXにする", condition2Asset.stageName);
-                if (stageClear.items[condition2Asset.stageId - 1].progress != 100)
+                if (stageClear.items[condition2Asset.stageId - 1].progress != NormalStageAsset.STAGEPROGRESS_MAX)
                 {
                     nonClearObj.transform.FindChild("SpriteCondition2Clear").gameObject.SetActive(false);
                 }
@@ -231,12 +231,12 @@ public class MenusStageSelectNormalDetailManager : MonoBehaviour {
             
             if (GUILayout.Button("このステージをクリアする", GUILayout.Height(50)))
             {
-                stageClear.items[keepToNormalDetail.stageId - 1].status = 1;
+                stageClear.items[keepToNormalDetail.stageId - 1].status = NormalStageAsset.STAGESTATUS_CLEAR;
                 SaveData.Save<SaveDataNormalStage>();
             }
             if (GUILayout.Button("このステージを完全クリアする", GUILayout.Height(50)))
             {
-                stageClear.items[keepToNormalDetail.stageId - 1].status = 2;
+                stageClear.items[keepToNormalDetail.stageId - 1].status = NormalStageAsset.STAGESTATUS_FULLCLEAR;
                 SaveData.Save<SaveDataNormalStage>();
             }
             if (GUILayout.Button("このステージの従順度を0％にする", GUILayout.Height(50)))
@@ -246,7 +246,7 @@ public class MenusStageSelectNormalDetailManager : MonoBehaviour {
             }
             if (GUILayout.Button("このステージの従順度を100％にする", GUILayout.Height(50)))
             {
-                stageClear.items[keepToNormalDetail.stageId - 1].progress = 100;
+                stageClear.items[keepToNormalDetail.stageId - 1].progress = NormalStageAsset.STAGEPROGRESS_MAX;
                 SaveData.Save<SaveDataNormalStage>();
             }
         }
