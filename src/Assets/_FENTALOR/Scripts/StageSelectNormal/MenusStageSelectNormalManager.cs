@@ -29,7 +29,7 @@ public class MenusStageSelectNormalManager : MonoBehaviour {
         numClearStage = 0;
         for (i = 0; i < stageObject.item.Count; i++)
         {
-            if (i != 0 && stageClear.items[i - 1].status == 0)
+            if (i != 0 && stageClear.items[i - 1].status == NormalStageAsset.STAGESTATUS_NONCLEAR)
             {
                 numClearStage = i;
                 break;
@@ -42,7 +42,7 @@ public class MenusStageSelectNormalManager : MonoBehaviour {
         {
 			NormalStageAsset.Item item = stageObject.item[i];
 
-			if (i != 0 && stageClear.items[i - 1].status == 0)
+			if (i != 0 && stageClear.items[i - 1].status == NormalStageAsset.STAGESTATUS_NONCLEAR)
 			{
 				break;
 			}
@@ -89,14 +89,14 @@ public class MenusStageSelectNormalManager : MonoBehaviour {
             {
                 UISprite exStageButton = stageObj.transform.FindChild("StageSelect_Button_off").gameObject.GetComponent<UISprite>();
 
-                if (stageClear.items[i - 1].status != 2)
+                if (stageClear.items[i - 1].status != NormalStageAsset.STAGESTATUS_FULLCLEAR)
                 {
                     exStageButton.atlas = stageNameAssetBundleAtlas;
                     exStageButton.spriteName = "ExStageSelect_Button_01_off";
                     lockSprite.enabled = true;
                     break;
                 }
-                if (item.conditionStageId != 0 && stageClear.items[item.conditionStageId - 1].progress != 100)
+                if (item.conditionStageId != 0 && stageClear.items[item.conditionStageId - 1].progress != NormalStageAsset.STAGEPROGRESS_MAX)
                 {
                     exStageButton.atlas = stageNameAssetBundleAtlas;
                     exStageButton.spriteName = "ExStageSelect_Button_01_off";
@@ -178,11 +178,11 @@ public class MenusStageSelectNormalManager : MonoBehaviour {
             for (int i = 0; i < stageClear.items.Count; i++)
             {
                 string statusText = string.Empty;
-                if (stageClear.items[i].status == 0)
+                if (stageClear.items[i].status == NormalStageAsset.STAGESTATUS_NONCLEAR)
                 {
                     statusText = "未クリア";
                 }
-                else if (stageClear.items[i].status == 1)
+                else if (stageClear.items[i].status == NormalStageAsset.STAGESTATUS_CLEAR)
                 {
                     statusText = "クリア";
                 }
@@ -197,8 +197,8 @@ public class MenusStageSelectNormalManager : MonoBehaviour {
             {
                 for (int i = 0; i < stageClear.items.Count; i++)
                 {
-                    stageClear.items[i].status = 2;
-                    stageClear.items[i].progress = 100;
+                    stageClear.items[i].status = NormalStageAsset.STAGESTATUS_FULLCLEAR;
+                    stageClear.items[i].progress = NormalStageAsset.STAGEPROGRESS_MAX;
                 }
                 SaveData.Save<SaveDataNormalStage>();
 
@@ -208,7 +208,7 @@ public class MenusStageSelectNormalManager : MonoBehaviour {
             {
                 for (int i = 0; i < stageClear.items.Count; i++)
                 {
-                    stageClear.items[i].status = 0;
+                    stageClear.items[i].status = NormalStageAsset.STAGESTATUS_NONCLEAR;
                     stageClear.items[i].progress = 0;
                 }
                 SaveData.Save<SaveDataNormalStage>();
@@ -221,7 +221,7 @@ public class MenusStageSelectNormalManager : MonoBehaviour {
                 int num = stageClear.items.Count - 1;
                 for (int i = 0; i < stageClear.items.Count; i++)
                 {
-                    if (stageClear.items[i].status != 2)
+                    if (stageClear.items[i].status != NormalStageAsset.STAGESTATUS_FULLCLEAR)
                     {
                         if (i == 0)
                         {
@@ -233,7 +233,7 @@ public class MenusStageSelectNormalManager : MonoBehaviour {
                     }
                 }
                 //ここのデータを書き直す
-                stageClear.items[num].status = 0;
+                stageClear.items[num].status = NormalStageAsset.STAGESTATUS_NONCLEAR;
                 stageClear.items[num].progress = 0;
                 SaveData.Save<SaveDataNormalStage>();
 
