@@ -30,7 +30,7 @@ public class MenusStageSelectExtraManager : MonoBehaviour {
         numClearStage = 0;
         for (i = 0; i < stageObject.item.Count; i++)
         {
-            if (stageClear.items[i].status == 0)
+            if (stageClear.items[i].status == ExtraStageAsset.STAGESTATUS_NONCLEAR)
             {
                 numClearStage = i;
                 break;
@@ -195,11 +195,11 @@ public class MenusStageSelectExtraManager : MonoBehaviour {
             for (int i = 0; i < stageClear.items.Count; i++)
             {
                 string statusText = string.Empty;
-                if (stageClear.items[i].status == 0)
+                if (stageClear.items[i].status == ExtraStageAsset.STAGESTATUS_NONCLEAR)
                 {
                     statusText = "未クリア";
                 }
-                else if (stageClear.items[i].status == 1)
+                else if (stageClear.items[i].status == ExtraStageAsset.STAGESTATUS_CLEAR)
                 {
                     statusText = "クリア";
                 }
@@ -216,8 +216,8 @@ public class MenusStageSelectExtraManager : MonoBehaviour {
             {
                 for (int i = 0; i < stageClear.items.Count; i++)
                 {
-                    stageClear.items[i].status = 2;
-                    stageClear.items[i].progress = 100;
+                    stageClear.items[i].status = ExtraStageAsset.STAGESTATUS_FULLCLEAR;
+                    stageClear.items[i].progress = ExtraStageAsset.STAGEPROGRESS_MAX;
                 }
                 //外伝図解購入状態フラグ保存
                 saveDataExtra.items[0].extra = stageClear.items.Count;
@@ -230,7 +230,7 @@ public class MenusStageSelectExtraManager : MonoBehaviour {
             {
                 for (int i = 0; i < stageClear.items.Count; i++)
                 {
-                    stageClear.items[i].status = 0;
+                    stageClear.items[i].status = ExtraStageAsset.STAGESTATUS_NONCLEAR;
                     stageClear.items[i].progress = 0;
                 }
                 //外伝図解購入状態フラグ保存
@@ -248,7 +248,7 @@ public class MenusStageSelectExtraManager : MonoBehaviour {
                 int num = stageClear.items.Count - 1;
                 for (int i = 0; i < stageClear.items.Count; i++)
                 {
-                    if (stageClear.items[i].status != 2)
+                    if (stageClear.items[i].status != ExtraStageAsset.STAGESTATUS_FULLCLEAR)
                     {
                         if (i == 0)
                         {
@@ -268,7 +268,7 @@ public class MenusStageSelectExtraManager : MonoBehaviour {
                 }
                 SaveData.Save<SaveDataExtra>();
 
-                stageClear.items[num].status = 0;
+                stageClear.items[num].status = ExtraStageAsset.STAGESTATUS_NONCLEAR;
                 stageClear.items[num].progress = 0;
                 SaveData.Save<SaveDataExtraStage>();
 
