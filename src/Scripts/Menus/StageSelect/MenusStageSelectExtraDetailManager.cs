@@ -65,9 +65,9 @@ public class MenusStageSelectExtraDetailManager : MonoBehaviour {
 		labelCharacterName.text = stageItem.characterName;
 		
 		// ステージクリア状況
-		if (saveDataExtralStage.items[stageItem.stageId-1].status == 0)
+		if (saveDataExtralStage.items[stageItem.stageId-1].status == ExtraStageAsset.STAGESTATUS_NONCLEAR)
 			labelStageStatus.text = "未クリア";
-		else if (saveDataExtralStage.items[stageItem.stageId-1].status == 1)
+		else if (saveDataExtralStage.items[stageItem.stageId-1].status == ExtraStageAsset.STAGESTATUS_CLEAR)
 			labelStageStatus.text = "クリア";
 		else
 			labelStageStatus.text = "完全クリア";
@@ -77,12 +77,12 @@ public class MenusStageSelectExtraDetailManager : MonoBehaviour {
 		
 		if (stageItem.stageId != 1) {
 			// 前ステージ完全クリア必須
-			if (saveDataExtralStage.items[stageItem.stageId-2].status != 2)
+			if (saveDataExtralStage.items[stageItem.stageId-2].status != ExtraStageAsset.STAGESTATUS_FULLCLEAR)
 				openCondition = false;
 			
 			// 先攻ステージ
 			else if (stageItem.conditionStageId != 0) {
-				if (saveDataExtralStage.items[stageItem.conditionStageId-1].progress != 100)
+				if (saveDataExtralStage.items[stageItem.conditionStageId-1].progress != ExtraStageAsset.STAGEPROGRESS_MAX)
 					openCondition = false;
 				
 				else
@@ -189,7 +189,7 @@ public class MenusStageSelectExtraDetailManager : MonoBehaviour {
 			UILabel labelCondition1 = extraDetailNonClearBlock.transform.FindChild("LabelCondition1").gameObject.GetComponent<UILabel>();
 			labelCondition1.text=string.Format("{0}を完全クリア",stageParentItem.stageName);
 			// クリア確認
-			if (saveDataExtralStage.items[stageItem.stageId-2].status != 2)
+			if (saveDataExtralStage.items[stageItem.stageId-2].status != ExtraStageAsset.STAGESTATUS_FULLCLEAR)
 				extraDetailNonClearBlock.transform.FindChild("SpriteCondition1Clear").gameObject.SetActive(false);
 
 			// クリアステージがあるか確認
@@ -197,7 +197,7 @@ public class MenusStageSelectExtraDetailManager : MonoBehaviour {
 				ExtraStageAsset.Item stageConditionItem = extraStageAsset.GetStageItemFromStageId(stageItem.conditionStageId);
 				UILabel labelCondition2 = extraDetailNonClearBlock.transform.FindChild("LabelCondition2").gameObject.GetComponent<UILabel>();
 				labelCondition2.text=string.Format("{0}で従順度をMAXにする",stageConditionItem.stageName);
-				if (saveDataExtralStage.items[stageConditionItem.stageId-1].progress != 100)
+				if (saveDataExtralStage.items[stageConditionItem.stageId-1].progress != ExtraStageAsset.STAGEPROGRESS_MAX)
 					extraDetailNonClearBlock.transform.FindChild("SpriteCondition2Clear").gameObject.SetActive(false);
 			}
 			else {
@@ -241,12 +241,12 @@ public class MenusStageSelectExtraDetailManager : MonoBehaviour {
 			SaveDataExtraStage saveDataExtraStage = SaveData.GetContentsInstance<SaveDataExtraStage>();
 
 			if (GUILayout.Button("このステージをクリアする", GUILayout.Height(50))) {
-				saveDataExtraStage.items[keep.stageId-1].status = 1;
+				saveDataExtraStage.items[keep.stageId-1].status = ExtraStageAsset.STAGESTATUS_CLEAR;
 				SaveData.Save<SaveDataExtraStage>();
 			}
 			
 			if (GUILayout.Button("このステージを完全クリアする", GUILayout.Height(50))) {
-				saveDataExtraStage.items[keep.stageId-1].status = 2;
+				saveDataExtraStage.items[keep.stageId-1].status = ExtraStageAsset.STAGESTATUS_FULLCLEAR;
 				SaveData.Save<SaveDataExtraStage>();
 			}
 			
@@ -256,7 +256,7 @@ public class MenusStageSelectExtraDetailManager : MonoBehaviour {
 			}
 			
 			if (GUILayout.Button("このステージの従順度を100％にする", GUILayout.Height(50))) {
-				saveDataExtraStage.items[keep.stageId-1].progress = 100;
+				saveDataExtraStage.items[keep.stageId-1].progress = ExtraStageAsset.STAGEPROGRESS_MAX;
 				SaveData.Save<SaveDataExtraStage>();
 			}
 		}
