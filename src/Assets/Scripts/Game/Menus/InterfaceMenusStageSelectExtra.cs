@@ -71,12 +71,8 @@ public class InterfaceMenusStageSelectExtra : MonoBehaviour
 		if(!(SceneLoader.instance.sceanLoaderStart))
 		{
 			mPopUp.SetActive(false);
-			GameObject go;
-			MenuManager mm = null;
-			
-			go = GameObject.Find("MenuManager");
-			mm = go.GetComponent<MenuManager>();
-			mm.activeMenuId = 4;
+			MenuManager mm = GameObject.Find("MenuManager").GetComponent<MenuManager>();
+			mm.activeMenuId = MenuManager.MenuModeShop;
 			
 			SceneLoader.instance.SendMessage ("SwitchSubScene", "Shop");
 		}
