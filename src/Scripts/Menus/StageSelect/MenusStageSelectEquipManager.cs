@@ -276,7 +276,7 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 				KlapItemAsset.Item klap = itemListKlap.item[i];
 				
 				// 個別にアイテム生成
-				GameObject objectItem = (GameObject)mClippingPanel.transform.FindChild(string.Format("{0}", klap.itemId)).gameObject;
+				GameObject objectItem = mClippingPanel.transform.FindChild(string.Format("{0}", klap.itemId)).gameObject;
 				
 				// 名前
 				objectItem.name = string.Format("{0}", klap.itemId);
@@ -350,7 +350,7 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 				StrokeItemAsset.Item stroke = itemListStroke.item[i];
 				
 				// 個別にアイテム生成
-				GameObject objectItem = (GameObject)mClippingPanel.transform.FindChild(string.Format("{0}", stroke.itemId)).gameObject;
+				GameObject objectItem = mClippingPanel.transform.FindChild(string.Format("{0}", stroke.itemId)).gameObject;
 				
 				// 名前
 				objectItem.name = string.Format("{0}", stroke.itemId);

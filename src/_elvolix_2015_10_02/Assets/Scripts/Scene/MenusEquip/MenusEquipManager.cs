@@ -85,7 +85,7 @@ public class MenusEquipManager : MonoBehaviour
 
 			// アイテムオブジェクトを配置して、その子（アイコンスプライトが入ってる）をscrollRectに詰めていく
 			GameObject	clone = (GameObject)Instantiate(mPrefabKlapItem, Vector3.zero, Quaternion.identity);
-			clone.name = string.Format("{0}", (int)itemAsset.itemId);
+			clone.name = string.Format("{0}", itemAsset.itemId);
 			clone.transform.parent = mClippingPanel.transform;
 			clone.transform.localScale = mPrefabKlapItem.transform.localScale;
 			Vector3	position = clone.transform.localPosition;
@@ -107,7 +107,7 @@ public class MenusEquipManager : MonoBehaviour
 			if (klapItemSaveData.items[i].isGet)
 			{
 				// SpriteのIDを取得
-				itemSprite.spriteName = string.Format("small_{0}", (int)itemAsset.itemId);
+				itemSprite.spriteName = string.Format("small_{0}", itemAsset.itemId);
 
 				// アイテム取得フラグを確認して、取得出来ていないものは詰めない
 
@@ -132,7 +132,7 @@ public class MenusEquipManager : MonoBehaviour
 		commentLabel.text = selectKlap.itemComment;
 		UISprite	productionSprite = mSpriteSelectedItem.GetComponent<UISprite>();
 		productionSprite.atlas = atlasKlap;
-		productionSprite.spriteName = string.Format("large_{0}", (int)selectKlap.itemId);
+		productionSprite.spriteName = string.Format("large_{0}", selectKlap.itemId);
 	}
 
 	// タブ移動
@@ -202,8 +202,8 @@ public class MenusEquipManager : MonoBehaviour
 				KlapItemAsset.Item itemAsset = klapItemAsset.item[i];
 
 				// アイテムオブジェクトを配置して、その子（アイコンスプライトが入ってる）をscrollRectに詰めていく
-				GameObject	clone = (GameObject)(mClippingPanel.transform.FindChild(string.Format("{0}", (int)itemAsset.itemId))).gameObject;
-				clone.name = string.Format("{0}", (int)itemAsset.itemId);
+				GameObject	clone = (mClippingPanel.transform.FindChild(string.Format("{0}", itemAsset.itemId))).gameObject;
+				clone.name = string.Format("{0}", itemAsset.itemId);
 				clone.transform.parent = mClippingPanel.transform;
 				clone.transform.localScale = mPrefabKlapItem.transform.localScale;
 				Vector3	position = clone.transform.localPosition;
@@ -228,7 +228,7 @@ public class MenusEquipManager : MonoBehaviour
 				if (klapItemSaveData.items[i].isGet)
 				{
 					// SpriteのIDを取得
-					itemSprite.spriteName = string.Format("small_{0}", (int)itemAsset.itemId);
+					itemSprite.spriteName = string.Format("small_{0}", itemAsset.itemId);
 					// アイテム取得フラグを確認して、取得出来ていないものは詰めない
 					buttonMessage.enabled = true;
 				}
@@ -250,7 +250,7 @@ public class MenusEquipManager : MonoBehaviour
 			commentLabel.text = selectKlap.itemComment;
 			UISprite	productionSprite = mSpriteSelectedItem.GetComponent<UISprite>();
 			productionSprite.atlas = atlasKlap;
-			productionSprite.spriteName = string.Format("large_{0}", (int)selectKlap.itemId);
+			productionSprite.spriteName = string.Format("large_{0}", selectKlap.itemId);
 		}
 		else
 		{
@@ -267,8 +267,8 @@ public class MenusEquipManager : MonoBehaviour
 				StrokeItemAsset.Item itemAsset = strokeItemAsset.item[i];
 
 				// アイテムオブジェクトを配置して、その子（アイコンスプライトが入ってる）をscrollRectに詰めていく
-				GameObject	clone = (GameObject)(mClippingPanel.transform.FindChild(string.Format("{0}", (int)itemAsset.itemId))).gameObject;
-				clone.name = string.Format("{0}", (int)itemAsset.itemId);
+				GameObject	clone = (mClippingPanel.transform.FindChild(string.Format("{0}", itemAsset.itemId))).gameObject;
+				clone.name = string.Format("{0}", itemAsset.itemId);
 				clone.transform.parent = mClippingPanel.transform;
 				clone.transform.localScale = mPrefabStrokeItem.transform.localScale;
 				Vector3	position = clone.transform.localPosition;
@@ -293,7 +293,7 @@ public class MenusEquipManager : MonoBehaviour
 				if (strokeItemSaveData.items[i].isGet)
 				{
 					// SpriteのIDを取得
-					itemSprite.spriteName = string.Format("small_{0}", (int)itemAsset.itemId);
+					itemSprite.spriteName = string.Format("small_{0}", itemAsset.itemId);
 					// アイテム取得フラグを確認して、取得出来ていないものは詰めない
 
 				
@@ -317,7 +317,7 @@ public class MenusEquipManager : MonoBehaviour
 			commentLabel.text = selectStroke.itemComment;
 			UISprite	productionSprite = mSpriteSelectedItem.GetComponent<UISprite>();
 			productionSprite.atlas = atlasStroke;
-			productionSprite.spriteName = string.Format("large_{0}", (int)selectStroke.itemId);
+			productionSprite.spriteName = string.Format("large_{0}", selectStroke.itemId);
 		}
 	}
 

@@ -27,7 +27,7 @@ public class MenusEquipStrokeManager : MonoBehaviour
 
 			// アイテムオブジェクトを配置して、その子（アイコンスプライトが入ってる）をscrollRectに詰めていく
 			GameObject	clone = (GameObject)Instantiate(mPrefabStrokeItem, Vector3.zero, Quaternion.identity);
-			clone.name = string.Format("{0}", (int)itemAsset.itemId);
+			clone.name = string.Format("{0}", itemAsset.itemId);
 			clone.transform.parent = mClippingPanel.transform;
 			clone.transform.localScale = mPrefabStrokeItem.transform.localScale;
 			Vector3	position = clone.transform.localPosition;
@@ -49,7 +49,7 @@ public class MenusEquipStrokeManager : MonoBehaviour
 			if (strokeItemSaveData.items[i].isGet)
 			{
 				// SpriteのIDを取得
-				itemSprite.spriteName = string.Format("small_{0}", (int)itemAsset.itemId);
+				itemSprite.spriteName = string.Format("small_{0}", itemAsset.itemId);
 				// アイテム取得フラグを確認して、取得出来ていないものは詰めない
 			}
 			else
@@ -66,7 +66,7 @@ public class MenusEquipStrokeManager : MonoBehaviour
 
 		UISprite productionSprite = mSpriteSelectedItem.GetComponent<UISprite>();
 		productionSprite.atlas = atlasStroke;
-		productionSprite.spriteName = string.Format("large_{0}", (int)selectStroke.itemId);
+		productionSprite.spriteName = string.Format("large_{0}", selectStroke.itemId);
 	}
 
 	// Use this for initialization
