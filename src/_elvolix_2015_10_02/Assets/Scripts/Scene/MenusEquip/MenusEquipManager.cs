@@ -55,22 +55,22 @@ public class MenusEquipManager : MonoBehaviour
 	private void GenerateItemList()
 	{
 		// ロードしてアクセス
-		MonoBehaviour gogo;
-		GameObject go;
-		go= (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
-		gogo=go.GetComponent<KeepToEquipDetail>();
-		Destroy(go);
+		KeepToEquipDetail equipDetail;
+		GameObject equipDetailObject;
+		equipDetailObject= (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
+		equipDetail=equipDetailObject.GetComponent<KeepToEquipDetail>();
+		Destroy(equipDetailObject);
 
-		MonoBehaviour gogo2;
-		GameObject go2;
-		go2 = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
-		gogo2 = go2.GetComponent<KeepToNormalDetail>();
-		Destroy(go2);
+		KeepToNormalDetail normalDetail;
+		GameObject normalDetailObject;
+		normalDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
+		normalDetail = normalDetailObject.GetComponent<KeepToNormalDetail>();
+		Destroy(normalDetailObject);
 
 
 		SaveDataNormalStage normalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
 
-		(gogo as KeepToEquipDetail).itemType = 1;
+		equipDetail.itemType = 1;
 		mItemInfoKlap.depth=1;
 		mItemInfoStroke.depth=0;
 		mItemIconBG.spriteName = "Item_IconBg_Klap_Large";
@@ -139,13 +139,13 @@ public class MenusEquipManager : MonoBehaviour
 	private void OnClickStrokeChange()
 	{
 		// ロードしてアクセス
-		MonoBehaviour gogo;
-		GameObject go;
-		go = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
-		gogo = go.GetComponent<KeepToEquipDetail>();
-		Destroy(go);
-		if ((gogo as KeepToEquipDetail).itemType == 1){
-			(gogo as KeepToEquipDetail).itemType = 2;
+		KeepToEquipDetail equipDetail;
+		GameObject equipDetailObject;
+		equipDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
+		equipDetail = equipDetailObject.GetComponent<KeepToEquipDetail>();
+		Destroy(equipDetailObject);
+		if (equipDetail.itemType == 1){
+			equipDetail.itemType = 2;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -154,15 +154,15 @@ public class MenusEquipManager : MonoBehaviour
 	private void OnClickKlapChange()
 	{
 		// ロードしてアクセス
-		MonoBehaviour gogo;
-		GameObject go;
-		go = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
-		gogo = go.GetComponent<KeepToEquipDetail>();
-		Destroy(go);
+		KeepToEquipDetail equipDetail;
+		GameObject equipDetailObject;
+		equipDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
+		equipDetail = equipDetailObject.GetComponent<KeepToEquipDetail>();
+		Destroy(equipDetailObject);
 
-		if ((gogo as KeepToEquipDetail).itemType == 2)
+		if (equipDetail.itemType == 2)
 		{
-			(gogo as KeepToEquipDetail).itemType = 1;
+			equipDetail.itemType = 1;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -172,23 +172,23 @@ public class MenusEquipManager : MonoBehaviour
 	private void ChangeTab()
 	{
 		// ロードしてアクセス
-		MonoBehaviour gogo;
-		GameObject go;
-		go = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
-		gogo = go.GetComponent<KeepToEquipDetail>();
-		Destroy(go);
+		KeepToEquipDetail equipDetail;
+		GameObject equipDetailObject;
+		equipDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
+		equipDetail = equipDetailObject.GetComponent<KeepToEquipDetail>();
+		Destroy(equipDetailObject);
 
-		MonoBehaviour gogo2;
-		GameObject go2;
-		go2 = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
-		gogo2 = go2.GetComponent<KeepToNormalDetail>();
-		Destroy(go2);
+		KeepToNormalDetail normalDetail;
+		GameObject normalDetailObject;
+		normalDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
+		normalDetail = normalDetailObject.GetComponent<KeepToNormalDetail>();
+		Destroy(normalDetailObject);
 
 
 		SaveDataNormalStage normalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
 
 		// タブの状態によって、アイテムスプライトのデータを切り替える
-		if ((gogo as KeepToEquipDetail).itemType == 1)
+		if (equipDetail.itemType == 1)
 		{
 			mItemInfoKlap.depth=1;
 			mItemInfoStroke.depth=0;
