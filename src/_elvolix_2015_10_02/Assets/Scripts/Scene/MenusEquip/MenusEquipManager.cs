@@ -239,8 +239,7 @@ public class MenusEquipManager : MonoBehaviour
 				}
 			}
 			// 先頭のクラップを取得する
-			int number=0;
-			KlapItemAsset.Item	selectKlap = klapItemAsset.item[number];
+			KlapItemAsset.Item	selectKlap = klapItemAsset.item[0];
 			mSelectedKlapId = selectKlap.itemId;
 
 			// 選択しているアイテムの情報を表示する
@@ -306,8 +305,7 @@ public class MenusEquipManager : MonoBehaviour
 				}
 			}
 			// 先頭のストロークを取得する
-			int number = 0;
-			StrokeItemAsset.Item	selectStroke = strokeItemAsset.item[number];
+			StrokeItemAsset.Item	selectStroke = strokeItemAsset.item[0];
 			mSelectedStrokeId = selectStroke.itemId;
 
 			// 選択しているアイテムの情報を表示する
