@@ -72,7 +72,7 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		int klapId = saveDataNormalStage.items[keep2.stageId-1].klapId;
 
 		// タブ	
-		if (keep.itemType == 1) {
+		if (keep.itemType == (int)EquipItemStatus.Type.KLAP) {
 			mItemInfoKlap.depth = 1;
 			mItemInfoStroke.depth = 0;
 			mItemIconBG.spriteName = "Item_IconBg_Klap_Large";
@@ -223,8 +223,8 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		KeepToEquipDetail keep = ToEquipDetail.GetComponent<KeepToEquipDetail>();
 		Destroy(ToEquipDetail);
 
-		if (keep.itemType == 1) {
-			keep.itemType = 2;
+		if (keep.itemType == (int)EquipItemStatus.Type.KLAP) {
+			keep.itemType = (int)EquipItemStatus.Type.STROKE;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -236,8 +236,8 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		KeepToEquipDetail keep = ToEquipDetail.GetComponent<KeepToEquipDetail>();
 		Destroy(ToEquipDetail);
 
-		if (keep.itemType == 2) {
-			keep.itemType = 1;
+		if (keep.itemType == (int)EquipItemStatus.Type.STROKE) {
+			keep.itemType = (int)EquipItemStatus.Type.KLAP;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -261,7 +261,7 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		
 		
 		// タブ	
-		if (keep.itemType == 1) {
+		if (keep.itemType == (int)EquipItemStatus.Type.KLAP) {
 			mItemInfoKlap.depth = 1;
 			mItemInfoStroke.depth = 0;
 			mItemIconBG.spriteName = "Item_IconBg_Klap_Large";

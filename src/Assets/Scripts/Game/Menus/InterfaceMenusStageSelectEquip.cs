@@ -88,7 +88,7 @@ public class InterfaceMenusStageSelectEquip : MonoBehaviour
 	{
 		SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		
-		UpdateItemLabel(int.Parse(go.name), 1);
+		UpdateItemLabel(int.Parse(go.name), (int)EquipItemStatus.Type.KLAP);
 	}
 	
 	/**
@@ -98,7 +98,7 @@ public class InterfaceMenusStageSelectEquip : MonoBehaviour
 	{
 		SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		
-		UpdateItemLabel(int.Parse(go.name), 2);
+		UpdateItemLabel(int.Parse(go.name), (int)EquipItemStatus.Type.STROKE);
 	}
 	
 	/**
@@ -151,7 +151,7 @@ public class InterfaceMenusStageSelectEquip : MonoBehaviour
 	 */
 	private void UpdateItemLabel(int itemId, int itemType)
 	{
-		if(itemType == 1)
+		if(itemType == (int)EquipItemStatus.Type.KLAP)
 		{
 			mManagerScript.selectedKlapId = itemId;
 			

@@ -70,7 +70,7 @@ public class MenusEquipManager : MonoBehaviour
 
 		SaveDataNormalStage normalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
 
-		equipDetail.itemType = 1;
+		equipDetail.itemType = (int)EquipItemStatus.Type.KLAP;
 		mItemInfoKlap.depth=1;
 		mItemInfoStroke.depth=0;
 		mItemIconBG.spriteName = "Item_IconBg_Klap_Large";
@@ -144,8 +144,8 @@ public class MenusEquipManager : MonoBehaviour
 		equipDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
 		equipDetail = equipDetailObject.GetComponent<KeepToEquipDetail>();
 		Destroy(equipDetailObject);
-		if (equipDetail.itemType == 1){
-			equipDetail.itemType = 2;
+		if (equipDetail.itemType == (int)EquipItemStatus.Type.KLAP){
+			equipDetail.itemType = (int)EquipItemStatus.Type.STROKE;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -160,9 +160,9 @@ public class MenusEquipManager : MonoBehaviour
 		equipDetail = equipDetailObject.GetComponent<KeepToEquipDetail>();
 		Destroy(equipDetailObject);
 
-		if (equipDetail.itemType == 2)
+		if (equipDetail.itemType == (int)EquipItemStatus.Type.STROKE)
 		{
-			equipDetail.itemType = 1;
+			equipDetail.itemType = (int)EquipItemStatus.Type.KLAP;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -188,7 +188,7 @@ public class MenusEquipManager : MonoBehaviour
 		SaveDataNormalStage normalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
 
 		// タブの状態によって、アイテムスプライトのデータを切り替える
-		if (equipDetail.itemType == 1)
+		if (equipDetail.itemType == (int)EquipItemStatus.Type.KLAP)
 		{
 			mItemInfoKlap.depth=1;
 			mItemInfoStroke.depth=0;

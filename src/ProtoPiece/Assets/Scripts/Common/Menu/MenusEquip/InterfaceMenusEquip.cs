@@ -42,7 +42,7 @@ public class InterfaceMenusEquip : MonoBehaviour
 		// SE 効果音
 		SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
 
-		UpdateItemLabel (int.Parse (go.name),1);
+		UpdateItemLabel (int.Parse (go.name),(int)EquipItemStatus.Type.KLAP);
 	}
 
 	/// <summary>
@@ -53,7 +53,7 @@ public class InterfaceMenusEquip : MonoBehaviour
 	{
 		SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
 
-		UpdateItemLabel (int.Parse (go.name),2);
+		UpdateItemLabel (int.Parse (go.name),(int)EquipItemStatus.Type.STROKE);
 	}
 
 	/// <summary>
@@ -103,7 +103,7 @@ public class InterfaceMenusEquip : MonoBehaviour
 	/// <param name="itemId">Item identifier.</param>
 	void UpdateItemLabel(int itemId, int itemType)
 	{
-		if (itemType == 1) {
+		if (itemType == (int)EquipItemStatus.Type.KLAP) {
 			// 道具の場合
 
 			// 使用する道具のIDをセーブデータへ記録する
