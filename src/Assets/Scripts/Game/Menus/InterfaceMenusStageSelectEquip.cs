@@ -48,10 +48,10 @@ public class InterfaceMenusStageSelectEquip : MonoBehaviour
 			
 			GameObject keepObj = (GameObject)Instantiate(Resources.Load ("Prefabs/Keeps/ToEquipDetail"));
 			KeepToEquipDetail equip = keepObj.GetComponent<KeepToEquipDetail>();
-			GameObject keepObj2 = (GameObject)Instantiate(Resources.Load ("Prefabs/Keeps/ToNormalDetail"));
-			KeepToNormalDetail normalDetail = keepObj2.GetComponent<KeepToNormalDetail>();
+			GameObject normalDetailObj = (GameObject)Instantiate(Resources.Load ("Prefabs/Keeps/ToNormalDetail"));
+			KeepToNormalDetail normalDetail = normalDetailObj.GetComponent<KeepToNormalDetail>();
 			Destroy(keepObj);
-			Destroy (keepObj2);
+			Destroy (normalDetailObj);
 			
 			int stageId = normalDetail.stageId;
 			
@@ -158,10 +158,10 @@ public class InterfaceMenusStageSelectEquip : MonoBehaviour
 			KlapItemAsset data = (KlapItemAsset)Resources.Load ("Assets/KlapItem", typeof(KlapItemAsset));
 			KlapItemAsset.Item item = data.item[itemId - 1];
 			
-			UILabel label1 = mLabelPanel.transform.FindChild("LabelName").gameObject.GetComponent<UILabel>();
-			label1.text = item.itemName;
-			UILabel label2 = mLabelPanel.transform.FindChild("LabelComment").gameObject.GetComponent<UILabel>();
-			label2.text = item.itemComment;
+			UILabel labelName = mLabelPanel.transform.FindChild("LabelName").gameObject.GetComponent<UILabel>();
+			labelName.text = item.itemName;
+			UILabel labelComment = mLabelPanel.transform.FindChild("LabelComment").gameObject.GetComponent<UILabel>();
+			labelComment.text = item.itemComment;
 			
 			UISprite sprite = mSpriteSelectedItem.GetComponent<UISprite>();
 			sprite.spriteName = "large_" + item.itemId;
@@ -173,10 +173,10 @@ public class InterfaceMenusStageSelectEquip : MonoBehaviour
 			StrokeItemAsset data = (StrokeItemAsset)Resources.Load ("Assets/StrokeItem", typeof(StrokeItemAsset));
 			StrokeItemAsset.Item item = data.item[itemId - 1];
 			
-			UILabel label1 = mLabelPanel.transform.FindChild("LabelName").gameObject.GetComponent<UILabel>();
-			label1.text = item.itemName;
-			UILabel label2 = mLabelPanel.transform.FindChild("LabelComment").gameObject.GetComponent<UILabel>();
-			label2.text = item.itemComment;
+			UILabel labelName = mLabelPanel.transform.FindChild("LabelName").gameObject.GetComponent<UILabel>();
+			labelName.text = item.itemName;
+			UILabel labelComment = mLabelPanel.transform.FindChild("LabelComment").gameObject.GetComponent<UILabel>();
+			labelComment.text = item.itemComment;
 			
 			UISprite sprite = mSpriteSelectedItem.GetComponent<UISprite>();
 			sprite.spriteName = "large_" + item.itemId;
