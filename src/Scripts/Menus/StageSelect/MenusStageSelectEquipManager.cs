@@ -63,13 +63,13 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		Destroy(ToEquipDetail);
 				
 		GameObject ToNormalDetail = Instantiate( Resources.Load("Prefabs/Keeps/ToNormalDetail") ) as GameObject;
-		KeepToNormalDetail keep2 = ToNormalDetail.GetComponent<KeepToNormalDetail>();
+		KeepToNormalDetail normalDetail = ToNormalDetail.GetComponent<KeepToNormalDetail>();
 		Destroy(ToNormalDetail);
 		
 		// ステージ読み込み
 		SaveDataNormalStage saveDataNormalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
-		int strokeId = saveDataNormalStage.items[keep2.stageId-1].strokeId;
-		int klapId = saveDataNormalStage.items[keep2.stageId-1].klapId;
+		int strokeId = saveDataNormalStage.items[normalDetail.stageId-1].strokeId;
+		int klapId = saveDataNormalStage.items[normalDetail.stageId-1].klapId;
 
 		// タブ	
 		if (keep.itemType == (int)EquipItemStatus.Type.KLAP) {
@@ -251,13 +251,13 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		Destroy(ToEquipDetail);
 				
 		GameObject ToNormalDetail = Instantiate( Resources.Load("Prefabs/Keeps/ToNormalDetail") ) as GameObject;
-		KeepToNormalDetail keep2 = ToNormalDetail.GetComponent<KeepToNormalDetail>();
+		KeepToNormalDetail normalDetail = ToNormalDetail.GetComponent<KeepToNormalDetail>();
 		Destroy(ToNormalDetail);
 		
 		// ステージ読み込み
 		SaveDataNormalStage saveDataNormalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
-		int strokeId = saveDataNormalStage.items[keep2.stageId-1].strokeId;
-		int klapId = saveDataNormalStage.items[keep2.stageId-1].klapId;
+		int strokeId = saveDataNormalStage.items[normalDetail.stageId-1].strokeId;
+		int klapId = saveDataNormalStage.items[normalDetail.stageId-1].klapId;
 		
 		
 		// タブ	
