@@ -88,26 +88,26 @@ public class MenusEquipStrokeManager : MonoBehaviour
 		if (Debug.isDebugBuild)
 		{
 			SaveData.Load<SaveDataStrokeItem>();
-			SaveDataStrokeItem sfsd = SaveData.GetContentsInstance<SaveDataStrokeItem>();
-			for (int i = 0; i < sfsd.items.Count; i++)
+			SaveDataStrokeItem strokeItemSaveData = SaveData.GetContentsInstance<SaveDataStrokeItem>();
+			for (int i = 0; i < strokeItemSaveData.items.Count; i++)
 			{
-				GUILayout.Label(string.Format("{0} : {1}", i+1, sfsd.items[i].isGet));
+				GUILayout.Label(string.Format("{0} : {1}", i+1, strokeItemSaveData.items[i].isGet));
 			}
 			if (GUILayout.Button("全開放！", GUILayout.Width(100), GUILayout.Height(50)))
 			{
-				for (int i = 0; i < sfsd.items.Count; i++)
+				for (int i = 0; i < strokeItemSaveData.items.Count; i++)
 				{
-					sfsd.items[i].isGet = true;
+					strokeItemSaveData.items[i].isGet = true;
 				}
 				SaveData.Save<SaveDataStrokeItem>();
 			}
 			if (GUILayout.Button("全リセット！", GUILayout.Width(100), GUILayout.Height(50)))
 			{
-				for (int i = 0; i < sfsd.items.Count; i++)
+				for (int i = 0; i < strokeItemSaveData.items.Count; i++)
 				{
-					sfsd.items[i].isGet = false;
+					strokeItemSaveData.items[i].isGet = false;
 				}
-				sfsd.items[0].isGet = true;
+				strokeItemSaveData.items[0].isGet = true;
 				SaveData.Save<SaveDataStrokeItem>();
 			}
 		}
