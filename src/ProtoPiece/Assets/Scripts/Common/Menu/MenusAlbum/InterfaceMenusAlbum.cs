@@ -105,15 +105,15 @@ public class InterfaceMenusAlbum : MonoBehaviour
 	void UpdateAlbumImage(int itemId, int normalStageCount) {
 		
 		// アルバムアイテムの情報取得
-		UISprite mHeader1Sprite =  mSpriteHeader1.GetComponent<UISprite>();
-		UISprite mHeaderButtonSprite =  mSpriteHeaderButton.GetComponent<UISprite>();
+		UISprite header1Sprite =  mSpriteHeader1.GetComponent<UISprite>();
+		UISprite headerButtonSprite =  mSpriteHeaderButton.GetComponent<UISprite>();
 		
 		// チュートリアル
 		if (itemId == 0) {
 			mSpriteHeader1.SetActive(true);						// 通常ヘッダー表示
 			mSpriteHeader3.SetActive(false);					// クリアしてないヘッダー非表示
 			mSpriteHeaderButton.SetActive(true);				// ボタン表示
-			mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
+			headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
 			mPlayArea.SetActive(false);							// プレイエリア非表示
 			
 			UISprite tSpriteGalleryImage = mSpriteGalleryImage.GetComponent<UISprite>();
@@ -143,13 +143,13 @@ public class InterfaceMenusAlbum : MonoBehaviour
 					mSpriteHeader1.SetActive(true);						// 通常ヘッダー表示
 					mSpriteHeader3.SetActive(false);					// クリアしてないヘッダー非表示
 					mSpriteHeaderButton.SetActive(true);				// ボタン表示
-					mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
+					headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
 					mPlayArea.SetActive(false);							// プレイエリア非表示
 				}
 				else{
 					mSpriteHeader1.SetActive(false);					// 通常ヘッダー非表示
 					mSpriteHeader3.SetActive(true);						// クリアしてないヘッダー表示
-					mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";		// ボタンスプライト変更
+					headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";		// ボタンスプライト変更
 					mSpriteHeaderButton.SetActive(false);				// ボタン非表示
 					mPlayArea.SetActive(false);							// プレイエリア非表示
 				}
@@ -176,13 +176,13 @@ public class InterfaceMenusAlbum : MonoBehaviour
 					mSpriteHeader1.SetActive(true);						// 通常ヘッダー表示
 					mSpriteHeader3.SetActive(false);					// クリアしてないヘッダー非表示
 					mSpriteHeaderButton.SetActive(true);				// ボタン表示
-					mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
+					headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
 					mPlayArea.SetActive(false);							// プレイエリア非表示
 				}
 				else{
 					mSpriteHeader1.SetActive(false);					// 通常ヘッダー非表示
 					mSpriteHeader3.SetActive(true);						// クリアしてないヘッダー表示
-					mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";		// ボタンスプライト変更
+					headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";		// ボタンスプライト変更
 					mSpriteHeaderButton.SetActive(false);				// ボタン非表示
 					mPlayArea.SetActive(false);							// プレイエリア非表示
 				}
