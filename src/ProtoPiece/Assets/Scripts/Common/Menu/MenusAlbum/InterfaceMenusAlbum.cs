@@ -139,7 +139,7 @@ public class InterfaceMenusAlbum : MonoBehaviour
 				tSpriteGalleryImage.spriteName =  string.Format("MainImage_{0:00}",itemId);
 
 				// 全てクリアしたか
-				if(saveNormalStage.items[itemId - 1].progress >= 100){
+				if(saveNormalStage.items[itemId - 1].progress >= NormalStageAsset.STAGEPROGRESS_MAX){
 					mSpriteHeader1.SetActive(true);						// 通常ヘッダー表示
 					mSpriteHeader3.SetActive(false);					// クリアしてないヘッダー非表示
 					mSpriteHeaderButton.SetActive(true);				// ボタン表示
@@ -172,7 +172,7 @@ public class InterfaceMenusAlbum : MonoBehaviour
 				tSpriteGalleryImage.spriteName =  string.Format("ExMainImage_{0:00}",(itemId - normalStageCount));
 				
 				// 全てクリアしたか
-				if(saveExtraStage.items[itemId-1-normalStageCount].progress >= 100){
+				if(saveExtraStage.items[itemId-1-normalStageCount].progress >= ExtraStageAsset.STAGEPROGRESS_MAX){
 					mSpriteHeader1.SetActive(true);						// 通常ヘッダー表示
 					mSpriteHeader3.SetActive(false);					// クリアしてないヘッダー非表示
 					mSpriteHeaderButton.SetActive(true);				// ボタン表示
@@ -407,11 +407,11 @@ public class InterfaceMenusAlbum : MonoBehaviour
 		Vector3 position = Vector3.zero;
 
 		position = frontGameObject.transform.localPosition;
-		position.z = -1.0f;
+		position.z = FRONT_Z;
 		frontGameObject.transform.localPosition = position;
 
 		position = backGameObject.transform.localPosition;
-		position.z = 0.0f;
+		position.z = BACK_Z;
 		backGameObject.transform.localPosition = position;
 
 		// 書き換えた時にUV（プレイ画面で）が正しくセットされない問題の対処法として 
