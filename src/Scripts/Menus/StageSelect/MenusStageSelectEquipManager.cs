@@ -63,16 +63,16 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		Destroy(ToEquipDetail);
 				
 		GameObject ToNormalDetail = Instantiate( Resources.Load("Prefabs/Keeps/ToNormalDetail") ) as GameObject;
-		KeepToNormalDetail keep2 = ToNormalDetail.GetComponent<KeepToNormalDetail>();
+		KeepToNormalDetail normalDetail = ToNormalDetail.GetComponent<KeepToNormalDetail>();
 		Destroy(ToNormalDetail);
 		
 		// ステージ読み込み
 		SaveDataNormalStage saveDataNormalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
-		int strokeId = saveDataNormalStage.items[keep2.stageId-1].strokeId;
-		int klapId = saveDataNormalStage.items[keep2.stageId-1].klapId;
+		int strokeId = saveDataNormalStage.items[normalDetail.stageId-1].strokeId;
+		int klapId = saveDataNormalStage.items[normalDetail.stageId-1].klapId;
 
 		// タブ	
-		if (keep.itemType == 1) {
+		if (keep.itemType == (int)EquipItemStatus.Type.KLAP) {
 			mItemInfoKlap.depth = 1;
 			mItemInfoStroke.depth = 0;
 			mItemIconBG.spriteName = "Item_IconBg_Klap_Large";
@@ -223,8 +223,8 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		KeepToEquipDetail keep = ToEquipDetail.GetComponent<KeepToEquipDetail>();
 		Destroy(ToEquipDetail);
 
-		if (keep.itemType == 1) {
-			keep.itemType = 2;
+		if (keep.itemType == (int)EquipItemStatus.Type.KLAP) {
+			keep.itemType = (int)EquipItemStatus.Type.STROKE;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -236,8 +236,8 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		KeepToEquipDetail keep = ToEquipDetail.GetComponent<KeepToEquipDetail>();
 		Destroy(ToEquipDetail);
 
-		if (keep.itemType == 2) {
-			keep.itemType = 1;
+		if (keep.itemType == (int)EquipItemStatus.Type.STROKE) {
+			keep.itemType = (int)EquipItemStatus.Type.KLAP;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -251,17 +251,17 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 		Destroy(ToEquipDetail);
 				
 		GameObject ToNormalDetail = Instantiate( Resources.Load("Prefabs/Keeps/ToNormalDetail") ) as GameObject;
-		KeepToNormalDetail keep2 = ToNormalDetail.GetComponent<KeepToNormalDetail>();
+		KeepToNormalDetail normalDetail = ToNormalDetail.GetComponent<KeepToNormalDetail>();
 		Destroy(ToNormalDetail);
 		
 		// ステージ読み込み
 		SaveDataNormalStage saveDataNormalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
-		int strokeId = saveDataNormalStage.items[keep2.stageId-1].strokeId;
-		int klapId = saveDataNormalStage.items[keep2.stageId-1].klapId;
+		int strokeId = saveDataNormalStage.items[normalDetail.stageId-1].strokeId;
+		int klapId = saveDataNormalStage.items[normalDetail.stageId-1].klapId;
 		
 		
 		// タブ	
-		if (keep.itemType == 1) {
+		if (keep.itemType == (int)EquipItemStatus.Type.KLAP) {
 			mItemInfoKlap.depth = 1;
 			mItemInfoStroke.depth = 0;
 			mItemIconBG.spriteName = "Item_IconBg_Klap_Large";
@@ -276,7 +276,7 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 				KlapItemAsset.Item klap = itemListKlap.item[i];
 				
 				// 個別にアイテム生成
-				GameObject objectItem = (GameObject)mClippingPanel.transform.FindChild(string.Format("{0}", klap.itemId)).gameObject;
+				GameObject objectItem = mClippingPanel.transform.FindChild(string.Format("{0}", klap.itemId)).gameObject;
 				
 				// 名前
 				objectItem.name = string.Format("{0}", klap.itemId);
@@ -350,7 +350,7 @@ public class MenusStageSelectEquipManager : MonoBehaviour {
 				StrokeItemAsset.Item stroke = itemListStroke.item[i];
 				
 				// 個別にアイテム生成
-				GameObject objectItem = (GameObject)mClippingPanel.transform.FindChild(string.Format("{0}", stroke.itemId)).gameObject;
+				GameObject objectItem = mClippingPanel.transform.FindChild(string.Format("{0}", stroke.itemId)).gameObject;
 				
 				// 名前
 				objectItem.name = string.Format("{0}", stroke.itemId);

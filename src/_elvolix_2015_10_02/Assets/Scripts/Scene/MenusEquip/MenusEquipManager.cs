@@ -55,22 +55,22 @@ public class MenusEquipManager : MonoBehaviour
 	private void GenerateItemList()
 	{
 		// ロードしてアクセス
-		MonoBehaviour gogo;
-		GameObject go;
-		go= (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
-		gogo=go.GetComponent<KeepToEquipDetail>();
-		Destroy(go);
+		KeepToEquipDetail equipDetail;
+		GameObject equipDetailObject;
+		equipDetailObject= (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
+		equipDetail=equipDetailObject.GetComponent<KeepToEquipDetail>();
+		Destroy(equipDetailObject);
 
-		MonoBehaviour gogo2;
-		GameObject go2;
-		go2 = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
-		gogo2 = go2.GetComponent<KeepToNormalDetail>();
-		Destroy(go2);
+		KeepToNormalDetail normalDetail;
+		GameObject normalDetailObject;
+		normalDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
+		normalDetail = normalDetailObject.GetComponent<KeepToNormalDetail>();
+		Destroy(normalDetailObject);
 
 
 		SaveDataNormalStage normalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
 
-		(gogo as KeepToEquipDetail).itemType = 1;
+		equipDetail.itemType = (int)EquipItemStatus.Type.KLAP;
 		mItemInfoKlap.depth=1;
 		mItemInfoStroke.depth=0;
 		mItemIconBG.spriteName = "Item_IconBg_Klap_Large";
@@ -85,7 +85,7 @@ public class MenusEquipManager : MonoBehaviour
 
 			// アイテムオブジェクトを配置して、その子（アイコンスプライトが入ってる）をscrollRectに詰めていく
 			GameObject	clone = (GameObject)Instantiate(mPrefabKlapItem, Vector3.zero, Quaternion.identity);
-			clone.name = string.Format("{0}", (int)itemAsset.itemId);
+			clone.name = string.Format("{0}", itemAsset.itemId);
 			clone.transform.parent = mClippingPanel.transform;
 			clone.transform.localScale = mPrefabKlapItem.transform.localScale;
 			Vector3	position = clone.transform.localPosition;
@@ -107,7 +107,7 @@ public class MenusEquipManager : MonoBehaviour
 			if (klapItemSaveData.items[i].isGet)
 			{
 				// SpriteのIDを取得
-				itemSprite.spriteName = string.Format("small_{0}", (int)itemAsset.itemId);
+				itemSprite.spriteName = string.Format("small_{0}", itemAsset.itemId);
 
 				// アイテム取得フラグを確認して、取得出来ていないものは詰めない
 
@@ -132,20 +132,20 @@ public class MenusEquipManager : MonoBehaviour
 		commentLabel.text = selectKlap.itemComment;
 		UISprite	productionSprite = mSpriteSelectedItem.GetComponent<UISprite>();
 		productionSprite.atlas = atlasKlap;
-		productionSprite.spriteName = string.Format("large_{0}", (int)selectKlap.itemId);
+		productionSprite.spriteName = string.Format("large_{0}", selectKlap.itemId);
 	}
 
 	// タブ移動
 	private void OnClickStrokeChange()
 	{
 		// ロードしてアクセス
-		MonoBehaviour gogo;
-		GameObject go;
-		go = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
-		gogo = go.GetComponent<KeepToEquipDetail>();
-		Destroy(go);
-		if ((gogo as KeepToEquipDetail).itemType == 1){
-			(gogo as KeepToEquipDetail).itemType = 2;
+		KeepToEquipDetail equipDetail;
+		GameObject equipDetailObject;
+		equipDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
+		equipDetail = equipDetailObject.GetComponent<KeepToEquipDetail>();
+		Destroy(equipDetailObject);
+		if (equipDetail.itemType == (int)EquipItemStatus.Type.KLAP){
+			equipDetail.itemType = (int)EquipItemStatus.Type.STROKE;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -154,15 +154,15 @@ public class MenusEquipManager : MonoBehaviour
 	private void OnClickKlapChange()
 	{
 		// ロードしてアクセス
-		MonoBehaviour gogo;
-		GameObject go;
-		go = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
-		gogo = go.GetComponent<KeepToEquipDetail>();
-		Destroy(go);
+		KeepToEquipDetail equipDetail;
+		GameObject equipDetailObject;
+		equipDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
+		equipDetail = equipDetailObject.GetComponent<KeepToEquipDetail>();
+		Destroy(equipDetailObject);
 
-		if ((gogo as KeepToEquipDetail).itemType == 2)
+		if (equipDetail.itemType == (int)EquipItemStatus.Type.STROKE)
 		{
-			(gogo as KeepToEquipDetail).itemType = 1;
+			equipDetail.itemType = (int)EquipItemStatus.Type.KLAP;
 			ChangeTab();
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
@@ -172,23 +172,23 @@ public class MenusEquipManager : MonoBehaviour
 	private void ChangeTab()
 	{
 		// ロードしてアクセス
-		MonoBehaviour gogo;
-		GameObject go;
-		go = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
-		gogo = go.GetComponent<KeepToEquipDetail>();
-		Destroy(go);
+		KeepToEquipDetail equipDetail;
+		GameObject equipDetailObject;
+		equipDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToEquipDetail"));
+		equipDetail = equipDetailObject.GetComponent<KeepToEquipDetail>();
+		Destroy(equipDetailObject);
 
-		MonoBehaviour gogo2;
-		GameObject go2;
-		go2 = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
-		gogo2 = go2.GetComponent<KeepToNormalDetail>();
-		Destroy(go2);
+		KeepToNormalDetail normalDetail;
+		GameObject normalDetailObject;
+		normalDetailObject = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
+		normalDetail = normalDetailObject.GetComponent<KeepToNormalDetail>();
+		Destroy(normalDetailObject);
 
 
 		SaveDataNormalStage normalStage = SaveData.GetContentsInstance<SaveDataNormalStage>();
 
 		// タブの状態によって、アイテムスプライトのデータを切り替える
-		if ((gogo as KeepToEquipDetail).itemType == 1)
+		if (equipDetail.itemType == (int)EquipItemStatus.Type.KLAP)
 		{
 			mItemInfoKlap.depth=1;
 			mItemInfoStroke.depth=0;
@@ -202,8 +202,8 @@ public class MenusEquipManager : MonoBehaviour
 				KlapItemAsset.Item itemAsset = klapItemAsset.item[i];
 
 				// アイテムオブジェクトを配置して、その子（アイコンスプライトが入ってる）をscrollRectに詰めていく
-				GameObject	clone = (GameObject)(mClippingPanel.transform.FindChild(string.Format("{0}", (int)itemAsset.itemId))).gameObject;
-				clone.name = string.Format("{0}", (int)itemAsset.itemId);
+				GameObject	clone = (mClippingPanel.transform.FindChild(string.Format("{0}", itemAsset.itemId))).gameObject;
+				clone.name = string.Format("{0}", itemAsset.itemId);
 				clone.transform.parent = mClippingPanel.transform;
 				clone.transform.localScale = mPrefabKlapItem.transform.localScale;
 				Vector3	position = clone.transform.localPosition;
@@ -228,7 +228,7 @@ public class MenusEquipManager : MonoBehaviour
 				if (klapItemSaveData.items[i].isGet)
 				{
 					// SpriteのIDを取得
-					itemSprite.spriteName = string.Format("small_{0}", (int)itemAsset.itemId);
+					itemSprite.spriteName = string.Format("small_{0}", itemAsset.itemId);
 					// アイテム取得フラグを確認して、取得出来ていないものは詰めない
 					buttonMessage.enabled = true;
 				}
@@ -239,8 +239,7 @@ public class MenusEquipManager : MonoBehaviour
 				}
 			}
 			// 先頭のクラップを取得する
-			int number=0;
-			KlapItemAsset.Item	selectKlap = klapItemAsset.item[number];
+			KlapItemAsset.Item	selectKlap = klapItemAsset.item[0];
 			mSelectedKlapId = selectKlap.itemId;
 
 			// 選択しているアイテムの情報を表示する
@@ -250,7 +249,7 @@ public class MenusEquipManager : MonoBehaviour
 			commentLabel.text = selectKlap.itemComment;
 			UISprite	productionSprite = mSpriteSelectedItem.GetComponent<UISprite>();
 			productionSprite.atlas = atlasKlap;
-			productionSprite.spriteName = string.Format("large_{0}", (int)selectKlap.itemId);
+			productionSprite.spriteName = string.Format("large_{0}", selectKlap.itemId);
 		}
 		else
 		{
@@ -267,8 +266,8 @@ public class MenusEquipManager : MonoBehaviour
 				StrokeItemAsset.Item itemAsset = strokeItemAsset.item[i];
 
 				// アイテムオブジェクトを配置して、その子（アイコンスプライトが入ってる）をscrollRectに詰めていく
-				GameObject	clone = (GameObject)(mClippingPanel.transform.FindChild(string.Format("{0}", (int)itemAsset.itemId))).gameObject;
-				clone.name = string.Format("{0}", (int)itemAsset.itemId);
+				GameObject	clone = (mClippingPanel.transform.FindChild(string.Format("{0}", itemAsset.itemId))).gameObject;
+				clone.name = string.Format("{0}", itemAsset.itemId);
 				clone.transform.parent = mClippingPanel.transform;
 				clone.transform.localScale = mPrefabStrokeItem.transform.localScale;
 				Vector3	position = clone.transform.localPosition;
@@ -293,7 +292,7 @@ public class MenusEquipManager : MonoBehaviour
 				if (strokeItemSaveData.items[i].isGet)
 				{
 					// SpriteのIDを取得
-					itemSprite.spriteName = string.Format("small_{0}", (int)itemAsset.itemId);
+					itemSprite.spriteName = string.Format("small_{0}", itemAsset.itemId);
 					// アイテム取得フラグを確認して、取得出来ていないものは詰めない
 
 				
@@ -306,8 +305,7 @@ public class MenusEquipManager : MonoBehaviour
 				}
 			}
 			// 先頭のストロークを取得する
-			int number = 0;
-			StrokeItemAsset.Item	selectStroke = strokeItemAsset.item[number];
+			StrokeItemAsset.Item	selectStroke = strokeItemAsset.item[0];
 			mSelectedStrokeId = selectStroke.itemId;
 
 			// 選択しているアイテムの情報を表示する
@@ -317,7 +315,7 @@ public class MenusEquipManager : MonoBehaviour
 			commentLabel.text = selectStroke.itemComment;
 			UISprite	productionSprite = mSpriteSelectedItem.GetComponent<UISprite>();
 			productionSprite.atlas = atlasStroke;
-			productionSprite.spriteName = string.Format("large_{0}", (int)selectStroke.itemId);
+			productionSprite.spriteName = string.Format("large_{0}", selectStroke.itemId);
 		}
 	}
 

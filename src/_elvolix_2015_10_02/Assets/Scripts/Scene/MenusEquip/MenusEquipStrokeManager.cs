@@ -27,7 +27,7 @@ public class MenusEquipStrokeManager : MonoBehaviour
 
 			// アイテムオブジェクトを配置して、その子（アイコンスプライトが入ってる）をscrollRectに詰めていく
 			GameObject	clone = (GameObject)Instantiate(mPrefabStrokeItem, Vector3.zero, Quaternion.identity);
-			clone.name = string.Format("{0}", (int)itemAsset.itemId);
+			clone.name = string.Format("{0}", itemAsset.itemId);
 			clone.transform.parent = mClippingPanel.transform;
 			clone.transform.localScale = mPrefabStrokeItem.transform.localScale;
 			Vector3	position = clone.transform.localPosition;
@@ -49,7 +49,7 @@ public class MenusEquipStrokeManager : MonoBehaviour
 			if (strokeItemSaveData.items[i].isGet)
 			{
 				// SpriteのIDを取得
-				itemSprite.spriteName = string.Format("small_{0}", (int)itemAsset.itemId);
+				itemSprite.spriteName = string.Format("small_{0}", itemAsset.itemId);
 				// アイテム取得フラグを確認して、取得出来ていないものは詰めない
 			}
 			else
@@ -66,7 +66,7 @@ public class MenusEquipStrokeManager : MonoBehaviour
 
 		UISprite productionSprite = mSpriteSelectedItem.GetComponent<UISprite>();
 		productionSprite.atlas = atlasStroke;
-		productionSprite.spriteName = string.Format("large_{0}", (int)selectStroke.itemId);
+		productionSprite.spriteName = string.Format("large_{0}", selectStroke.itemId);
 	}
 
 	// Use this for initialization
@@ -88,26 +88,26 @@ public class MenusEquipStrokeManager : MonoBehaviour
 		if (Debug.isDebugBuild)
 		{
 			SaveData.Load<SaveDataStrokeItem>();
-			SaveDataStrokeItem sfsd = SaveData.GetContentsInstance<SaveDataStrokeItem>();
-			for (int i = 0; i < sfsd.items.Count; i++)
+			SaveDataStrokeItem strokeItemSaveData = SaveData.GetContentsInstance<SaveDataStrokeItem>();
+			for (int i = 0; i < strokeItemSaveData.items.Count; i++)
 			{
-				GUILayout.Label(string.Format("{0} : {1}", i+1, sfsd.items[i].isGet));
+				GUILayout.Label(string.Format("{0} : {1}", i+1, strokeItemSaveData.items[i].isGet));
 			}
 			if (GUILayout.Button("全開放！", GUILayout.Width(100), GUILayout.Height(50)))
 			{
-				for (int i = 0; i < sfsd.items.Count; i++)
+				for (int i = 0; i < strokeItemSaveData.items.Count; i++)
 				{
-					sfsd.items[i].isGet = true;
+					strokeItemSaveData.items[i].isGet = true;
 				}
 				SaveData.Save<SaveDataStrokeItem>();
 			}
 			if (GUILayout.Button("全リセット！", GUILayout.Width(100), GUILayout.Height(50)))
 			{
-				for (int i = 0; i < sfsd.items.Count; i++)
+				for (int i = 0; i < strokeItemSaveData.items.Count; i++)
 				{
-					sfsd.items[i].isGet = false;
+					strokeItemSaveData.items[i].isGet = false;
 				}
-				sfsd.items[0].isGet = true;
+				strokeItemSaveData.items[0].isGet = true;
 				SaveData.Save<SaveDataStrokeItem>();
 			}
 		}

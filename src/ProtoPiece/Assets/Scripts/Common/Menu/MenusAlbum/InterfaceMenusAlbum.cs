@@ -105,15 +105,15 @@ public class InterfaceMenusAlbum : MonoBehaviour
 	void UpdateAlbumImage(int itemId, int normalStageCount) {
 		
 		// アルバムアイテムの情報取得
-		UISprite mHeader1Sprite =  mSpriteHeader1.GetComponent<UISprite>();
-		UISprite mHeaderButtonSprite =  mSpriteHeaderButton.GetComponent<UISprite>();
+		UISprite header1Sprite =  mSpriteHeader1.GetComponent<UISprite>();
+		UISprite headerButtonSprite =  mSpriteHeaderButton.GetComponent<UISprite>();
 		
 		// チュートリアル
 		if (itemId == 0) {
 			mSpriteHeader1.SetActive(true);						// 通常ヘッダー表示
 			mSpriteHeader3.SetActive(false);					// クリアしてないヘッダー非表示
 			mSpriteHeaderButton.SetActive(true);				// ボタン表示
-			mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
+			headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
 			mPlayArea.SetActive(false);							// プレイエリア非表示
 			
 			UISprite tSpriteGalleryImage = mSpriteGalleryImage.GetComponent<UISprite>();
@@ -139,17 +139,17 @@ public class InterfaceMenusAlbum : MonoBehaviour
 				tSpriteGalleryImage.spriteName =  string.Format("MainImage_{0:00}",itemId);
 
 				// 全てクリアしたか
-				if(saveNormalStage.items[itemId - 1].progress >= 100){
+				if(saveNormalStage.items[itemId - 1].progress >= NormalStageAsset.STAGEPROGRESS_MAX){
 					mSpriteHeader1.SetActive(true);						// 通常ヘッダー表示
 					mSpriteHeader3.SetActive(false);					// クリアしてないヘッダー非表示
 					mSpriteHeaderButton.SetActive(true);				// ボタン表示
-					mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
+					headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
 					mPlayArea.SetActive(false);							// プレイエリア非表示
 				}
 				else{
 					mSpriteHeader1.SetActive(false);					// 通常ヘッダー非表示
 					mSpriteHeader3.SetActive(true);						// クリアしてないヘッダー表示
-					mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";		// ボタンスプライト変更
+					headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";		// ボタンスプライト変更
 					mSpriteHeaderButton.SetActive(false);				// ボタン非表示
 					mPlayArea.SetActive(false);							// プレイエリア非表示
 				}
@@ -172,17 +172,17 @@ public class InterfaceMenusAlbum : MonoBehaviour
 				tSpriteGalleryImage.spriteName =  string.Format("ExMainImage_{0:00}",(itemId - normalStageCount));
 				
 				// 全てクリアしたか
-				if(saveExtraStage.items[itemId-1-normalStageCount].progress >= 100){
+				if(saveExtraStage.items[itemId-1-normalStageCount].progress >= ExtraStageAsset.STAGEPROGRESS_MAX){
 					mSpriteHeader1.SetActive(true);						// 通常ヘッダー表示
 					mSpriteHeader3.SetActive(false);					// クリアしてないヘッダー非表示
 					mSpriteHeaderButton.SetActive(true);				// ボタン表示
-					mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
+					headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";	// ボタンスプライト変更
 					mPlayArea.SetActive(false);							// プレイエリア非表示
 				}
 				else{
 					mSpriteHeader1.SetActive(false);					// 通常ヘッダー非表示
 					mSpriteHeader3.SetActive(true);						// クリアしてないヘッダー表示
-					mHeaderButtonSprite.spriteName = "Gallery_headerbutton_start_off";		// ボタンスプライト変更
+					headerButtonSprite.spriteName = "Gallery_headerbutton_start_off";		// ボタンスプライト変更
 					mSpriteHeaderButton.SetActive(false);				// ボタン非表示
 					mPlayArea.SetActive(false);							// プレイエリア非表示
 				}
@@ -407,11 +407,11 @@ public class InterfaceMenusAlbum : MonoBehaviour
 		Vector3 position = Vector3.zero;
 
 		position = frontGameObject.transform.localPosition;
-		position.z = -1.0f;
+		position.z = FRONT_Z;
 		frontGameObject.transform.localPosition = position;
 
 		position = backGameObject.transform.localPosition;
-		position.z = 0.0f;
+		position.z = BACK_Z;
 		backGameObject.transform.localPosition = position;
 
 		// 書き換えた時にUV（プレイ画面で）が正しくセットされない問題の対処法として 
