@@ -141,10 +141,10 @@ public class InterfaceMenus : MonoBehaviour
 	/// </summary>
 	void ShopTutorialCountermeasure()
 	{
-		GameObject tpT = (GameObject)GameObject.Find("UI Root (2D)/GUIPanel/Tutorial(Clone)");
-		if(tpT != null){
-			if(tpT.activeSelf){
-				tpT.SetActive(false);
+		GameObject tutorial = GameObject.Find("UI Root (2D)/GUIPanel/Tutorial(Clone)");
+		if(tutorial != null){
+			if(tutorial.activeSelf){
+				tutorial.SetActive(false);
 			}
 		}
 	}
