@@ -404,7 +404,7 @@ public class InterfaceMenusShop : MonoBehaviour
         MenuManager menuManager = null;
         obj = GameObject.Find("MenuManager");
         menuManager = obj.GetComponent<MenuManager>();
-        menuManager.activeMenuId = 1;
+        menuManager.activeMenuId = MenuManager.MenuModeStage;
         if (!SceneLoader.instance.sceanLoaderStart)
         {
             SceneLoader.instance.SendMessage("SwitchSubScene", "Extra");

@@ -30,7 +30,7 @@ public class InterfaceMenusButtonStage : MonoBehaviour
 		int menuId = mMenuManagerScript.activeMenuId;
 		if ( menuId != mPrevMenuId ) 
 		{
-			if ( menuId == 1 )
+			if ( menuId == MenuManager.MenuModeStage )
 			{
 				mSprite.spriteName = "FooterButton_Stage_on";
 			}

@@ -35,7 +35,7 @@ public class InterfaceMenus : MonoBehaviour
 				KeepToNormalDetail toNormalDetailScript = tempPrefabs.GetComponent<KeepToNormalDetail>();
 				Destroy(tempPrefabs);
 				
-				mMenuManagerScript.activeMenuId = 1;
+				mMenuManagerScript.activeMenuId = MenuManager.MenuModeStage;
 				if(toNormalDetailScript.stageTypeNormal == 1){
 					SceneLoader.instance.SendMessage("SwitchSubScene", "Normal");
 				}else{
@@ -43,7 +43,7 @@ public class InterfaceMenus : MonoBehaviour
 				}
 		}else{
 			// ボタン連続押し時の対応
-			SceneLoader.instance.sceneLoaderTemp = 1;
+			SceneLoader.instance.sceneLoaderTemp = MenuManager.MenuModeStage;
 		}
 
 		// ショップチュートリアル対策
@@ -61,11 +61,11 @@ public class InterfaceMenus : MonoBehaviour
 			// SE 効果音
 			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
 
-			mMenuManagerScript.activeMenuId = 2;
+			mMenuManagerScript.activeMenuId = MenuManager.MenuModeEquip;
 			SceneLoader.instance.SendMessage("SwitchSubScene", "Item");
 		}else{
 			// ボタン連続押し時の対応
-			SceneLoader.instance.sceneLoaderTemp = 2;
+			SceneLoader.instance.sceneLoaderTemp = MenuManager.MenuModeEquip;
 
 		}
 
@@ -85,12 +85,12 @@ public class InterfaceMenus : MonoBehaviour
 			// SE 効果音
 			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
 			
-			mMenuManagerScript.activeMenuId = 3;
+			mMenuManagerScript.activeMenuId = MenuManager.MenuModeAlbum;
 			SceneLoader.instance.SendMessage("SwitchSubScene", "Album");
 
 		}else{
 			// ボタン連続押し時の対応
-			SceneLoader.instance.sceneLoaderTemp = 3;
+			SceneLoader.instance.sceneLoaderTemp = MenuManager.MenuModeAlbum;
 		}
 
 		// ショップチュートリアル対策
@@ -107,11 +107,11 @@ public class InterfaceMenus : MonoBehaviour
 
 			// SE 効果音
 			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
-			mMenuManagerScript.activeMenuId = 4;
+			mMenuManagerScript.activeMenuId = MenuManager.MenuModeShop;
 			SceneLoader.instance.SendMessage("SwitchSubScene", "Shop");
 		}else{
 			// ボタン連続押し時の対応
-			SceneLoader.instance.sceneLoaderTemp = 4;
+			SceneLoader.instance.sceneLoaderTemp = MenuManager.MenuModeShop;
 		}
 	}
 	
@@ -125,11 +125,11 @@ public class InterfaceMenus : MonoBehaviour
 
 			// SE 効果音
 			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
-			mMenuManagerScript.activeMenuId = 5;
+			mMenuManagerScript.activeMenuId = MenuManager.MenuModeOption;
 			SceneLoader.instance.SendMessage("SwitchSubScene", "OptionList");
 		}else{
 			// ボタン連続押し時の対応
-			SceneLoader.instance.sceneLoaderTemp = 5;
+			SceneLoader.instance.sceneLoaderTemp = MenuManager.MenuModeOption;
 		}
 
 		// ショップチュートリアル対策
@@ -154,19 +154,19 @@ public class InterfaceMenus : MonoBehaviour
 		if(SceneLoader.instance.sceneLoaderTemp != 0){
 			if(SceneLoader.instance.sceanLoaderStart == false){
 				switch(SceneLoader.instance.sceneLoaderTemp){
-				case 1:
+				case MenuManager.MenuModeStage:
 					OnClickStage();
 					break;
-				case 2:
+				case MenuManager.MenuModeEquip:
 					OnClickEquip();
 					break;
-				case 3:
+				case MenuManager.MenuModeAlbum:
 					OnClickAlbum();
 					break;
-				case 4:
+				case MenuManager.MenuModeShop:
 					OnClickShop();
 					break;
-				case 5:
+				case MenuManager.MenuModeOption:
 					OnClickOption();
 					break;
 				default:

@@ -30,7 +30,7 @@ public class InterfaceMenusButtonAlbum : MonoBehaviour
 	{
 		int menuId = mMenuManagerScript.activeMenuId;
 		if (menuId != mPrevMenuId) {
-			if(menuId == 3) {
+			if(menuId == MenuManager.MenuModeAlbum) {
 				mSprite.spriteName = "FooterButton_Album_on";
 			} else {
 				mSprite.spriteName = "FooterButton_Album_off";

@@ -30,7 +30,7 @@ public class InterfaceMenusButtonEquip : MonoBehaviour
 	{
 		int menuId = mMenuManagerScript.activeMenuId;
 		if (menuId != mPrevMenuId) {
-			if(menuId == 2) {
+			if(menuId == MenuManager.MenuModeEquip) {
 				mSprite.spriteName = "FooterButton_Item_on";
 			} else {
 				mSprite.spriteName = "FooterButton_Item_off";

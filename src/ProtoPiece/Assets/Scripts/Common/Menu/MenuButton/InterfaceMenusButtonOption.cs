@@ -30,7 +30,7 @@ public class InterfaceMenusButtonOption : MonoBehaviour
 	{
 		int menuId = mMenuManagerScript.activeMenuId;
 		if (menuId != mPrevMenuId) {
-			if(menuId == 5) {
+			if(menuId == MenuManager.MenuModeOption) {
 				mSprite.spriteName = "FooterButton_Option_on";
 			} else {
 				mSprite.spriteName = "FooterButton_Option_off";

@@ -30,7 +30,7 @@ public class InterfaceMenusButtonShop : MonoBehaviour
 	{
 		int menuId = mMenuManagerScript.activeMenuId;
 		if (menuId != mPrevMenuId) {
-			if(menuId == 4) {
+			if(menuId == MenuManager.MenuModeShop) {
 				mSprite.spriteName = "FooterButton_Shop_on";
 			} else {
 				mSprite.spriteName = "FooterButton_Shop_off";
