@@ -391,19 +391,17 @@ public class InterfaceMenusShop : MonoBehaviour
         PlayerPrefs.SetString("ResultSubMenu", "Extra");
         mExtraCompletePopup.SetActive(false);
         SaveData.Load<SaveDataExtra>();
-        SaveDataExtra extraStageData = SaveData.GetContentsInstance<SaveDataExtra>();
+        SaveDataExtra extraData = SaveData.GetContentsInstance<SaveDataExtra>();
 
-        int latestStageId = extraStageData.items[0].extra;
+        int latestStageId = extraData.items[0].extra;
         GameObject detail             = (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
         KeepToNormalDetail asset      = detail.GetComponent<KeepToNormalDetail>();
         asset.stageId                 = latestStageId;
         asset.stageTypeNormal         = 0;
         Destroy(detail);
 
-        GameObject obj;
         MenuManager menuManager = null;
-        obj = GameObject.Find("MenuManager");
-        menuManager = obj.GetComponent<MenuManager>();
+        menuManager = GameObject.Find("MenuManager").GetComponent<MenuManager>();
         menuManager.activeMenuId = MenuManager.MenuModeStage;
         if (!SceneLoader.instance.sceanLoaderStart)
         {
