@@ -26,7 +26,7 @@ public class InterfaceMenusShopFundsTransact : MonoBehaviour
     {
         // テキスト読ん
         GameObject label    = mLabel;
-        UILabel label2      = label.GetComponent<UILabel>();
+        UILabel lbl         = label.GetComponent<UILabel>();
         TextAsset ta        = (TextAsset)Instantiate(Resources.Load("Texts/FundsTransact", typeof(TextAsset)));
         StringReader sr     = new StringReader(ta.text);
 
@@ -36,13 +36,13 @@ public class InterfaceMenusShopFundsTransact : MonoBehaviour
         {
             text += line + "\n";
         }
-        label2.text = text;
+        lbl.text = text;
 
         // スクロールできる範囲を設定
         BoxCollider clipSetting = mClippingItem.GetComponent<BoxCollider>();
         Vector3 vec = clipSetting.size;
-        vec.x = label2.relativeSize.x * label.transform.localScale.x;
-        vec.y = label2.relativeSize.y * label.transform.localScale.y;
+        vec.x = lbl.relativeSize.x * label.transform.localScale.x;
+        vec.y = lbl.relativeSize.y * label.transform.localScale.y;
         clipSetting.size = vec;
 
 
