@@ -84,9 +84,9 @@ public class InterfaceMenusOptionsBirthday : MonoBehaviour
 
     private void BackPreScene()
     {
-        int _num = PlayerPrefs.GetInt("PRE_SCENE_SHOP");
+        int preSceneShop = PlayerPrefs.GetInt("PRE_SCENE_SHOP");
 
-        if(_num == 1)
+        if(preSceneShop == 1)
         {
             if(!SceneLoader.instance.sceanLoaderStart)
             {
