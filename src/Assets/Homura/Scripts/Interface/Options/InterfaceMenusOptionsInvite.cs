@@ -396,22 +396,22 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
         OnClickPopUpOK();
         mLabelDispInputInviteCode.SetActive ( false );
         setWaitScreen(true);
-        if (popupType == -1)
+        if (popupType == INVITE_POPUP_INPUT_ERROR)
         {
             mButtonPopUpOK.SetActive( true ) ;
             mObjectPopUpError.SetActive ( true ) ;
         }
-        else if ( popupType == 2 )
+        else if ( popupType == INVITE_POPUP_INPUT_OVER )
         {
             mButtonPopUpOK.SetActive( true ) ;
             mObjectPopUpOver.SetActive ( true ) ;
         }
-        else if ( popupType == 1 )
+        else if ( popupType == INVITE_POPUP_INPUT_SUCCESS )
         {
             mButtonPopUpOK.SetActive( true ) ;
             mObjectPopUpSuccess.SetActive ( true ) ;
         }
-        else if ( popupType == 3 )
+        else if ( popupType == INVITE_POPUP_INVITE_SUCCESS )
         {
             mButtonPopUpOK.SetActive( true ) ;
             mObjectPopUpInviteSuccess.SetActive ( true ) ;
