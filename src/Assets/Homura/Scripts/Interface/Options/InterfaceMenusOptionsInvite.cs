@@ -272,11 +272,11 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
         string inviteMessage = GetInviteMessage();
         string inviteURL = GetInviteURL();
 
-        string mTo = string.Empty;
-        string mSubject = "あなたも「オシオキ」始めませんか？";
-        string mBody = inviteMessage + "\n" + inviteURL;
-        mBody = WWW.EscapeURL(mBody);
-        string str = string.Format("mailto:{0}?subject={1}&body={2}", mTo, mSubject, mBody);
+        string to = string.Empty;
+        string subject = "あなたも「オシオキ」始めませんか？";
+        string body = inviteMessage + "\n" + inviteURL;
+        body = WWW.EscapeURL(body);
+        string str = string.Format("mailto:{0}?subject={1}&body={2}", to, subject, body);
         Application.OpenURL(str);
         SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
     }
@@ -330,18 +330,18 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
         mIsInvite = false;
         SaveData.Load<SaveDataAccount>();
         SaveDataAccount saveAccount = SaveData.GetContentsInstance<SaveDataAccount>();
-        string mAccountId = saveAccount.items[0].account;
+        string accountId = saveAccount.items[0].account;
 
         // 端末IDを取得する
         // 端末IDはOSで異なるらしい
-        string mTerminalId = SystemInfo.deviceUniqueIdentifier;
+        string terminalId = SystemInfo.deviceUniqueIdentifier;
         
         string inviteId = string.Empty;
         UILabel labelInviteId = mLabelDispInputInviteCode.GetComponent<UILabel>();
         inviteId = labelInviteId.text;
 
         string url = "http://socfrontweb.game-publisher.example/fentalor/invite.php";
-        url += "?account_id=" + mAccountId + "&invite_id=" + WWW.EscapeURL( inviteId ?? string.Empty );
+        url += "?account_id=" + accountId + "&invite_id=" + WWW.EscapeURL( inviteId ?? string.Empty );
         isConnecting = true;
         WWW www = new WWW( url );
         yield return www;
@@ -359,8 +359,8 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
                 // 招待確認
                 int inviteResult;
                 int.TryParse( www.text, out inviteResult );
-                bool mIsInviteResult = ( inviteResult == 0 ) ? false : true;
-                if ( mIsInviteResult )
+                bool isInviteResult = ( inviteResult == 0 ) ? false : true;
+                if ( isInviteResult )
                 {
                     // ポイント付与
                     SaveData.Load<SaveDataPoint>();
