@@ -170,8 +170,7 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
 	{
 		// コピー
 		UILabel lbl = mLabelInviteCode.GetComponent<UILabel>();
-		string txt = lbl.text;
-		ClipboardHelper.clipBoard = txt;
+		ClipboardHelper.clipBoard = lbl.text;
 	}
 
     /// <summary>
@@ -276,8 +275,7 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
         string subject = "あなたも「オシオキ」始めませんか？";
         string body = inviteMessage + "\n" + inviteURL;
         body = WWW.EscapeURL(body);
-        string str = string.Format("mailto:{0}?subject={1}&body={2}", to, subject, body);
-        Application.OpenURL(str);
+        Application.OpenURL(string.Format("mailto:{0}?subject={1}&body={2}", to, subject, body));
         SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
     }
 	
