@@ -123,11 +123,11 @@ public class InterfaceMenusOptionsPin : MonoBehaviour
 			// ローカル化したPINテーブルにPINコードを代入する
 			if(resultCode == 1){
 				mPin = SaveData.GetContentsInstance<SaveDataPin>();
-				if( type == 1 ){
+				if( type == PIN_TYPE_1 ){
 					mPin.items[0].pin1 = pinCode ;
 					mPin.Save();
 				}
-				else if( type == 2 ){
+				else if( type == PIN_TYPE_2 ){
 					mPin.items[0].pin2 = pinCode ;
 					mPin.Save();
 				}
