@@ -12,7 +12,7 @@ public class InterfaceMenusOptionsOptionListBGM : MonoBehaviour
     {
         mSprite = this.gameObject.GetComponent<UISprite>();
         int val = PlayerPrefs.GetInt("CONFIGURE_BGM");
-		if ( val == 1 ) 
+		if ( val == ON ) 
 		{
 			mPrevValue = true;
 			mSprite.spriteName = "OptionButton_BgmOn"; 
@@ -27,7 +27,7 @@ public class InterfaceMenusOptionsOptionListBGM : MonoBehaviour
 	void Update ()
 	{
         int val = PlayerPrefs.GetInt("CONFIGURE_BGM");
-        bool on = ( val == 1 ) ? true : false;
+        bool on = ( val == ON ) ? true : false;
 		if ( on != mPrevValue )
         {
 			if ( on )

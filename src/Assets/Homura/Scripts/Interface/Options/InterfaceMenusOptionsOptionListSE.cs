@@ -12,7 +12,7 @@ public class InterfaceMenusOptionsOptionListSE : MonoBehaviour
     {
         mSprite = this.gameObject.GetComponent<UISprite>();
         int val = PlayerPrefs.GetInt("CONFIGURE_SE");
-		if ( val == 1 ) 
+		if ( val == ON ) 
 		{
 			mPrevValue = true;
 			mSprite.spriteName = "OptionButton_SeOn"; 
@@ -27,7 +27,7 @@ public class InterfaceMenusOptionsOptionListSE : MonoBehaviour
 	void Update ()
 	{
         int val = PlayerPrefs.GetInt("CONFIGURE_SE");
-        bool on = ( val == 1 ) ? true : false;
+        bool on = ( val == ON ) ? true : false;
         if ( on != mPrevValue )
         {
 			if ( on )
