@@ -170,8 +170,7 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
 	{
 		// コピー
 		UILabel lbl = mLabelInviteCode.GetComponent<UILabel>();
-		string txt = lbl.text;
-		ClipboardHelper.clipBoard = txt;
+		ClipboardHelper.clipBoard = lbl.text;
 	}
 
     /// <summary>
@@ -272,12 +271,11 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
         string inviteMessage = GetInviteMessage();
         string inviteURL = GetInviteURL();
 
-        string mTo = string.Empty;
-        string mSubject = "あなたも「オシオキ」始めませんか？";
-        string mBody = inviteMessage + "\n" + inviteURL;
-        mBody = WWW.EscapeURL(mBody);
-        string str = string.Format("mailto:{0}?subject={1}&body={2}", mTo, mSubject, mBody);
-        Application.OpenURL(str);
+        string to = string.Empty;
+        string subject = "あなたも「オシオキ」始めませんか？";
+        string body = inviteMessage + "\n" + inviteURL;
+        body = WWW.EscapeURL(body);
+        Application.OpenURL(string.Format("mailto:{0}?subject={1}&body={2}", to, subject, body));
         SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
     }
 	
@@ -330,18 +328,18 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
         mIsInvite = false;
         SaveData.Load<SaveDataAccount>();
         SaveDataAccount saveAccount = SaveData.GetContentsInstance<SaveDataAccount>();
-        string mAccountId = saveAccount.items[0].account;
+        string accountId = saveAccount.items[0].account;
 
         // 端末IDを取得する
         // 端末IDはOSで異なるらしい
-        string mTerminalId = SystemInfo.deviceUniqueIdentifier;
+        string terminalId = SystemInfo.deviceUniqueIdentifier;
         
         string inviteId = string.Empty;
         UILabel labelInviteId = mLabelDispInputInviteCode.GetComponent<UILabel>();
         inviteId = labelInviteId.text;
 
         string url = "http://socfrontweb.game-publisher.example/fentalor/invite.php";
-        url += "?account_id=" + mAccountId + "&invite_id=" + WWW.EscapeURL( inviteId ?? string.Empty );
+        url += "?account_id=" + accountId + "&invite_id=" + WWW.EscapeURL( inviteId ?? string.Empty );
         isConnecting = true;
         WWW www = new WWW( url );
         yield return www;
@@ -359,8 +357,8 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
                 // 招待確認
                 int inviteResult;
                 int.TryParse( www.text, out inviteResult );
-                bool mIsInviteResult = ( inviteResult == 0 ) ? false : true;
-                if ( mIsInviteResult )
+                bool isInviteResult = ( inviteResult == 0 ) ? false : true;
+                if ( isInviteResult )
                 {
                     // ポイント付与
                     SaveData.Load<SaveDataPoint>();
@@ -396,22 +394,22 @@ public class InterfaceMenusOptionsInvite : MonoBehaviour
         OnClickPopUpOK();
         mLabelDispInputInviteCode.SetActive ( false );
         setWaitScreen(true);
-        if (popupType == -1)
+        if (popupType == INVITE_POPUP_INPUT_ERROR)
         {
             mButtonPopUpOK.SetActive( true ) ;
             mObjectPopUpError.SetActive ( true ) ;
         }
-        else if ( popupType == 2 )
+        else if ( popupType == INVITE_POPUP_INPUT_OVER )
         {
             mButtonPopUpOK.SetActive( true ) ;
             mObjectPopUpOver.SetActive ( true ) ;
         }
-        else if ( popupType == 1 )
+        else if ( popupType == INVITE_POPUP_INPUT_SUCCESS )
         {
             mButtonPopUpOK.SetActive( true ) ;
             mObjectPopUpSuccess.SetActive ( true ) ;
         }
-        else if ( popupType == 3 )
+        else if ( popupType == INVITE_POPUP_INVITE_SUCCESS )
         {
             mButtonPopUpOK.SetActive( true ) ;
             mObjectPopUpInviteSuccess.SetActive ( true ) ;
