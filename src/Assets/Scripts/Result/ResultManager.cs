@@ -172,8 +172,8 @@ public class ResultManager : MonoBehaviour {
 					}
 					if (keepNormalDetail.stageId == 3) PlayerPrefs.SetInt ("PIN2_FLAG", 1);
 					if (keepNormalDetail.stageId != 0) {
-						if(normalStage.items[keepNormalDetail.stageId-1].status == 0) {
-							normalStage.items[keepNormalDetail.stageId-1].status = 1;
+						if(normalStage.items[keepNormalDetail.stageId-1].status == NormalStageAsset.STAGESTATUS_NONCLEAR) {
+							normalStage.items[keepNormalDetail.stageId-1].status = NormalStageAsset.STAGESTATUS_CLEAR;
 							normalStage.Save();
 						}
 					}
@@ -206,8 +206,8 @@ public class ResultManager : MonoBehaviour {
 						mGuiSuccess.SetActive(true);		// GUI表示
 					}
 					if (keepNormalDetail.stageId != 0) {
-						if(extraStage.items[keepNormalDetail.stageId-1].status == 0) {
-							extraStage.items[keepNormalDetail.stageId-1].status = 1;
+						if(extraStage.items[keepNormalDetail.stageId-1].status == ExtraStageAsset.STAGESTATUS_NONCLEAR) {
+							extraStage.items[keepNormalDetail.stageId-1].status = ExtraStageAsset.STAGESTATUS_CLEAR;
 							extraStage.Save();
 						}
 					}
@@ -244,10 +244,10 @@ public class ResultManager : MonoBehaviour {
 					if (keepNormalDetail.stageId != 0) {
 						charaName.text 		= NormalstageItem.characterName;
 						oldProgress.text	= normalStage.items[keepNormalDetail.stageId-1].progress.ToString();
-						normalStage.items[keepNormalDetail.stageId-1].status = 2;
+						normalStage.items[keepNormalDetail.stageId-1].status = NormalStageAsset.STAGESTATUS_FULLCLEAR;
 						normalStage.items[keepNormalDetail.stageId-1].progress += NormalstageItem.rewardProgress;
-						if(normalStage.items[keepNormalDetail.stageId-1].progress > 100)
-							normalStage.items[keepNormalDetail.stageId-1].progress = 100;
+						if(normalStage.items[keepNormalDetail.stageId-1].progress > NormalStageAsset.STAGEPROGRESS_MAX)
+							normalStage.items[keepNormalDetail.stageId-1].progress = NormalStageAsset.STAGEPROGRESS_MAX;
 						mFlame.fillAmount 	= normalStage.items[keepNormalDetail.stageId-1].progress / 100f;
 						newProgress.text = normalStage.items[keepNormalDetail.stageId-1].progress.ToString();
 						
@@ -262,10 +262,10 @@ public class ResultManager : MonoBehaviour {
 					if (keepNormalDetail.stageId != 0) {
 						charaName.text 		= ExtrastageItem.characterName;
 						oldProgress.text	= extraStage.items[keepNormalDetail.stageId-1].progress.ToString();
-						extraStage.items[keepNormalDetail.stageId-1].status = 2;
+						extraStage.items[keepNormalDetail.stageId-1].status = ExtraStageAsset.STAGESTATUS_FULLCLEAR;
 						extraStage.items[keepNormalDetail.stageId-1].progress += ExtrastageItem.rewardProgress;
-						if(extraStage.items[keepNormalDetail.stageId-1].progress > 100)
-							extraStage.items[keepNormalDetail.stageId-1].progress = 100;
+						if(extraStage.items[keepNormalDetail.stageId-1].progress > ExtraStageAsset.STAGEPROGRESS_MAX)
+							extraStage.items[keepNormalDetail.stageId-1].progress = ExtraStageAsset.STAGEPROGRESS_MAX;
 						mFlame.fillAmount 	= extraStage.items[keepNormalDetail.stageId-1].progress / 100f;
 						newProgress.text = extraStage.items[keepNormalDetail.stageId-1].progress.ToString();
 					}

@@ -36,7 +36,7 @@ public class InterfaceMenus : MonoBehaviour
 				Destroy(tempPrefabs);
 				
 				mMenuManagerScript.activeMenuId = MenuManager.MenuModeStage;
-				if(toNormalDetailScript.stageTypeNormal == 1){
+				if(toNormalDetailScript.stageTypeNormal == KeepToNormalDetail.NORMAL){
 					SceneLoader.instance.SendMessage("SwitchSubScene", "Normal");
 				}else{
 					SceneLoader.instance.SendMessage("SwitchSubScene", "Extra");
