@@ -71,10 +71,10 @@ public class SaveDataPoint : BaseSaveDataContents, ISaveData {
             byte[] ret;
             byte[] getPointByte = BitConverter.GetBytes(mGetPoint);
             ret = getPointByte;
-            byte[] purchasePointByte = BitConverter.GetBytes(mPurchasePoint);
+            byte[] purchasePoint = BitConverter.GetBytes(mPurchasePoint);
             int currentLength = ret.Length;
-            Array.Resize(ref ret, ret.Length + purchasePointByte.Length);
-            Array.Copy(purchasePointByte, 0, ret, currentLength, purchasePointByte.Length);
+            Array.Resize(ref ret, ret.Length + purchasePoint.Length);
+            Array.Copy(purchasePoint, 0, ret, currentLength, purchasePoint.Length);
             return ret;
         }
     }
