@@ -150,7 +150,7 @@ public class GameManager : MonoBehaviour {
 	//ポーズボタン
 	[SerializeField] private GameObject mPause;
 
-	private float tempFillAmount;
+	private float mKeptGameTime;
 
 	private int mStartCount = 0;
 	private int mStrokeNumber;
@@ -346,7 +346,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		mStartCount ++;
-		mTimeManager.gameTime = tempFillAmount;
+		mTimeManager.gameTime = mKeptGameTime;
 		//カウントをインクリメントして次回のゲームに呼び出される値を変更させる
 		keep.extraStageCount = mStartCount;
 	}
@@ -582,7 +582,7 @@ public class GameManager : MonoBehaviour {
 						}
 						
 					} else {
-						tempFillAmount = mTimeManager.gameTime;
+						mKeptGameTime = mTimeManager.gameTime;
 						nextStart.SetActive(true);
 						mGaugeOshiokiSprite.fillAmount = 0;
 						mGaugeKaikanSprite.fillAmount = 0;

@@ -100,7 +100,7 @@ public class InterfaceMenusShop : MonoBehaviour
 		SaveDataKlapItem klapData = SaveData.GetContentsInstance<SaveDataKlapItem>();
 		SaveData.Load<SaveDataStrokeItem>();
 		SaveDataStrokeItem strokeData = SaveData.GetContentsInstance<SaveDataStrokeItem>();
-		var isRottake = false;
+		var isDrawn = false;
 		do
 		{
 			mEquipNumber = UnityEngine.Random.Range(2, klapData.items.Count + 1);
@@ -112,7 +112,7 @@ public class InterfaceMenusShop : MonoBehaviour
 				if (!klapData.items[mEquipNumber - 1].isGet)
 				{
 					klapData.items[mEquipNumber - 1].isGet = true;
-					isRottake = true;
+					isDrawn = true;
 				}
 			}
 			else
@@ -121,12 +121,12 @@ public class InterfaceMenusShop : MonoBehaviour
 				if (!strokeData.items[mEquipNumber - 1].isGet)
 				{
 					strokeData.items[mEquipNumber - 1].isGet = true;
-					isRottake = true;
+					isDrawn = true;
 					mEquipNumber += klapData.items.Count; // 数字をずらすことでどっちのバンドルか判断する
 				}
 			}
 		}
-		while (!isRottake);
+		while (!isDrawn);
 
         Hashtable eventParams = new Hashtable();
         eventParams.Add("type", "item");

@@ -31,9 +31,9 @@ public class InterfaceMenus : MonoBehaviour
 			SoundManager.Instance.PlaySE (SoundManager.SE_NUM.TAP);
 
 				//遷移
-				GameObject tempPrefabs =  (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
-				KeepToNormalDetail toNormalDetailScript = tempPrefabs.GetComponent<KeepToNormalDetail>();
-				Destroy(tempPrefabs);
+				GameObject keepToNormalDetailObject =  (GameObject)Instantiate(Resources.Load("Prefabs/Keeps/ToNormalDetail"));
+				KeepToNormalDetail toNormalDetailScript = keepToNormalDetailObject.GetComponent<KeepToNormalDetail>();
+				Destroy(keepToNormalDetailObject);
 				
 				mMenuManagerScript.activeMenuId = MenuManager.MenuModeStage;
 				if(toNormalDetailScript.stageTypeNormal == KeepToNormalDetail.NORMAL){
