@@ -86,7 +86,7 @@ SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 	 */
 	public void OnClickPopUpFailOK()
 	{
-		((MonoBehaviour)SceneLoader.instance).SendMessage("SwitchSubScene", "Shop");
+		SceneLoader.instance.SendMessage("SwitchSubScene", "Shop");
 		SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 	}
 
@@ -97,7 +97,7 @@ SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 	{
 		if(!(SceneLoader.instance.sceanLoaderStart))
 		{
-			((MonoBehaviour)SceneLoader.instance).SendMessage("SwitchSubScene", "Shop");
+			SceneLoader.instance.SendMessage("SwitchSubScene", "Shop");
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.CANCEL);
 		}
 	}
@@ -129,7 +129,7 @@ SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 	{
 		if(!(SceneLoader.instance.sceanLoaderStart))
 		{
-			((MonoBehaviour)SceneLoader.instance).SendMessage("SwitchSubScene", "CommercialTransact");
+			SceneLoader.instance.SendMessage("SwitchSubScene", "CommercialTransact");
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
 	}
@@ -141,7 +141,7 @@ SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 	{
 		if(!(SceneLoader.instance.sceanLoaderStart))
 		{
-			((MonoBehaviour)SceneLoader.instance).SendMessage("SwitchSubScene", "FundsTransact");
+			SceneLoader.instance.SendMessage("SwitchSubScene", "FundsTransact");
 			SoundManager.Instance.PlaySE(SoundManager.SE_NUM.TAP);
 		}
 	}
